@@ -1,0 +1,54 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace org.dorterex.svg.parser.paintutil {
+	public class Jdk16 {
+		public static void  applyShader(Gradient gr, float xx, float yy, float width, float height, org.dorterex.elbevio.pdf.PD4Device canvas) {
+			if (gr.colors.Count < 2 || gr.positions.Count < 2)
+				return;
+			Color[] cls = new Color[gr.colors.Count];
+			for (int i = 0; i < cls.Length; i++)
+				cls[i] = (Color) gr.colors[i];
+
+
+			float[] positions = new float[gr.positions.Count];
+			for (int i = 0; i < positions.Length; i++) {
+				Object pos = gr.positions[i];
+				if (pos != null) positions[i] = (float) (float) pos;
+			}
+
+			if (gr.isLinear) {
+				float x1 = (gr.pX1 ? (float) gr.x1 * width + xx : (float) gr.x1);
+				float y1 = (gr.pY1 ? (float) gr.y1 * height + yy : (float) gr.y1);
+				float x2 = (gr.pX2 ? (float) gr.x2 * width + xx : (float) gr.x2);
+				float y2 = (gr.pY2 ? (float) gr.y2 * height + yy : (float) gr.y2);
+
+				LinearGradientBrush lgb = new LinearGradientBrush(new RectangleF(x1, y1, x2, y2), cls[0], cls[1], LinearGradientMode.Horizontal);
+				if (gr.matrix != null) lgb.Transform = gr.matrix;
+				canvas.PaintGR = lgb;
+			}
+			else {
+				float x = (gr.pX ? (float) gr.x * width : (float) gr.x);
+				float y = (gr.pY ? (float) gr.y * height : (float) gr.y);
+				float fx = (gr.pFX ? (float) gr.fx * width : (float) gr.fx);
+				float fy = (gr.pFY ? (float) gr.fy * height : (float) gr.fy);
+				float r = (gr.pR ? (float) gr.radius * width : (float) gr.radius);
+				if (r <= 0) {
+					return ;
+				}
+				GraphicsPath gp = new GraphicsPath();
+				gp.AddEllipse(xx, yy, xx + fx + x, yy + fy + y);
+				if (gr.matrix != null) gp.Transform(gr.matrix);
+				PathGradientBrush pgb = new PathGradientBrush(gp);
+				pgb.CenterPoint = new PointF(xx + x, yy + y);
+				pgb.CenterColor = cls[0];
+				if (gr.matrix != null) pgb.Transform = gr.matrix;
+				pgb.FocusScales = new PointF(xx + fx, yy + fy);
+				pgb.SurroundColors = new Color[]{cls[1]};
+				canvas.PaintGR = pgb;
+
+			}
+		}
+	}
+}

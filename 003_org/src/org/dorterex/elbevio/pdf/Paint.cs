@@ -1,0 +1,10 @@
+namespace org.dorterex.elbevio.pdf
+{
+    public class Paint
+    {
+        public Paint()
+        {
+        }
+    }
+
+}
