@@ -782,7 +782,7 @@ namespace ElbevioNet
 
     public sealed class InstallOptions
     {
-        public string Repository { get; set; } = "https://maven.example/maven2";
+        public string Repository { get; set; } = Installer.Repository;
         public bool Snapshots { get; set; }
         public bool BouncyCastle { get; set; } = true;
         public bool Jakarta { get; set; }
