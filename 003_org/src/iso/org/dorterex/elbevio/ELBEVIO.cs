@@ -4,6 +4,7 @@ namespace org.dorterex.elbevio
     using System.Collections;
     using System.Text;
     using org.dorterex.cache;
+    using com.elbevio.util;
     using org.dorterex.html.doc;
     using org.dorterex.html.util;
     using org.dorterex.html.doc.view;

@@ -1,4 +1,3 @@
-using SupportClass = org.dorterex.html.parser.SupportClass;
 namespace org.dorterex.html.doc
 {
 	public class HtmlConstants:org.dorterex.html.doc.css.CssConstants

@@ -69,7 +69,7 @@ namespace org.dorterex.html.doc
 			if (tag == null)
 			{
 				tag = new HtmlTag(name, 0, 0, 1, 0, 0, 0);
-				org.dorterex.html.parser.SupportClass.PutElement(HtmlConstants.tags, name, tag);
+				SupportClass.PutElement(HtmlConstants.tags, name, tag);
 			}
 			return tag;
 		}

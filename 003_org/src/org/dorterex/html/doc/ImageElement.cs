@@ -1,6 +1,5 @@
 using System;
 using org.dorterex.cache;
-using SupportClass = org.dorterex.html.parser.SupportClass;
 using PD4Device = org.dorterex.elbevio.pdf.PD4Device;
 using PD4ImageWrapper = org.dorterex.html.doc.view.PD4ImageWrapper;
 namespace org.dorterex.html.doc
