@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Drawing;
 using com.elbevio.util;
-using org.dorterex.font;
-using org.dorterex.html.doc.css;
 using org.dorterex.html.doc.view;
 
 namespace org.dorterex.cache
@@ -11,9 +8,10 @@ namespace org.dorterex.cache
 	/// <summary>
 	/// The resources of a rendering - style sheets, images, fonts, included documents - loaded once each and kept by
 	/// name. Names are file paths, file:, http(s):, data: and jar: URLs, and class resources (embedded in the engine)
-	/// named by their path or by an http://elbevio_inner_resource/... URL.
+	/// named by their path or by an http://elbevio_inner_resource/... URL. Font metrics and size converters are in
+	/// ResourceCache.FontMetrics.cs and ResourceCache.SizeConverter.cs.
 	/// </summary>
-	public class ResourceCache
+	public partial class ResourceCache
 	{
 		/// <summary>The URL prefix of the engine's own (class) resources.</summary>
 		public const String INNER_RESOURCE = "http://elbevio_inner_resource";
@@ -37,8 +35,6 @@ namespace org.dorterex.cache
 
 		private readonly Hashtable objects = Hashtable.Synchronized(new Hashtable());
 		private readonly Hashtable images = Hashtable.Synchronized(new Hashtable());
-		private readonly Hashtable fontMetrics = Hashtable.Synchronized(new Hashtable());
-		private readonly Hashtable sizeConverters = Hashtable.Synchronized(new Hashtable());
 
 		/// <param name="fileProvider">loads URLs and files; null: a FileResourceProvider</param>
 		/// <param name="classProvider">loads class resources; null: a ClassResourceProvider</param>
@@ -201,61 +197,6 @@ namespace org.dorterex.cache
 			image.parseImage(data, path, debug);
 			images[path] = image;
 			return image;
-		}
-
-		/// <summary>The metrics of the first of the faces that can be had (generic families stand for the default
-		/// faces), from the TrueType directory when there is one, else from the standard and the system fonts.</summary>
-		public virtual PD4FontMetrics getFontMetrics(String[] faces, FontStyle style, int size, bool pdfGeneration, String text)
-		{
-			String[] names = faces == null ? null : (String[]) faces.Clone();
-			for (int i = 0; names != null && i < names.Length; i++)
-			{
-				String generic = names[i] == null ? null : names[i].Trim().ToLower();
-				String face = generic == "serif" ? defaultSerif
-					: generic == "sans-serif" || generic == "sansserif" ? defaultSansSerif
-					: generic == "monospace" || generic == "monospaced" ? defaultMonospace : null;
-				if (face != null)
-				{
-					names[i] = face;
-				}
-			}
-			String key = (names == null ? "" : String.Join(",", names)) + "|" + style + "|" + size + "|" + pdfGeneration;
-			PD4FontMetrics fm = (PD4FontMetrics) fontMetrics[key];
-			if (fm == null)
-			{
-				if (ttfDir != null)
-				{
-					try
-					{
-						fm = new PD4FontMetrics(names, style, size, ttfDir, pdfGeneration, SupportClass.Context);
-					}
-					catch (System.IO.FileNotFoundException e)
-					{
-						if (debug)
-						{
-							Console.Error.WriteLine(e.Message);
-						}
-					}
-				}
-				if (fm == null)
-				{
-					fm = new PD4FontMetrics(names, style, size, pdfGeneration, SupportClass.Context);
-				}
-				fontMetrics[key] = fm;
-			}
-			return fm;
-		}
-
-		/// <summary>The converter of a plain number (a factor of the font size), one per value.</summary>
-		public virtual CssRuntime.SizeConverter getSizeConverter(double factor)
-		{
-			CssRuntime.SizeConverter sc = (CssRuntime.SizeConverter) sizeConverters[factor];
-			if (sc == null)
-			{
-				sc = new CssRuntime.SizeConverter(factor, true);
-				sizeConverters[factor] = sc;
-			}
-			return sc;
 		}
 	}
 }
