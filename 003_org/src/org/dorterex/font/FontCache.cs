@@ -80,14 +80,14 @@ namespace org.dorterex.font
 			if (italic != null)
 				attrs[ffs.Family + "-Italic"] = italic;
 			if (boldItalic != null)
-				attrs[ffs.Family + "-BoldItalic"] = boldItalic;
+				attrs[ffs.Family + "-Bold-Italic"] = boldItalic;
 			attrs[ffs.Family] = plain;
 			
 			if (((System.String) attrs[ffs.Family + "-Bold"]) == null)
 				checkMissingFontVariants(ffs.Family, attrs, FontStyle.Bold, plain);
 			if (((System.String) attrs[ffs.Family + "-Italic"]) == null)
 				checkMissingFontVariants(ffs.Family, attrs, FontStyle.Italic, plain);
-			if (((System.String) attrs[ffs.Family + "-BoldItalic"]) == null)
+			if (((System.String) attrs[ffs.Family + "-Bold-Italic"]) == null)
 				checkMissingFontVariants(ffs.Family, attrs, FontStyle.Bold | FontStyle.Italic, plain);
 		}
 		
@@ -169,7 +169,7 @@ namespace org.dorterex.font
 					}
 					
 					ffs.Files.Add(ffFile);
-					ffs.Files.Sort();
+					ffs.Files.Sort(System.Collections.Generic.Comparer<object>.Create((a, b) => System.String.CompareOrdinal(((System.String) a).Replace("-", ""), ((System.String) b).Replace("-", ""))));
 				}
 				pfc.Dispose();
 			}
@@ -264,6 +264,7 @@ namespace org.dorterex.font
 				{
 					// we have a properties file
 					propertyPath = pathToFontDirs;
+					pd4FontCacheStruct.actualFontDir = fd.DirectoryName;
 				}
 				else if (!isDir)
 				{
@@ -398,7 +399,7 @@ namespace org.dorterex.font
 			// ah the UNC issue again...
 			if (pathToFontDirs.StartsWith("" + Path.DirectorySeparatorChar) || (pathToFontDirs.Length > 2 && pathToFontDirs[1] == ':'))
 			{
-				pathToFontDirs = "file:/" + pathToFontDirs;
+				pathToFontDirs = (pathToFontDirs.StartsWith("/")?"file://":"file:/") + pathToFontDirs;
 			}
 			
 			System.Drawing.Font f = null;
@@ -515,7 +516,7 @@ namespace org.dorterex.font
 						System.Console.Error.WriteLine("-----------------*NOT* found match from font name mapping for " + fontFace + " so using " + newF.FontFamily.Name);
 					}
 					
-					System.String key = "ttf://" + newF.Name.ToLower();
+					System.String key = "ttf://" + getStyleName(newF.Style, newF.Name).ToLower();
 					ttfs[key] = ttf;
 					
 					if (!fontFace.ToLower().Equals(newF.Name.ToLower()))
@@ -568,6 +569,12 @@ namespace org.dorterex.font
 		{
 			System.String key = "ttf://" + fontFace.ToLower();
 			return (TrueType) ttfs[key];
+		}
+		
+		/// <summary>The TrueType of a font that getFont returned (family and style). </summary>
+		public static TrueType getTTF(System.Drawing.Font font)
+		{
+			return getTTF(getStyleName(font.Style, font.Name));
 		}
 
 		/// <summary>

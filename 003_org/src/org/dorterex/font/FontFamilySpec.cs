@@ -78,7 +78,8 @@ namespace org.dorterex.font
 			get
 			{
 				System.String attrib = byVariant("-b");
-				return attrib != null?attrib:byVariant(" Bold");
+				attrib = attrib != null?attrib:byVariant(" Bold");
+				return attrib != null?attrib:byVariant("-Bold");
 			}
 			
 		}
@@ -87,7 +88,8 @@ namespace org.dorterex.font
 			get
 			{
 				System.String attrib = byVariant("-i");
-				return attrib;
+				attrib = attrib != null?attrib:byVariant("-Italic");
+				return attrib != null?attrib:byVariant("-Oblique");
 			}
 			
 		}
@@ -96,7 +98,9 @@ namespace org.dorterex.font
 			get
 			{
 				System.String attrib = byVariant("-bi");
-				return attrib != null?attrib:byVariant(" Bold Italic");
+				attrib = attrib != null?attrib:byVariant(" Bold Italic");
+				attrib = attrib != null?attrib:byVariant("-BoldItalic");
+				return attrib != null?attrib:byVariant("-BoldOblique");
 			}
 			
 		}

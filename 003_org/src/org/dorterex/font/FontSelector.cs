@@ -26,8 +26,10 @@ namespace org.dorterex.font
 			byte[] bytes = resourceCache.getObject("font\\FONTS.properties");
 			try
 			{
-				new System.IO.MemoryStream(bytes);
-				map = new System.Collections.Specialized.NameValueCollection(System.Configuration.ConfigurationSettings.AppSettings);
+				System.IO.StreamReader props = new System.IO.StreamReader(new System.IO.MemoryStream(bytes), System.Text.Encoding.Latin1);
+				for (System.String line = props.ReadLine(); line != null; line = props.ReadLine())
+					if (line.IndexOf('=') > 0 && !line.TrimStart().StartsWith("#"))
+						map[line.Substring(0, line.IndexOf('=')).Trim()] = line.Substring(line.IndexOf('=') + 1).Trim();
 				System.Collections.IEnumerator keys = map.Keys.GetEnumerator();
 				while (keys.MoveNext())
 				{

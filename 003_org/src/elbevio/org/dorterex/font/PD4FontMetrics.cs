@@ -225,7 +225,7 @@ namespace org.dorterex.font
 			
 			if (isPdfGeneration)
 			{
-				tt = FontCache.getTTF(font.Name.ToLower());
+				tt = FontCache.getTTF(font);
 			}
 			
 			fSize = size;
