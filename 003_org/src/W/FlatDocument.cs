@@ -249,8 +249,8 @@ namespace org.dorterex.html.parser{
 					addEntity(z.gb(507455202), 159, 376);
 					addEntity(z.gb(507455215), 136, 710);
 					addEntity(z.gb(507494416), 152, 732);
-					addEntity(z.gb(507455128), 100, 8194);
-					addEntity(z.gb(507455109), 101, 8195);
+					addEntity(z.gb(507455128), 8194, 8194);
+					addEntity(z.gb(507455109), 8195, 8195);
 					addEntity(z.gb(507455118), 8201, 8201);
 					addEntity(z.gb(507455165), 8204, 8204);
 					addEntity(z.gb(507455142), 8205, 8205);

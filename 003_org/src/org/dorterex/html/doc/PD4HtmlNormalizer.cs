@@ -131,6 +131,7 @@ namespace org.dorterex.html.doc
 								int inc = closeTagsTill(j, HEAD, tagStack, elements);
 								length += inc;
 								j += inc;
+								parentTag = (Tag) SupportClass.VectorLastElement((System.Collections.ArrayList) tagStack);
 							}
 							bodyTagOpen = true;
 							// htd4, remove body open
