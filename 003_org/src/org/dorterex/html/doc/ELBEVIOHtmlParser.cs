@@ -6,6 +6,7 @@ using System.Text;
 using System.Resources;
 using System.Collections;
 using org.dorterex.cache;
+using com.elbevio.util;
 using org.dorterex.font;
 using org.dorterex.html.doc.css;
 using org.dorterex.html.parser;

@@ -3,6 +3,7 @@ namespace org.dorterex.html.parser
 	using org.dorterex.html.parser.tokens;
 	using HtmlTag = org.dorterex.html.doc.HtmlTag;
 	using HtmlConstants = org.dorterex.html.doc.HtmlConstants;
+	using Document = org.dorterex.html.doc.Document;
 	
 	/// <summary> Reads an HTML source into a FlatDocument: start tags with their attributes,
 	/// end tags, text runs (entities replaced) and line breaks, style and script sections.
@@ -269,34 +270,18 @@ namespace org.dorterex.html.parser
 					charset = contentType.Substring(i + 8).Split(';')[0].Trim().Trim('"', '\'');
 				}
 			}
-			if (charset == null || charset.Length == 0 || charset.ToLowerInvariant().Equals(encoding.ToLowerInvariant()))
+			if (charset == null || charset.Length == 0 || Document.charsetsEqual(encoding, charset))
 			{
 				return;
 			}
-			System.Text.Encoding declared;
 			try
 			{
-				declared = SupportClass.getEncoding(charset);
+				SupportClass.getEncoding(charset);
 			}
 			catch (System.Exception)
 			{
 				// an encoding nobody knows: keep the one we have
 				return;
-			}
-			try
-			{
-				if (SupportClass.getEncoding(encoding).CodePage == declared.CodePage)
-				{
-					return;
-				}
-			}
-			catch (System.Exception)
-			{
-				// the reader's encoding is given by its display name
-				if (encoding.Equals(declared.EncodingName) || encoding.ToLowerInvariant().Equals(declared.WebName))
-				{
-					return;
-				}
 			}
 			throw new ParseException(ENCODING_CHANGE + charset);
 		}
