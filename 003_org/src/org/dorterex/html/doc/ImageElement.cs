@@ -43,7 +43,7 @@ namespace org.dorterex.html.doc
 				Width = 30;
 				Height = 30;
 				
-				System.String path = getAttributeValue("SRC", null);
+				System.String path = getAttributeValue("src", null);
 				if (path == null)
 				{
 					recalculated = true;
