@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
 using org.dorterex.elbevio;
-using org.dorterex.util;
 using org.dorterex.html;
-using org.dorterex.html.form;
 using org.dorterex.html.parser;
 using org.dorterex.html.parser.tokens;
-using org.dorterex.html.css;
 namespace org.dorterex.html.doc
 {
 	public class PD4HtmlNormalizer : HtmlConstants
