@@ -569,7 +569,7 @@ namespace org.dorterex.html.doc.css {
 						return 1;
 					}
 					System.String toLower = parent.LocalName.ToLower();
-					if (toLower.Equals(tagName))
+					if (toLower.Equals(tagName.ToLower())) // HtmlTag names are upper case
 					{
 						return 1;
 					}

@@ -41,6 +41,12 @@ namespace org.dorterex.html.doc.css
 				rules = new ArrayList();
 			}
 
+			// the rules read (Declarations and ImportDirectives), as parseStyleSheet returns them
+			internal ArrayList __nd70a6688c973d9321966a33b()
+			{
+				return rules;
+			}
+
 
 			public void startDocument(InputSource a)
 			{

@@ -1,7 +1,7 @@
 namespace org.dorterex.html.doc
 {
     using System;
-    using CssConstants = org.dorterex.html.doc.css.CssRuntime.CssConstants;
+    using CssConstants = org.dorterex.html.doc.css.CssConstants;
     using Area = org.dorterex.html.util.Area;
     using Rectangle = System.Drawing.Rectangle;
     using PD4Device = org.dorterex.elbevio.pdf.PD4Device;

@@ -26,6 +26,11 @@ namespace org.dorterex.html.doc.css
 		{
 		}
 		
+		static CssUtil()
+		{
+			doStatic_conversions(); // FONT_SIZE_NAMES / FONT_SIZE_STEPS are read directly, not only through COLOR_MAP
+		}
+		
 		private static System.Object convertToSACValue(LexicalUnit t, double scaleFactor)
 		{
 			return convertToSACValue(t, scaleFactor, false);
