@@ -143,34 +143,14 @@ namespace com.steadystate.css.parser
 					handler.endFontFace();
 					return;
 				}
-				if (name == "namespace" && topLevel)
-				{
-					string prefix = Peek.type == T.Ident ? Next().text : null;
-					SkipWS();
-					Tok t = Next();
-					if (t.type != T.Str && t.type != T.Url) throw Error("@namespace without a uri");
-					SkipWS();
-					Expect(T.Semi);
-					handler.namespaceDeclaration(prefix, t.text);
-					return;
-				}
-				if (name == "charset" && topLevel)
-				{
-					Expect(T.Str);
-					SkipWS();
-					Expect(T.Semi);
-					return;
-				}
 			}
 			catch (CSSException e)
 			{
 				Report(e);
 			}
 			pos = start;
-			var text = new StringBuilder("@" + name + " ");
-			int end = SkipStatement();
-			for (int i = start; i < end; i++) text.Append(Raw(toks[i]));
-			handler.ignorableAtRule(text.ToString().Trim());
+			SkipStatement();
+			handler.ignorableAtRule("@" + name); // @charset, @namespace and the rules the parser does not know
 		}
 
 		private SACMediaList MediaList(T end)
@@ -455,22 +435,6 @@ namespace com.steadystate.css.parser
 		private void Report(CSSException e)
 		{
 			if (Debug) Console.Error.WriteLine("CSS: " + e.Message + ", skipped");
-		}
-
-		private static string Raw(Tok t)
-		{
-			switch (t.type)
-			{
-				case T.Str: return "\"" + t.text + "\"";
-				case T.Url: return "url(" + t.text + ")";
-				case T.Hash: return "#" + t.text;
-				case T.AtKeyword: return "@" + t.text;
-				case T.Function: return t.text + "(";
-				case T.Percentage: return t.text + "%";
-				case T.Dimension: return t.num.ToString(CultureInfo.InvariantCulture) + t.text;
-				case T.WS: return " ";
-				default: return t.text;
-			}
 		}
 
 		// ---- tokenizer (CSS 2.1 tokens; comments and <!-- --> dropped) ----

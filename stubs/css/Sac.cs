@@ -21,14 +21,13 @@ namespace org.w3c.css.sac
 		public string URI { get; set; }
 	}
 
-	/// <summary>Receives the rules of a style sheet as the parser reads them.</summary>
+	/// <summary>Receives the rules of a style sheet as the parser reads them (SAC's comment and namespaceDeclaration
+	/// events are not sent: the parser drops comments and reports @namespace as an ignorable at-rule).</summary>
 	public interface DocumentHandler
 	{
 		void startDocument(InputSource source);
 		void endDocument(InputSource source);
-		void comment(string text);
 		void ignorableAtRule(string atRule);
-		void namespaceDeclaration(string prefix, string uri);
 		void importStyle(string uri, SACMediaList media, string defaultNamespaceURI);
 		void startMedia(SACMediaList media);
 		void endMedia(SACMediaList media);
