@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
-using org.dorterex.css;
-using org.dorterex.css.value;
+using HtmlAttributeProperties = org.dorterex.html.doc.HtmlAttribute;
 namespace org.dorterex.html.doc
 {
 	/// <summary><p>Base class for all branch elements. A Branch element has a collection of children.</p>

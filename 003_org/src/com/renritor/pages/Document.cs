@@ -261,6 +261,15 @@ namespace org.dorterex.html.doc
 			}
 			
 		}
+		/// <summary>image painted over a background image that is split into tiles</summary>
+		virtual public System.String DefaultSplitterImageURL
+		{
+			get
+			{
+				return org.dorterex.elbevio.pdf.PD4Constants.IMAGE_PROTOCOL + "elbevio_resources/html/splitter.gif";
+			}
+			
+		}
 		virtual public string FormFont
 		{
 			get

@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
-using Org.Dorterex.Cache;
-using Org.Dorterex.Html;
-using Org.Dorterex.Html.Doc.View;
-using Org.Dorterex.Html.Util;
-using Org.Dorterex.Elbevio;
-using Org.Dorterex.Elbevio.Pdf;
-namespace Org.Dorterex.Html.Doc
+using org.dorterex.cache;
+using org.dorterex.html;
+using org.dorterex.html.doc.view;
+using org.dorterex.html.util;
+using org.dorterex.elbevio;
+using org.dorterex.elbevio.pdf;
+namespace org.dorterex.html.doc
 {
 	public class Attachment : BlockElement
 	{
@@ -83,7 +83,7 @@ namespace Org.Dorterex.Html.Doc
 							}
 							else
 							{
-								img = Org.Dorterex.Html.Util.Base64.decode(content.JSubstring(pos + 1));
+								img = System.Convert.FromBase64String(content.JSubstring(pos + 1));
 							}
 						}
 						else
