@@ -95,6 +95,17 @@ namespace org.dorterex.html.doc
 			
 		}
 		
+		/// <summary>Horizontal alignment of the lines (text-align, or the align attribute).</summary>
+		internal virtual System.String TextAlign
+		{
+			get
+			{
+				System.String a = getAttributeValue(TEXT_ALIGN, null);
+				return a != null?a:getAttributeValue(ALIGN, LEFT);
+			}
+			
+		}
+		
 		/// <summary>The text of the nested content elements (e.g. a data: URL or Base64 text inside the tag).</summary>
 		public virtual System.String NestedContent
 		{
@@ -275,7 +286,7 @@ namespace org.dorterex.html.doc
 				}
 				else if (e is ImageElement)
 				{
-					System.String align = e.getAttributeValue(HtmlAttribute.__ALIGN, AbstractElement.DEFAULT_IMG_ALIGN, false);
+					System.String align = e.getAttributeValue(HtmlAttribute.__IMG_ALIGN, AbstractElement.DEFAULT_IMG_ALIGN, false);
 					System.String floatAttr = e.getAttributeValue(FLOAT, null, false);
 					if (LEFT.ToUpper().Equals(align.ToUpper()) || (floatAttr != null && LEFT.ToUpper().Equals(floatAttr.ToUpper())))
 					{
@@ -408,10 +419,10 @@ namespace org.dorterex.html.doc
 					int rest = Width - leftPad - rightPad - rw.Width;
 					if (rest > 0 && (e.Tag == HtmlConstants.TABLE || isHr) && mode != LAYOUT_PARENT_WIDTH_UNKNOWN)
 					{
-						System.String align = e.getAttributeValue(HtmlAttribute.__ALIGN, isHr?org.dorterex.html.doc.css.CssConstants.CENTER:AbstractElement.DEFAULT_ALIGN, false);
+						System.String align = e.getAttributeValue(ALIGN, isHr?org.dorterex.html.doc.css.CssConstants.CENTER:AbstractElement.DEFAULT_ALIGN, false);
 						if (!isHr && AbstractElement.DEFAULT_ALIGN.Equals(align))
 						{
-							align = getAttributeValue(HtmlAttribute.__ALIGN, AbstractElement.DEFAULT_ALIGN);
+							align = TextAlign;
 						}
 						if (RIGHT.ToUpper().Equals(align.ToUpper()))
 						{

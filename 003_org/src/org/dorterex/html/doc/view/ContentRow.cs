@@ -253,7 +253,7 @@ namespace org.dorterex.html.doc.view
 				return false;
 			}
 			int h = e.getOuterHeight();
-			System.String align = e.getAttributeValue(HtmlAttribute.__ALIGN, AbstractElement.DEFAULT_IMG_ALIGN, false);
+			System.String align = e.getAttributeValue(HtmlAttribute.__IMG_ALIGN, AbstractElement.DEFAULT_IMG_ALIGN, false);
 			Item it = addItem(null, e, w, h, h, true);
 			if (HtmlConstants.TOP.ToUpper().Equals(align.ToUpper()))
 			{
@@ -400,7 +400,7 @@ namespace org.dorterex.html.doc.view
 			}
 			if (rest > 0 && owner.Width <= BlockElement.UNKNOWN_WIDTH)
 			{
-				System.String align = owner.getAttributeValue(HtmlAttribute.__ALIGN, HtmlConstants.LEFT);
+				System.String align = owner.TextAlign;
 				if (HtmlConstants.RIGHT.ToUpper().Equals(align.ToUpper()))
 				{
 					shift = rest;
@@ -425,7 +425,7 @@ namespace org.dorterex.html.doc.view
 			{
 				return 0;
 			}
-			System.String align = owner.getAttributeValue(HtmlAttribute.__ALIGN, HtmlConstants.LEFT);
+			System.String align = owner.TextAlign;
 			if (!HtmlConstants.JUSTIFY.ToUpper().Equals(align.ToUpper()))
 			{
 				return 0;

@@ -20,7 +20,6 @@ namespace org.dorterex.html.doc
 	using ArgumentException = System.ArgumentException;
 	using Math = System.Math;
 	using Console = System.Console;
-	using CssAttribute = org.dorterex.html.doc.HtmlAttribute;
 
 	public abstract class AbstractElement:HtmlConstants, Element
 	{
