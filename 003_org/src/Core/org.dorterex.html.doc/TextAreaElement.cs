@@ -142,6 +142,7 @@ namespace org.dorterex.html.doc
 			}
 			
 			initBorders(this, true);
+			inited = true;
 		}
 		
 		public static readonly string[] ICON_IMAGES_SRC = new string[]{"elbevio_resources/html/attributes/dropdown.gif", "elbevio_resources/html/attributes/scrolldown.gif"};

@@ -645,6 +645,23 @@ namespace org.dorterex.html.doc
 				backgroundImageNotFound = true;
 			}
 			
+			System.String anchor = getAttributeValue("pd4AssignedAnchorName", null, false);
+			if (anchor != null)
+			{
+				// the target of the links of the table of contents, and its page number there
+				if (Document.PdfGeneration)
+				{
+					g.addDestination(y, anchor);
+				}
+				if (Document.TocDefined)
+				{
+					ContentElement entry = Document.getTocPageEntry(anchor);
+					if (entry != null)
+					{
+						entry.replaceContent("" + (g.CurrentPageNumber + 1 + Document.TocPageNumberCorrection));
+					}
+				}
+			}
 			if (Document.PdfGeneration && Document.GenerateBookmarksFromHeadings)
 			{
 				int level = headingLevel();

@@ -20,6 +20,8 @@ namespace org.dorterex.html.doc
 		
 		public DummyCellElement(Element parent, System.Collections.Hashtable a, int colspan, int rowspan, Document document):base(parent, a, colspan, rowspan, document, null)
 		{
+			this.colspan = colspan;
+			this.rowspan = rowspan;
 			initDummyCell();
 		}
 		
