@@ -2,6 +2,7 @@ namespace org.dorterex.html.parser{
 	using org.dorterex.html.parser.tokens;
 	using System;
 	using System.Collections;
+	using z=org.dorterex.elbevio.Localizer;
 	
 	
 	public class FlatDocument{

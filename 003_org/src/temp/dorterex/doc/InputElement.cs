@@ -7,6 +7,7 @@ using org.dorterex.html.doc.bidi;
 using org.dorterex.html.util;
 using org.dorterex.html.doc.view;
 using org.dorterex.elbevio.pdf;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc
 {
 	public class  InputElement:EmptyBlockElement

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using org.dorterex.html;
 using org.dorterex.elbevio.pdf;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc
 {
 	

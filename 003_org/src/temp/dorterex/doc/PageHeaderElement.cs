@@ -5,6 +5,7 @@ using System.Drawing.Drawing2D;
 using org.dorterex.html;
 using org.dorterex.html.util;
 using org.dorterex.elbevio.pdf;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc
 {
 

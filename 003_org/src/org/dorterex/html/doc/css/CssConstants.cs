@@ -1,4 +1,4 @@
-using com.elbevio.util;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc.css
 {
 	/// <summary>

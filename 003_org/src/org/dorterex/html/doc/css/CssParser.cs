@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using org.w3c.css.sac;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc.css
 {
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using org.dorterex.elbevio;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.elbevio.tools.build
 {
 	
@@ -32,7 +33,7 @@ namespace org.dorterex.elbevio.tools.build
 				StreamReader reader = new StreamReader(inputPath);
 				if (reader != null)
 				{
-					StreamReader isr = new StreamReader(reader.BaseStream, Encoding.UTF7);
+					StreamReader isr = new StreamReader(reader.BaseStream, Encoding.UTF8);
 					while (isr.Peek() != - 1)
 					{
 						System.String temp = isr.ReadLine();

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using com.steadystate.css.parser;
 using org.w3c.css.sac;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc.css
 {
 	/// <summary>

@@ -24,6 +24,7 @@ namespace org.dorterex.elbevio.tools.build
         [STAThreadAttribute()]
         public static void Main(String[] args)
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance); // Windows-1252 (below) needs the code-page provider on .NET
             if (args.Length < 4)
             {
                 Console.Out.WriteLine("not enough args");
@@ -97,7 +98,7 @@ namespace org.dorterex.elbevio.tools.build
                 FileInfo file = (FileInfo)files.Current;
                 if (file.FullName.StartsWith(src.FullName))
                 {
-                    String destFilePath = dst.FullName + file.FullName.Substring(src.FullName.Length);
+                    String destFilePath = Path.Join(dst.FullName, file.FullName.Substring(src.FullName.Length));
                     FileInfo destFile = new FileInfo(destFilePath);
                     Directory.CreateDirectory(destFile.Directory.FullName);
                     if (verbose)
@@ -148,13 +149,13 @@ namespace org.dorterex.elbevio.tools.build
             {
                 FileInfo outFile = new FileInfo(path2);
                 FileStream os = new FileStream(outFile.FullName, System.IO.FileMode.Create);
-                StreamWriter writer = new StreamWriter(os);
+                StreamWriter writer = new StreamWriter(os, Encoding.GetEncoding("Windows-1252"));
 
                 using (System.IO.StreamReader reader = new System.IO.StreamReader(path1))
                 {
                     if (reader != null)
                     {
-                        using (TextReader textReader = new StreamReader(reader.BaseStream, Encoding.GetEncoding("Windows-1252")))
+                        using (TextReader textReader = new StreamReader(reader.BaseStream, Encoding.GetEncoding("Windows-1252"), false))
                         {
                             int demomode = 0;
                             while (textReader.Peek() >= 0)

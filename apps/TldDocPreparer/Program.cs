@@ -1,0 +1,2 @@
+// TldDocPreparer input output
+org.dorterex.elbevio.tools.build.TldDocPreparer.Main(args);
