@@ -32,6 +32,15 @@ namespace org.dorterex.elbevio.pdf
         int            repWidth    = -1;
         Graphics       context     = null;
 
+        // bitmap mode (ImageWriter): no PDF stream; pages are painted into bitmaps
+        ArrayList      result;
+        Graphics       canvas;
+        System.Collections.Stack states;
+        int            devType;
+        int            bitmapHeight;
+        int            documentHeight;
+        int            offset;
+
 
         public PD4Device(StreamWriter os, Size pageSize, Rectangle pageInsets, Rectangle originalPageInsets, 
                          int userSpaceWidth,
@@ -52,6 +61,43 @@ namespace org.dorterex.elbevio.pdf
             Clip = SupportClass.CreateGraphicsPath(rect);
         }
 
+
+        /// <summary>Bitmap mode: paints pages of width x height pixels (DevType 2: one image of the
+        /// whole document height) into the bitmaps of Result.</summary>
+        public PD4Device(int width, int height, int documentHeight, int offset)
+        {
+            init();
+            this.userSpaceWidth = width;
+            this.bitmapHeight = height;
+            this.documentHeight = documentHeight;
+            this.offset = offset;
+            result = new ArrayList();
+            states = new System.Collections.Stack();
+        }
+
+        /// <summary>The device type: 2 paints the whole document into one bitmap.</summary>
+        public int DevType {
+            get { return devType; }
+            set { devType = value; }
+        }
+
+        /// <summary>The painted pages (bitmap mode).</summary>
+        public ArrayList Result {
+            get { return result; }
+        }
+
+        Graphics Canvas {
+            get {
+                if (canvas == null) {
+                    Bitmap page = new Bitmap(userSpaceWidth, devType == 2 ? documentHeight : bitmapHeight, PixelFormat.Format32bppArgb);
+                    result.Add(page);
+                    canvas = Graphics.FromImage(page);
+                    canvas.SmoothingMode = SmoothingMode.AntiAlias;
+                    canvas.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+                }
+                return canvas;
+            }
+        }
 
         protected internal PD4Device(PD4Device gr2) 
         {
@@ -102,12 +148,14 @@ namespace org.dorterex.elbevio.pdf
 		
         public virtual int UserSpaceWidth {
             set {
+                if (ous == null) { this.userSpaceWidth = value; return; }
                 ous.setUserSpaceWidth(value);
                 this.userSpaceWidth = value;
                 Rectangle rect = new Rectangle(0, 0, value, ous.ActualDocumentHeight-0);
                 Clip = SupportClass.CreateGraphicsPath(rect); 
             }
             get {
+                if (ous == null) return userSpaceWidth;
                 return ous.getUserSpaceWidth();
             }
         }
@@ -117,7 +165,7 @@ namespace org.dorterex.elbevio.pdf
         }
 
         public virtual int UserSpaceHeight{
-            get{return ous.UserSpaceHeight;}
+            get{return ous == null ? bitmapHeight : ous.UserSpaceHeight;}
         }
 
         public virtual string AuthorName {
@@ -142,12 +190,16 @@ namespace org.dorterex.elbevio.pdf
 
         public GraphicsPath Clip { 
             get {
-                RectangleF rect = new RectangleF(0, 0, UserSpaceWidth, ous.ActualDocumentHeight-0);
+                RectangleF rect = new RectangleF(0, 0, UserSpaceWidth, (ous == null ? documentHeight : ous.ActualDocumentHeight)-0);
                 return SupportClass.CreateGraphicsPath(rect);
             }
             set {
                 
                 cp = value;
+                if (ous == null) {
+                    if (cp != null) Canvas.SetClip(cp); else Canvas.ResetClip();
+                    return;
+                }
                 if (cp != null) {
                     RectangleF bounds = value.GetBounds();
                     ous.Clip = cp;
@@ -168,10 +220,11 @@ namespace org.dorterex.elbevio.pdf
 
         public virtual int ActualDocumentHeight{
             set{
+                if (ous == null) { documentHeight = value; return; }
                 RectangleF clipBounds = ClipBounds;
                 if (Clip != null) {
                     RectangleF rect = new RectangleF(clipBounds.X, clipBounds.Y, 
-                                                     clipBounds.Width, value);
+                                                     UserSpaceWidth, value);
                     Clip = SupportClass.CreateGraphicsPath(rect);
                 }
                 ous.ActualDocumentHeight = value;
@@ -180,6 +233,7 @@ namespace org.dorterex.elbevio.pdf
 
         public virtual  bool NewPageNeeded {
             get{
+                if (ous == null) return devType != 2 && offset + bitmapHeight < documentHeight;
                 return ous.NewPageNeeded;
             }
         }
@@ -192,6 +246,7 @@ namespace org.dorterex.elbevio.pdf
         
         public virtual int CurrentOffset{
             get{
+                if (ous == null) return offset;
                 return ous.CurrentOffset;
             }
         }
@@ -210,7 +265,7 @@ namespace org.dorterex.elbevio.pdf
         }
         
         public virtual int CurrentPageNumber{
-            get{return ous.PageCount;}
+            get{return ous == null ? result.Count : ous.PageCount;}
         }
 
         public virtual string Description{ 
@@ -315,7 +370,7 @@ namespace org.dorterex.elbevio.pdf
             if (f != null) {
                 this.f = f;
                 debug("setFont(Font)"+f.ToString());
-                ous.setFont(f);
+                if (ous != null) ous.setFont(f);
             }
         }
         
@@ -324,7 +379,7 @@ namespace org.dorterex.elbevio.pdf
             if (fm != null) {
                 debug("setFont(PD4FontMetrics) "+fm.FontFace);
                 this.f = fm.Font;
-                ous.setFont(fm);
+                if (ous != null) ous.setFont(fm);
             }
         }
 
@@ -347,15 +402,18 @@ namespace org.dorterex.elbevio.pdf
         }
 
         public void Save() {
+            if (ous == null) { states.Push(Canvas.Save()); return; }
             ous.saveContext();
         }
 
         public void Restore() {
+            if (ous == null) { if (states.Count > 0) Canvas.Restore((GraphicsState) states.Pop()); return; }
             ous.restoreContext();
 		}
 
         public void TranslateTransform(float x, float y) {
             debug("translateTransform(float, float) x: " + x + ", y: " + y);
+            if (ous == null) { Canvas.TranslateTransform(x, y); return; }
             ous.moveOrigin((int)x, (int)y);
         }
 
@@ -611,6 +669,7 @@ namespace org.dorterex.elbevio.pdf
 		public  void DrawLine(Pen pen, 
 				int x1, int y1, int x2, int y2) {
 			debug("drawLine(int, int, int, int)"+x1+","+y1+","+x2+","+y2);
+			if (ous == null) { Canvas.DrawLine(pen, x1, y1, x2, y2); return; }
 			ous.setLineColor(pen.Color, false);
 			ous.drawLine(x1, y1, x2, y2);
 		}
@@ -707,12 +766,14 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void DrawRectangle(Pen pen, 
 				int x, int y, int w, int h) {
+			if (ous == null) { Canvas.DrawRectangle(pen, x, y, w, h); return; }
 			ous.setLineColor(pen.Color, false);
 			ous.drawRectangle(x, y, w, h);
 		}
 
 		public  void DrawRectangle(Pen pen,
 				float x, float y, float w, float h) {
+			if (ous == null) { Canvas.DrawRectangle(pen, x, y, w, h); return; }
 			ous.setLineColor(pen.Color, false);
 			ous.drawRectangle((int)x, (int)y, (int) w, (int) h);
 		}
@@ -749,6 +810,7 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void DrawEllipse(Pen pen,
 				int x, int y, int w, int h) {
+			if (ous == null) { Canvas.DrawEllipse(pen, x, y, w, h); return; }
 			ous.setLineColor(pen.Color, false);
 			ous.drawOval(x, y, w, h, false);
 		}
@@ -971,6 +1033,7 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void FillRectangle(Brush b,
 				int x, int y, int w, int h) {
+			if (ous == null) { Canvas.FillRectangle(b, x, y, w, h); return; }
 			if (b is SolidBrush) {
 				ous.setLineColor(((SolidBrush) b).Color, false);
 			}
@@ -1013,6 +1076,7 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void FillEllipse(Brush b,
 				int x, int y, int w, int h) {
+			if (ous == null) { Canvas.FillEllipse(b, x, y, w, h); return; }
 			if (b is SolidBrush) {
 				ous.setLineColor(((SolidBrush) b).Color, false);
 			}
@@ -1038,6 +1102,7 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void FillPolygon(Brush b,
 				Point[] p, FillMode a) {
+			if (ous == null) { Canvas.FillPolygon(b, p, a); return; }
 			int[] x = new int[p.Length];
 			int[] y = new int[p.Length];
 			for (int i = 0; i < p.Length; i++) {
@@ -1052,6 +1117,7 @@ namespace org.dorterex.elbevio.pdf
 
 		public  void FillPolygon(Brush b,
 				PointF[] p, FillMode a) {
+			if (ous == null) { Canvas.FillPolygon(b, p, a); return; }
 			int[] x = new int[p.Length];
 			int[] y = new int[p.Length];
 			for (int i = 0; i < p.Length; i++) {
@@ -1072,6 +1138,14 @@ namespace org.dorterex.elbevio.pdf
 				Font f, 
 				Brush b, 
 			    PointF p) {
+			if (ous == null) {
+				// p is on the baseline
+				Font font = f ?? this.f;
+				float em = font.Unit == GraphicsUnit.Pixel ? font.Size : font.SizeInPoints * Canvas.DpiY / 72f;
+				float ascent = em * font.FontFamily.GetCellAscent(font.Style) / font.FontFamily.GetEmHeight(font.Style);
+				Canvas.DrawString(s, font, b ?? brush, p.X, p.Y - ascent, StringFormat.GenericTypographic);
+				return;
+			}
 			if (b is SolidBrush) {
 				ous.setLineColor(((SolidBrush) b).Color, false);
 			}
@@ -1158,6 +1232,7 @@ namespace org.dorterex.elbevio.pdf
                 }
             }
 
+            if (ous == null) { Canvas.DrawImage(img, x, y); return true; }
             RectangleF clip = this.ClipBounds;
             if (clip.Width > 0 && ih > 0) {
                 this.ous.drawImage(img, x, y, (int) this.ClipBounds.Width, -1,
@@ -1233,6 +1308,7 @@ namespace org.dorterex.elbevio.pdf
             debug("drawImage(" +
                     width + ", " +
                     height);
+                if (ous == null) { Canvas.DrawImage(img, x, y, width, height); return true; }
                 this.ous.drawImage(img, x, y,
                         width, height,
                          null,
@@ -1241,6 +1317,12 @@ namespace org.dorterex.elbevio.pdf
         }
 
         public virtual void startNewPage(){
+            if (ous == null) {
+                if (canvas != null) canvas.Dispose();
+                canvas = null;
+                offset += bitmapHeight;
+                return;
+            }
             this.ous.startNewPage();
             Rectangle rect = new Rectangle(0, ous.CurrentOffset,
                                      UserSpaceWidth, ous.ActualDocumentHeight-0);
@@ -1252,6 +1334,10 @@ namespace org.dorterex.elbevio.pdf
         public void MyDispose() {
             debug("PD4Device.myDispose()");
             debug("PD4Device.myDispose() -> close(false)");
+            if (canvas != null) {
+                canvas.Dispose();
+                canvas = null;
+            }
             if (ous != null) {
                 ous.Close();
             }
@@ -1310,14 +1396,14 @@ namespace org.dorterex.elbevio.pdf
             if (header != null) {
                 Uri whUrl;
                 if ((whUrl = header.WatermarkUrl) != null && whUrl.ToString().Length > 0) {
-                    this.ous.drawWatermarkImage(documentBase, whUrl,
+                    this.ous.drawWatermarkImage(documentBase, whUrl.ToString(),
                         header.WatermarkBounds, header.WatermarkOpacity, debugOn);
                 }
             }
             if (footer != null) {
                 Uri wfUrl;
                 if ((wfUrl = footer.WatermarkUrl) != null && wfUrl.ToString().Length > 0) {
-                    this.ous.drawWatermarkImage(documentBase, wfUrl,
+                    this.ous.drawWatermarkImage(documentBase, wfUrl.ToString(),
                         footer.WatermarkBounds, footer.WatermarkOpacity, debugOn);
                 }
             }
@@ -1382,6 +1468,7 @@ namespace org.dorterex.elbevio.pdf
         }
 
         public virtual void paintBackground(Color bgcolor) {
+            if (bgcolor.IsEmpty) return; // no background color: PD4PageMark answers Color.Empty (null in Java)
             this.ous.paintPageBackground(bgcolor);
         }
 

@@ -157,7 +157,7 @@ namespace org.dorterex.elbevio.pdf
 
 		private string toPdfString(string text, int objectNumber)
 		{
-			string result = "(" + text + ")";
+			string result = "(" + escape("" + text) + ")";
 			if (encryptor != null)
 			{
 				byte[] bytes = SupportClass.getBytes(text);
@@ -525,7 +525,7 @@ namespace org.dorterex.elbevio.pdf
 					alpha = extractMask(pg, mOpacity);
 					if (alpha == null)
 					{
-						Enclosing_Instance.WriteLine("\nendstream\nendobj");
+						Enclosing_Instance.WriteLine("null\nendobj");
 						Enclosing_Instance.Flush();
 						maskObjectNumber = - 1;
 						return pg;
@@ -537,7 +537,7 @@ namespace org.dorterex.elbevio.pdf
 					}
 					if ((alpha.Length > 56 && hasAlpha) != false)
 					{
-						content.Append("/Filter [/Fl/ASCIIHexDecode]");
+						content.Append("/Filter [/FlateDecode/ASCIIHexDecode]");
 						byte[] bytes = SupportClass.getBytes(alpha.ToString());
 						System.IO.MemoryStream os = new System.IO.MemoryStream();
 						ComponentAce.Compression.Libs.zlib.ZOutputStream ozos = new ComponentAce.Compression.Libs.zlib.ZOutputStream(os, 8);
@@ -589,7 +589,7 @@ namespace org.dorterex.elbevio.pdf
 				StringBuilder content = new StringBuilder();
 				content.Append("<<\n").Append("/Width ").Append(width).Append("\n")
 						.Append("/Height ").Append(height).Append("\n")
-						.Append("/ColorSpace /DeviceRGB\n").Append("/BitsPerComponent 8\n")
+						.Append("/BitsPerComponent 8\n")
 						.Append("/Type /XObject\n").Append("/Filter /DCTDecode\n").Append("/Subtype /Image\n");
 
 				if (grayscale)
@@ -629,7 +629,7 @@ namespace org.dorterex.elbevio.pdf
 				if (Enclosing_Instance.encryptor != null)
 				{
 					String hd = SupportClass.newString(ihead, "ASCII");
-					int pos = hd.IndexOf("/BaseFont");
+					int pos = hd.IndexOf("/Indexed");
 					int posLengthEnd = -1;
 					if (pos >= 0)
 					{
@@ -671,7 +671,7 @@ namespace org.dorterex.elbevio.pdf
 					}
 				}
 				Enclosing_Instance.write(ihead, 0, ihead.Length);
-				Enclosing_Instance.WriteLine("ET\nQ");
+				Enclosing_Instance.WriteLine(">>\nstream");
 				Enclosing_Instance.Flush();
 				if (Enclosing_Instance.encryptor != null)
 				{
@@ -1017,7 +1017,7 @@ namespace org.dorterex.elbevio.pdf
 				string a = String.Empty;
 				a += startObject(contentObject.objectNumber).ToString();
 				contentObject.updateOffset();
-				a += "/Type/EmbeddedFile/Length " + content.Length + " 0 R/Params " + paramsObjectNr + " 0 R>>\n";
+				a += "/Type/EmbeddedFile/Length " + content.Length + "/Params " + paramsObjectNr + " 0 R>>\nstream";
 				
 				Enclosing_Instance.WriteLine(a);
 				
@@ -1033,7 +1033,7 @@ namespace org.dorterex.elbevio.pdf
 				{
 					Enclosing_Instance.write(content, 0, content.Length);
 				}
-				a = "\nendstream";
+				a = "\nendstream\nendobj";
 				Enclosing_Instance.WriteLine(a);
 			}
 			
@@ -1043,7 +1043,7 @@ namespace org.dorterex.elbevio.pdf
 				
 				string t = startObject(apObject.objectNumber).ToString();
 				apObject.updateOffset();
-				t = t + "/Length " + a.Length + ">>\nstream\n";
+				t = t + "/Type/XObject/Subtype/Form/BBox[0 0 " + width + " " + height + "]/Length " + a.Length + ">>\nstream";
 				
 				Enclosing_Instance.WriteLine(t);
 				Enclosing_Instance.Flush();
@@ -1057,7 +1057,7 @@ namespace org.dorterex.elbevio.pdf
 				else
 					Enclosing_Instance.WriteLine(a);
 				
-				t = "\nendstream";
+				t = "\nendstream\nendobj";
 				Enclosing_Instance.WriteLine(t);
 			}
 			
@@ -1114,11 +1114,8 @@ namespace org.dorterex.elbevio.pdf
 			
 			public virtual void printName(int objNumber)
 			{
-				Enclosing_Instance.WriteLine("<<");
-				Enclosing_Instance.WriteLine(Enclosing_Instance.getEncodedHexString(id, obj.objectNumber, true));
-				Enclosing_Instance.WriteLine("[");
-				Enclosing_Instance.WriteLine(string.Concat("", obj.objectNumber));
-				Enclosing_Instance.WriteLine("0R]");
+				Enclosing_Instance.WriteLine(Enclosing_Instance.getEncodedHexString(id, objNumber, true) + ">");
+				Enclosing_Instance.WriteLine(string.Concat("", obj.objectNumber) + " 0 R");
 			}
 		}
 
@@ -1183,7 +1180,6 @@ namespace org.dorterex.elbevio.pdf
 					}
 					
 					result.Append("/S/URI/URI");
-					result.Append("(");
 					Enclosing_Instance.WriteLine(result.ToString());
 					Enclosing_Instance.Flush();
 					
@@ -1194,11 +1190,10 @@ namespace org.dorterex.elbevio.pdf
 					}
 					else
 					{
-						Enclosing_Instance.WriteLine(Enclosing_Instance.escape(uri));
+						Enclosing_Instance.WriteLine("(" + Enclosing_Instance.escape(uri) + ")");
 					}
 					
 					result = new StringBuilder();
-					result.Append(")");
 					result.Append(">>");
 				}
 				
@@ -1594,12 +1589,12 @@ namespace org.dorterex.elbevio.pdf
 					String maskCode = String.Empty;
 					if (im.maskObjectNumber > 0)
 					{
-						maskCode = im.id + " " + im.maskObjectNumber + " 0 R ";
+						maskCode = "/" + im.id + "-mask " + im.maskObjectNumber + " 0 R ";
 					}
 					string a = startObject(apo.objectNumber).ToString();
 					apo.updateOffset();
 					str = a + str + "/BBox[0 0 " + width + " " + height + "]/Resources<</ProcSet[ /PDF /ImageB /ImageC /ImageI ]/XObject<</"
-						+ im.id + " " + im.objectNumber + " 0 R " + maskCode + ">>>>/Length " + content.Length + ">>\nstream\n";
+						+ im.id + " " + im.objectNumber + " 0 R " + maskCode + ">>>>/Length " + content.Length + ">>\nstream";
 					
 					Enclosing_Instance.WriteLine(str);
 					Enclosing_Instance.Flush();
@@ -1614,7 +1609,7 @@ namespace org.dorterex.elbevio.pdf
 					else
 						Enclosing_Instance.WriteLine(content);
 					
-					str = "\nendstream";
+					str = "\nendstream\nendobj";
 					Enclosing_Instance.WriteLine(str);
 					
 					return apo;
@@ -1627,7 +1622,7 @@ namespace org.dorterex.elbevio.pdf
 						string content = "0.11 g 0 0 " + width + " " + height + " re 0.25 g B";
 						string a = startObject(apo.objectNumber).ToString();
 						apo.updateOffset();
-						str = a + "/Type/XObject/Subtype/Form/BBox[0 0 " + width + " " + height + "]/Length " + content.Length + ">>\nstream\n";
+						str = a + "/Type/XObject/Subtype/Form/BBox[0 0 " + width + " " + height + "]/Length " + content.Length + ">>\nstream";
 						
 						Enclosing_Instance.WriteLine(str);
 						Enclosing_Instance.Flush();
@@ -1641,7 +1636,7 @@ namespace org.dorterex.elbevio.pdf
 						else
 							Enclosing_Instance.WriteLine(content);
 						
-						str = "\nendstream";
+						str = "\nendstream\nendobj";
 						Enclosing_Instance.WriteLine(str);
 
 						return apo;
@@ -1802,8 +1797,7 @@ namespace org.dorterex.elbevio.pdf
 					
 					StringBuilder content = new StringBuilder();
 					content.Append("q ").Append(pageInsets.Y).Append(" ").Append(pageInsets.Height - footerHeight).Append(" ").Append(pageWidth - pageInsets.Y - pageInsets.Width).Append(" ").Append(hth).Append(" re W n\n");
-					content.Append("BT ");
-					content.Append(1).Append(" 0 0 ").Append(-1).Append(" ").Append(pageInsets.Y).Append(" ").Append(pageHeight - pageInsets.X + headerHeight).Append(" Tm\n");
+					content.Append(1).Append(" 0 0 ").Append(-1).Append(" ").Append(pageInsets.Y).Append(" ").Append(pageHeight - pageInsets.X + headerHeight).Append(" cm\n");
 					
 					headerFooterStream.Append(content.ToString());
 					Enclosing_Instance.streamInitialized = true;
@@ -2005,7 +1999,7 @@ namespace org.dorterex.elbevio.pdf
 							Enclosing_Instance.drawText(fromRight, pageNumberVerPosition, titleTemplate, true);
 						}
 					}
-					headerFooterStream.Append("ET Q\n");
+					headerFooterStream.Append("Q\n");
 					Enclosing_Instance.streamInitialized = false;
 				}
 				return headerFooterStream;

@@ -185,8 +185,8 @@ namespace org.dorterex.html.doc.view
 					return false;
 				}
 
-				int marker = interpretWord(header, 0);
-				int fieldLength = interpretWord(header, 2);
+				int marker = interpretWordBigEndian(header, 0);
+				int fieldLength = interpretWordBigEndian(header, 2);
 				if ((marker & 0xff00) != 0xff00)
 				{
 					return false;

@@ -121,19 +121,17 @@ namespace org.dorterex.html.doc.view
 				int imageBodyLength = imageBody.Length;
 				
 				System.Text.StringBuilder a = new System.Text.StringBuilder();
-				a.Append("\n/Width ");
-				a.Append("\n/Height ");
-				a.Append("\n/BitsPerComponent ");
+				a.Append("\n/Type /XObject");
+				a.Append("\n/Subtype /Image");
 				a.Append("\n/BitsPerComponent ").Append(bitDepth).Append(" \n");
-				a.Append("\n/Length ").Append(imageBodyLength + 1).Append(" \n");
+				a.Append("\n/Length ").Append(imageBodyLength).Append(" \n");
 				a.Append("\n/Height ").Append(height).Append(" \n");
 				a.Append("\n/Width ").Append(width).Append(" \n");
-				a.Append("\n/Filter ");
+				a.Append("\n/Filter /FlateDecode");
+				a.Append("\n/DecodeParms <<");
 				a.Append("\n/BitsPerComponent ").Append(bitDepth).Append(" \n");
-				a.Append("\n/DecodeParms ");
-				a.Append("\n/Colors ").Append(width).Append(" \n");
-				a.Append("\n/Predictor ").Append(getPredictor()).Append(" \n");
-				a.Append("\n/ColorSpace /DeviceRGB");
+				a.Append("\n/Columns ").Append(width).Append(" \n");
+				a.Append("\n/Colors ").Append(getPredictor()).Append(" /Predictor 15 >>\n");
 
 				byte[] b = SupportClass.getBytes(a.ToString());
 				
@@ -260,7 +258,7 @@ namespace org.dorterex.html.doc.view
                     if (colorType == 3)
                     { // skip if not indexed color image
                         StringBuilder plteHeader = new StringBuilder();
-                        plteHeader.Append("\n/ColorSpace [").Append(getColorType()).Append(string.Empty).Append((chunklength / 3 - 1)).Append(" <\n");
+                        plteHeader.Append("\n/ColorSpace [/Indexed ").Append(getColorType()).Append(" ").Append((chunklength / 3 - 1)).Append(" <");
                         byte[] headerString = SupportClass.getBytes(plteHeader.ToString());
                         additionalHeader = new byte[headerString.Length + chunklength * 2 + 3];
                         for (int i = 0; i < headerString.Length; i++)

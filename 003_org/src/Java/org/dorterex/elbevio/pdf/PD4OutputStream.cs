@@ -118,6 +118,19 @@ namespace org.dorterex.elbevio.pdf
 			columnGap = gap;
 		}
 
+		/// <summary>Sets up what the constructor and the first drawing calls use before any page exists:
+		/// the content, prolog and overlay buffers of the page stream, the page break list, the line
+		/// color and the call parameters (until CallParameters sets them).</summary>
+		private void aij()
+		{
+			contentBuffer = new System.Text.StringBuilder();
+			overlayBuffer = new System.Text.StringBuilder();
+			prologBuffer = new System.Text.StringBuilder();
+			pageBreaks = new ArrayList();
+			lineColor = Color.Black;
+			callParameters = new System.Text.StringBuilder();
+		}
+
 		public static bool Mode
 		{
 			get
@@ -266,6 +279,10 @@ namespace org.dorterex.elbevio.pdf
 							stringBuilder2.Append(translateToPage((int)graphicsPath.PathData.Points[0].Y)).Append(" ");
 							stringBuilder2.Append("l ");
 						}
+						else
+						{
+							stringBuilder2.Append("0 0 m ");
+						}
 						stringBuilder2.Append("h W n ");
 						changeStateDepth(1);
 						contentBuffer.Append(stringBuilder2.ToString());
@@ -412,8 +429,7 @@ namespace org.dorterex.elbevio.pdf
 			this.firstObject = new PD4PdfBase.PD4ObjectMeta(this, 1);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			stringBuilder.Append(1).Append(" 0 obj ");
-			stringBuilder.Append(this.pageCounter);
-			stringBuilder.Append(" 0 R ");
+			stringBuilder.Append("<</Type/Font/Subtype/Type1/BaseFont/Helvetica/Name/Helv/Encoding/WinAnsiEncoding>>\nendobj");
 			this.WriteLine(stringBuilder.ToString());
 			if (this.encryptor != null)
 			{
@@ -428,16 +444,16 @@ namespace org.dorterex.elbevio.pdf
 				{
 					stringBuilder.Append("1").Append(" /R 2");
 				}
-				stringBuilder.Append(" /O ");
+				stringBuilder.Append(" /U ");
 				this.WriteLine(stringBuilder.ToString());
 				this.Flush();
 				byte[] userKey = this.encryptor.UserKey;
 				this.writeEscaped(userKey, 0, userKey.Length);
-				this.WriteLine(" /U ");
+				this.WriteLine(" /O ");
 				this.Flush();
 				byte[] ownerKey = this.encryptor.OwnerKey;
 				this.writeEscaped(ownerKey, 0, ownerKey.Length);
-				this.WriteLine(" >>");
+				this.WriteLine(" >>\nendobj");
 			}
 			int num = this.writeDocumentObjects();
 			int num2 = this.writeInfoObject();
@@ -447,7 +463,7 @@ namespace org.dorterex.elbevio.pdf
 			string text = Convert.ToString(this.firstObject.ptr);
 			if (text.Length < 10)
 			{
-				this.WriteLine("0000000000".Substring(text.Length));
+				text = "0000000000".Substring(text.Length) + text;
 			}
 			this.WriteLine(text + " 00000 n ");
 			System.Collections.IEnumerator enumerator = this.objects.GetEnumerator();
@@ -457,18 +473,18 @@ namespace org.dorterex.elbevio.pdf
 				text = Convert.ToString(pD4ObjectMeta.ptr);
 				if (text.Length < 10)
 				{
-					this.WriteLine("0000000000".Substring(text.Length));
+					text = "0000000000".Substring(text.Length) + text;
 				}
 				this.WriteLine(text + " 00000 n ");
 			}
 			stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("trailer ").Append("<<").Append(" /Info ").Append(num2).Append(" 0 R").Append(" /Root ").Append(num).Append(" 0 R").Append(" /Size ").Append(this.objectCounter + 1).Append(" ").Append(" /ID [<").Append(this.dumpDocumentIdString()).Append(">]");
+			stringBuilder.Append("trailer ").Append("<<").Append(" /Info ").Append(num2).Append(" 0 R").Append(" /Root ").Append(num).Append(" 0 R").Append(" /Size ").Append(this.objectCounter + 1).Append(" ").Append(" ").Append(this.dumpDocumentIdString());
 			if (this.encryptor != null && this.encryptObject != null)
 			{
 				stringBuilder.Append(" /Encrypt ").Append(this.encryptObject.objectNumber).Append(" 0 R ");
 			}
-			stringBuilder.Append(" >> \ntrailer \n<<");
-			stringBuilder.Append(" /Size ").Append(num3).Append(" >> \n").Append("startxref\n");
+			stringBuilder.Append(" >> \n");
+			stringBuilder.Append("startxref\n").Append(num3).Append("\n%%EOF");
 			this.WriteLine(stringBuilder.ToString());
 		}
 
@@ -845,7 +861,7 @@ namespace org.dorterex.elbevio.pdf
 					text = "<" + str + "> Tj\r\n";
 				}
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-				stringBuilder.Append("\r\nBT \r\n").Append("/R9 5 Tf \r\n").Append("\r\n").Append("q ").Append(5).Append(" w 1 0 0 1 ").Append("231.053497296567 ").Append(5).Append(" ").Append("0").Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n").Append(text).Append("ET\r\n").Append("EMC ").Append("Q ");
+				stringBuilder.Append("\r\n").Append("q ").Append(5).Append(" w 1 0 0 1 ").Append("231.053497296567 ").Append(5).Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n").Append(text).Append("ET\r\n").Append("EMC ").Append("Q ");
 				prologBuffer.Append(stringBuilder.ToString());
 				currentPage.watermarked = true;
 			}
@@ -1040,12 +1056,12 @@ namespace org.dorterex.elbevio.pdf
 				pD4PageMeta3.PageObjectNumber = pD4ObjectMeta.objectNumber;
 				System.Text.StringBuilder stringBuilder2 = new System.Text.StringBuilder();
 				stringBuilder2.Append(PD4IOBase.startObject(pD4ObjectMeta.objectNumber).ToString());
-				stringBuilder2.Append("<</Type/XObject");
+				stringBuilder2.Append("/Type/Page/Resources<<");
 				System.Collections.IEnumerator enumerator2 = pD4PageMeta3.pageFonts.Values.GetEnumerator();
 				bool flag = false;
 				if (pD4PageMeta3.pageFonts.Values.Count > 0)
 				{
-					stringBuilder2.Append("/Resources");
+					stringBuilder2.Append("/Font<<");
 					flag = true;
 				}
 				while (enumerator2.MoveNext())
@@ -1053,7 +1069,7 @@ namespace org.dorterex.elbevio.pdf
 					PD4FontMeta pD4FontMeta2 = (PD4FontMeta)enumerator2.Current;
 					if (pD4FontMeta2.ObjectNumber > 0)
 					{
-						stringBuilder2.Append("/R9").Append(pD4FontMeta2.Reference).Append(" ")
+						stringBuilder2.Append(pD4FontMeta2.Reference).Append(" ")
 							.Append(pD4FontMeta2.ObjectNumber).Append(" 0 R");
 					}
 				}
@@ -1068,7 +1084,7 @@ namespace org.dorterex.elbevio.pdf
 				flag = false;
 				if (images.Count > 0)
 				{
-					stringBuilder2.Append("/XObject");
+					stringBuilder2.Append("/XObject<<");
 					flag = true;
 				}
 				while (enumerator2.MoveNext())
@@ -1088,27 +1104,25 @@ namespace org.dorterex.elbevio.pdf
 				{
 					stringBuilder2.Append(">>");
 				}
-				stringBuilder2.Append("/ExtGState");
-				stringBuilder2.Append("<<");
-				stringBuilder2.Append("\t/G8 ");
-				stringBuilder2.Append(">>").Append(pagesObjectNumber).Append(" 0 R");
+				stringBuilder2.Append(">>");
+				stringBuilder2.Append("/Parent ").Append(pagesObjectNumber).Append(" 0 R");
 				int headerFooterId = pD4PageMeta3.HeaderFooterId;
 				System.Collections.ArrayList headerFooterHtmlIds = pD4PageMeta3.HeaderFooterHtmlIds;
 				if (headerFooterId > 0 || headerFooterHtmlIds.Count != 0)
 				{
-					stringBuilder2.Append(">>/Contents[");
+					stringBuilder2.Append("/Contents[");
 					if (headerFooterHtmlIds.Count != 0)
 					{
 						enumerator2 = headerFooterHtmlIds.GetEnumerator();
 						while (enumerator2.MoveNext())
 						{
 							string str = (string)enumerator2.Current;
-							stringBuilder2.Append(str).Append(" 0 R");
+							stringBuilder2.Append(str).Append(" 0 R ");
 						}
 					}
 					if (headerFooterId > 0)
 					{
-						stringBuilder2.Append(headerFooterId).Append(" 0 R");
+						stringBuilder2.Append(headerFooterId).Append(" 0 R ");
 					}
 					stringBuilder2.Append(pD4PageMeta3.obj.objectNumber).Append(" 0 R]");
 				}
@@ -1177,8 +1191,8 @@ namespace org.dorterex.elbevio.pdf
 			pD4ObjectMeta.updateOffset();
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			stringBuilder.Append(PD4IOBase.startObject(pD4ObjectMeta.objectNumber).ToString());
-			stringBuilder.Append("<</Type/Pages");
-			stringBuilder.Append("/Count ").Append(this.pageCounter).Append(" 0 R");
+			stringBuilder.Append("/Type/Pages");
+			stringBuilder.Append("/Count ").Append(this.pageCounter);
 			stringBuilder.Append("/Kids[");
 			System.Collections.IEnumerator enumerator = this.pages.GetEnumerator();
 			while (enumerator.MoveNext())
@@ -1211,7 +1225,7 @@ namespace org.dorterex.elbevio.pdf
 				PD4PdfBase.PD4ObjectMeta pD4ObjectMeta = this.makeNewObject();
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				stringBuilder.Append(PD4IOBase.startObject(pD4ObjectMeta.objectNumber).ToString());
-				stringBuilder.Append("<</Names");
+				stringBuilder.Append("/Dests<</Names[");
 				this.WriteLine(stringBuilder.ToString());
 				this.Flush();
 				enumerator = this.destinations.GetEnumerator();
@@ -1220,7 +1234,7 @@ namespace org.dorterex.elbevio.pdf
 					PD4PdfBase.PD4Destination pD4Destination2 = (PD4PdfBase.PD4Destination)enumerator.Current;
 					pD4Destination2.printName(pD4ObjectMeta.objectNumber);
 				}
-				this.WriteLine(">>");
+				this.WriteLine("]>>");
 				this.WriteLine(PD4IOBase.endObject());
 				return pD4ObjectMeta.objectNumber;
 			}
@@ -1234,7 +1248,7 @@ namespace org.dorterex.elbevio.pdf
 				PD4PdfBase.PD4ObjectMeta pD4ObjectMeta = this.makeNewObject();
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				stringBuilder.Append(PD4IOBase.startObject(pD4ObjectMeta.objectNumber).ToString());
-				stringBuilder.Append("<</Fields[");
+				stringBuilder.Append("/Fields[");
 				this.WriteLine(stringBuilder.ToString());
 				this.Flush();
 				System.Collections.IEnumerator enumerator = this.formElements.GetEnumerator();
@@ -1243,7 +1257,7 @@ namespace org.dorterex.elbevio.pdf
 					PD4PdfBase.PD4FormElement pD4FormElement = (PD4PdfBase.PD4FormElement)enumerator.Current;
 					this.WriteLine(pD4FormElement.obj.objectNumber + " 0 R ");
 				}
-				this.WriteLine("]>>");
+				this.WriteLine("]/DR<</Font<</Helv 1 0 R>>>>/DA(/Helv 0 Tf 0 g)");
 				this.WriteLine(PD4IOBase.endObject());
 				return pD4ObjectMeta.objectNumber;
 			}
@@ -1314,8 +1328,8 @@ namespace org.dorterex.elbevio.pdf
 				pD4ObjectMeta.updateOffset();
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 				stringBuilder.Append(PD4IOBase.startObject(pD4ObjectMeta.objectNumber).ToString());
-				stringBuilder.Append("/Count ").Append(num3).Append(" 0 R");
-				stringBuilder.Append("<</Type/Outlines");
+				stringBuilder.Append("/Type/Outlines");
+				stringBuilder.Append("/Count ").Append(num3);
 				stringBuilder.Append("/First ").Append(num).Append(" 0 R");
 				stringBuilder.Append("/Last ").Append(num2).Append(" 0 R");
 				stringBuilder.Append(PD4IOBase.endObject());
@@ -1348,7 +1362,7 @@ namespace org.dorterex.elbevio.pdf
 					{
 						pD4ImageMeta.copyJPEGStream(pD4ObjectMeta.objectNumber, this.imageInterpolation);
 					}
-					this.WriteLine("endstream\nendobj");
+					this.WriteLine("endobj");
 				}
 				else
 				{
@@ -1356,12 +1370,15 @@ namespace org.dorterex.elbevio.pdf
 					pD4ImageMeta.maskObjectNumber = pD4ObjectMeta2.objectNumber;
 					this.WriteLine(string.Concat(string.Empty, pD4ObjectMeta2.objectNumber, " 0 obj "));
 					SupportClass.PixelCapturer pixels = pD4ImageMeta.writeMaskStream(pD4ObjectMeta2.objectNumber);
-					this.WriteLine("endstream\nendobj");
+					if (pD4ImageMeta.maskObjectNumber > 0)
+					{
+						this.WriteLine("endobj");
+					}
 					pD4ObjectMeta2 = this.makeNewObject();
 					pD4ImageMeta.objectNumber = pD4ObjectMeta2.objectNumber;
 					this.WriteLine(string.Concat(string.Empty, pD4ObjectMeta2.objectNumber, " 0 obj "));
 					pD4ImageMeta.writeStream(pD4ObjectMeta2.objectNumber, pixels, this.imageInterpolation);
-					this.WriteLine("endstream\nendobj");
+					this.WriteLine("endobj");
 				}
 			}
 			if (this.annotations != null)
@@ -1420,7 +1437,7 @@ namespace org.dorterex.elbevio.pdf
 			PD4PdfBase.PD4ObjectMeta pD4ObjectMeta8 = this.makeNewObject();
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			stringBuilder.Append(PD4IOBase.startObject(pD4ObjectMeta8.objectNumber).ToString());
-			stringBuilder.Append("<</Type/Catalog").Append("/Pages ").Append(num).Append(" 0 R");
+			stringBuilder.Append("/Type/Catalog").Append("/Pages ").Append(num).Append(" 0 R");
 			stringBuilder.Append("/Version/1.4");
 			if (num2 > 0)
 			{
@@ -1437,7 +1454,7 @@ namespace org.dorterex.elbevio.pdf
 			}
 			if (num4 > 0)
 			{
-				stringBuilder.Append("/AcroForm  <</Fields ").Append(num4).Append(" 0 R>>");
+				stringBuilder.Append("/AcroForm ").Append(num4).Append(" 0 R");
 			}
 			if (this.extraProperties != null)
 			{
@@ -1510,19 +1527,19 @@ namespace org.dorterex.elbevio.pdf
 			if (text == null || text.Length == 0)
 			{
 				System.Globalization.GregorianCalendar gregorianCalendar = new System.Globalization.GregorianCalendar();
-				int i = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 13);
-				int num = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 1)  + 1;
-				int num2 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 7);
-				int num3 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 9);
-				int num4 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 4);
-				int num5 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 5);
-				text = "D:" + SupportClass.CalendarManager.manager.Get(gregorianCalendar, 0) + ((num >= 10) ? string.Empty + num : "0" + num) + ((num2 >= 10) ? string.Empty + num2 : "0" + num2) + ((num3 >= 10) ? string.Empty + num3 : "0" + num3) + ((num4 >= 10) ? string.Empty + num4 : "0" + num4) + ((num5 >= 10) ? string.Empty + num5 : "0" + num5);
-				int num6 = num3 + i;
-				int num7 = num4;
+				int i = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 15) / 60000;
+				int num = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 2)  + 1;
+				int num2 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 5);
+				int num3 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 11);
+				int num4 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 12);
+				int num5 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 13);
+				text = "D:" + SupportClass.CalendarManager.manager.Get(gregorianCalendar, 1) + ((num >= 10) ? string.Empty + num : "0" + num) + ((num2 >= 10) ? string.Empty + num2 : "0" + num2) + ((num3 >= 10) ? string.Empty + num3 : "0" + num3) + ((num4 >= 10) ? string.Empty + num4 : "0" + num4) + ((num5 >= 10) ? string.Empty + num5 : "0" + num5);
+				int num6 = Math.Abs(i) / 60;
+				int num7 = Math.Abs(i) % 60;
 				text = string.Concat(new object[]
 				{
 					text,
-					(i >= 0) ? ((i > 0) ? "+" : string.Empty) : "-",
+					(i >= 0) ? "+" : "-",
 					(num6 >= 10) ? string.Empty + num6 : "0" + num6,
 					"'",
 					(num7 >= 10) ? string.Empty + num7 : "0" + num7,
@@ -1613,9 +1630,8 @@ namespace org.dorterex.elbevio.pdf
 			}
 			else
 			{
-				this.WriteLine(text);
+				this.WriteLine("(" + text + ")");
 			}
-			this.WriteLine(">>");
 			this.WriteLine(PD4IOBase.endObject());
 			return pD4ObjectMeta.objectNumber;
 		}
@@ -1644,7 +1660,7 @@ namespace org.dorterex.elbevio.pdf
 				}
 				if (text == null || !text.ToUpper().Equals("YES".ToUpper()))
 				{
-					this.prologBuffer.Append(this.callParameters.ToString());
+					this.prologBuffer.Append("%" + this.callParameters.ToString().Replace("\n", "\n%") + "\n");
 				}
 			}
 			this.streamOpen = true;
@@ -1675,7 +1691,6 @@ namespace org.dorterex.elbevio.pdf
 		private void writeTransformation()
 		{
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("1 0 0 -1 ");
 			stringBuilder.Append(scale).Append(" 0 0 ").Append(-this.scale).Append(" ").Append(pageInsets.Y).Append(" ").Append(pageHeight - pageInsets.X - currentPage.inlineHeaderHeight).Append(" cm ");
 			this.prologBuffer.Append(stringBuilder.ToString());
 		}
@@ -1708,7 +1723,7 @@ namespace org.dorterex.elbevio.pdf
 				return;
 			}
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(this.prologBuffer.ToString()).Append(" Q ").Append(this.contentBuffer.ToString()).Append(" Q ");
+			stringBuilder.Append("q ").Append(this.prologBuffer.ToString()).Append(" ").Append(this.contentBuffer.ToString()).Append(" Q ");
 			for (int i = 0; i < this.stateDepth; i++)
 			{
 				stringBuilder.Append("Q ");
@@ -1853,26 +1868,22 @@ namespace org.dorterex.elbevio.pdf
 						flag = false;
 					}
 				}
-				stringBuilder.Append("\r\nBT \r\n").Append("1 0 0 1 ").Append(num).Append(" ").Append(string.Empty).Append(x).Append(" ").Append("0").Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n");
+				stringBuilder.Append("\r\nq \r\n").Append("1 0 0 -1 ").Append(x).Append(" ").Append(string.Empty).Append(num).Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n");
 				if (emulateItalic)
 				{
-					stringBuilder.Append("/R13 gs 1 0 " + x + " " + 0 + " cm ");
+					stringBuilder.Append("1 0 0.21 1 0 0 Tm ");
 				}
 				if (emulateBold)
 				{
 					float num3 = (float)this.currentFontSize / 40f;
 					stringBuilder.Append(string.Empty);
 					stringBuilder.Append(num3);
-					stringBuilder.Append(" Tw 2 Tr 2 Tz ");
+					stringBuilder.Append(" w 2 Tr ");
 				}
 				stringBuilder.Append("<").Append(stringBuilder2.ToString()).Append("> Tj\r\n");
 				if (emulateBold)
 				{
-					stringBuilder.Append("1 Tr ");
-				}
-				if (emulateItalic)
-				{
-					stringBuilder.Append("0 Tz ");
+					stringBuilder.Append("0 Tr ");
 				}
 				stringBuilder.Append("ET\r\n").Append("EMC Q \r\n");
 			}
@@ -1934,7 +1945,7 @@ namespace org.dorterex.elbevio.pdf
 							}
 						}
 					}
-					stringBuilder.Append("\r\nBT \r\n").Append("1 0 0 1 ").Append(num).Append(" ").Append(string.Empty).Append(x).Append(" ").Append("0").Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n").Append("\n(").Append(stringBuilder3.ToString()).Append(") Tj   \r\n").Append("ET\r\n").Append("EMC Q \r\n");
+					stringBuilder.Append("\r\nq \r\n").Append("1 0 0 -1 ").Append(x).Append(" ").Append(string.Empty).Append(num).Append(" cm ").Append("\r\n/Span <</Lang (cs-CZ) >>BDC BT \r\n").Append(currentFont.Reference).Append(" ").Append(currentFontSize).Append(" Tf \r\n").Append("\n(").Append(stringBuilder3.ToString()).Append(") Tj   \r\n").Append("ET\r\n").Append("EMC Q \r\n");
 				}
 				catch (System.IO.IOException e)
 				{
@@ -2346,7 +2357,7 @@ namespace org.dorterex.elbevio.pdf
 				stringBuilder.Append(xPoints2[j]).Append(" ");
 				stringBuilder.Append(array[j]).Append(" l ");
 			}
-			stringBuilder.Append(" f ");
+			stringBuilder.Append(" f Q ");
 			this.prepareStream();
 			this.contentBuffer.Append(stringBuilder.ToString());
 		}
@@ -2462,7 +2473,7 @@ namespace org.dorterex.elbevio.pdf
 			bigDecimal = bigDecimal.setScale(4, 0);
 			bigDecimal2 = bigDecimal2.setScale(4, 0);
 			stringBuilder.Append(bigDecimal.ToString()).Append(" ");
-			stringBuilder.Append(bigDecimal2.ToString()).Append(" l  ");
+			stringBuilder.Append(bigDecimal2.ToString()).Append(" l S ");
 			this.prepareStream();
 			this.contentBuffer.Append(stringBuilder.ToString());
 		}
@@ -2533,13 +2544,13 @@ namespace org.dorterex.elbevio.pdf
 					System.Console.WriteLine("urlToLoad = " + address);
 				}
 				System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
-				System.Net.HttpWebRequest httpWebRequest = null;
+				System.Net.WebRequest httpWebRequest = null;
 				System.IO.Stream stream = null;
 				System.IO.BufferedStream bufferedStream = null;
 				byte[] array = new byte[2048];
 				try
 				{
-					httpWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(address);
+					httpWebRequest = System.Net.WebRequest.Create(address);
 					stream = httpWebRequest.GetResponse().GetResponseStream();
 					bufferedStream = new System.IO.BufferedStream(stream, array.Length);
 					int num = -1;
@@ -2566,7 +2577,7 @@ namespace org.dorterex.elbevio.pdf
 			}
 			string aliasCode = this.registerDocImage(image, imageLocation, imageLocation, null, opacity);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(bounds.Width).Append(" 0 0 ").Append(bounds.Height).Append(" ").Append(bounds.X).Append(" ").Append(pageHeight - bounds.Y - bounds.Height).Append(" cm ").Append("/G").Append(aliasCode).Append("  Do ").Append("Q ");
+			stringBuilder.Append("q ").Append(bounds.Width).Append(" 0 0 ").Append(bounds.Height).Append(" ").Append(bounds.X).Append(" ").Append(pageHeight - bounds.Y - bounds.Height).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
 			this.overlayBuffer.Append(stringBuilder.ToString());
 		}
 
@@ -2651,7 +2662,7 @@ namespace org.dorterex.elbevio.pdf
 			ELBEVIO.debug("hash = " + hashcode);
 			string aliasCode = this.registerDocImage(img, hashcode, hashcode, bgcolor, -1);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(-iheight).Append(" ").Append(x).Append(" ").Append(num + iheight).Append(" cm ").Append("/G").Append(aliasCode).Append("  Do ").Append("Q ");
+			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(-iheight).Append(" ").Append(x).Append(" ").Append(num + iheight).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
 			this.contentBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
@@ -2666,7 +2677,7 @@ namespace org.dorterex.elbevio.pdf
 			ELBEVIO.debug("hash = " + hashcode);
 			string aliasCode = this.registerDocImage(img, hashcode, hashcode, bgcolor, -1);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/G").Append(aliasCode).Append("  Do ").Append("Q ");
+			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
 			this.contentBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
@@ -2715,7 +2726,7 @@ namespace org.dorterex.elbevio.pdf
 			ELBEVIO.debug("hash = " + hash);
 			string aliasCode = this.registerDocImage(data, head, hash, path, xwidth, xheight, grayscale);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(-iheight).Append(" ").Append(x).Append(" ").Append(num + iheight).Append(" cm ").Append("/G").Append(aliasCode).Append("  Do ").Append("Q ");
+			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(-iheight).Append(" ").Append(x).Append(" ").Append(num + iheight).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
 			this.contentBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
@@ -2729,7 +2740,7 @@ namespace org.dorterex.elbevio.pdf
 			ELBEVIO.debug("hash = " + hash);
 			string aliasCode = this.registerDocImage(data, head, hash, path, xwidth, xheight, grayscale);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/G").Append(aliasCode).Append("  Do ").Append("Q ");
+			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
 			this.contentBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
