@@ -1440,12 +1440,12 @@ namespace org.dorterex.elbevio.pdf
 					
 					string b = Enclosing_Instance.toPdfString(buttonCaption, obj.objectNumber);
 					
-					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA(/Helv 0 Tf 0 0 1 rg)/A<</S/ResetForm/Flags " + kind + ">>";
+					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm/Flags " + kind + ">>";
 				}
 				else if (type == RESET_TYPE)
 				{
 					writeFlags += 65536;
-					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA(Reset)>>/DA(/Helv 0 Tf 0 0 1 rg)/A<</S/ResetForm>>";
+					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + Enclosing_Instance.toPdfString("Reset", obj.objectNumber) + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm>>";
 				}
 				else if (type == TEXTAREA_TYPE || type == PASSWORD_TYPE || type == TEXT_TYPE)
 				{
@@ -1456,7 +1456,7 @@ namespace org.dorterex.elbevio.pdf
 					else
 						writeFlags += 8192;
 					
-					a += "/FT/Tx/DA(/Helv 0 Tf 0 0 1 rg)/Ff " + writeFlags + "\n";
+					a += "/FT/Tx/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/Ff " + writeFlags + "\n";
 					if (value_Renamed != null)
 					{
 						string v = Enclosing_Instance.toPdfString(value_Renamed, obj.objectNumber);

@@ -1257,7 +1257,7 @@ namespace org.dorterex.elbevio.pdf
 					PD4PdfBase.PD4FormElement pD4FormElement = (PD4PdfBase.PD4FormElement)enumerator.Current;
 					this.WriteLine(pD4FormElement.obj.objectNumber + " 0 R ");
 				}
-				this.WriteLine("]/DR<</Font<</Helv 1 0 R>>>>/DA(/Helv 0 Tf 0 g)");
+				this.WriteLine("]/DR<</Font<</Helv 1 0 R>>>>/DA" + this.getEncodedHexString("/Helv 0 Tf 0 g", pD4ObjectMeta.objectNumber, true) + ">");
 				this.WriteLine(PD4IOBase.endObject());
 				return pD4ObjectMeta.objectNumber;
 			}
