@@ -2375,7 +2375,7 @@ namespace org.dorterex.elbevio.pdf
 			stringBuilder.Append(0).Append(" ");
 			stringBuilder.Append(currentPage.pageWidth).Append(" ");
 			stringBuilder.Append(currentPage.pageHeight).Append(" re f Q ");
-			this.contentBuffer.Append(stringBuilder.ToString());
+			this.prologBuffer.Append(stringBuilder.ToString());
 		}
 
 		public void fillRectangle(int x, int absY, int width, int height)
@@ -2678,7 +2678,7 @@ namespace org.dorterex.elbevio.pdf
 			string aliasCode = this.registerDocImage(img, hashcode, hashcode, bgcolor, -1);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
-			this.contentBuffer.Append(stringBuilder.ToString());
+			this.prologBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
 
@@ -2741,7 +2741,7 @@ namespace org.dorterex.elbevio.pdf
 			string aliasCode = this.registerDocImage(data, head, hash, path, xwidth, xheight, grayscale);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			stringBuilder.Append("q ").Append(iwidth).Append(" 0 0 ").Append(iheight).Append(" ").Append(x).Append(" ").Append(y).Append(" cm ").Append("/").Append(aliasCode).Append("  Do ").Append("Q ");
-			this.contentBuffer.Append(stringBuilder.ToString());
+			this.prologBuffer.Append(stringBuilder.ToString());
 			return true;
 		}
 
