@@ -3,10 +3,8 @@ namespace org.dorterex.html.doc.view
 	using System.Drawing;
 
 	using org.dorterex.html;
-	using org.dorterex.html.css;
 	using org.dorterex.elbevio.pdf;
 	using org.dorterex.html.doc;
-	using org.dorterex.html.dom;
 	using org.dorterex.html.util;
 
 	/// <summary>

@@ -25,6 +25,18 @@ namespace org.dorterex.html.doc
 		private int tableBreakAt = -1;
 		private int headerInsertedBefore = -1;
 		private int emptyCellsMode = -1;
+		// attribute names and values the table layout reads
+		private const string explicitTableBorders = "collapse";
+		private const string collapseAttribute = "border-collapse";
+		private const string HARD_WIDTH = "width";
+		private const string HARD_HEIGHT = "height";
+		private const string STRING_VALIGN = "valign";
+		private const string PDTEXT = "middle";
+		private const string STRING_CENTER = "center";
+		private const string STRING_TOP = "top";
+		private const string STRING_BOTTOM = "bottom";
+		private const string STRING_AUTO = "auto";
+		private const string STRING_PAGEBREAK_INSIDE = "page-break-inside";
 		
 		static TableElement()
 		{

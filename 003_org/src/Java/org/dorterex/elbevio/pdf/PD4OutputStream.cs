@@ -1527,15 +1527,15 @@ namespace org.dorterex.elbevio.pdf
 			if (text == null || text.Length == 0)
 			{
 				System.Globalization.GregorianCalendar gregorianCalendar = new System.Globalization.GregorianCalendar();
-				int i = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 15) / 60000;
-				int num = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 2)  + 1;
-				int num2 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 5);
-				int num3 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 11);
-				int num4 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 12);
-				int num5 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 13);
-				text = "D:" + SupportClass.CalendarManager.manager.Get(gregorianCalendar, 1) + ((num >= 10) ? string.Empty + num : "0" + num) + ((num2 >= 10) ? string.Empty + num2 : "0" + num2) + ((num3 >= 10) ? string.Empty + num3 : "0" + num3) + ((num4 >= 10) ? string.Empty + num4 : "0" + num4) + ((num5 >= 10) ? string.Empty + num5 : "0" + num5);
-				int num6 = Math.Abs(i) / 60;
-				int num7 = Math.Abs(i) % 60;
+				int i = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 13);
+				int num = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 1)  + 1;
+				int num2 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 7);
+				int num3 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 9);
+				int num4 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 4);
+				int num5 = SupportClass.CalendarManager.manager.Get(gregorianCalendar, 5);
+				text = "D:" + SupportClass.CalendarManager.manager.Get(gregorianCalendar, 0) + ((num >= 10) ? string.Empty + num : "0" + num) + ((num2 >= 10) ? string.Empty + num2 : "0" + num2) + ((num3 >= 10) ? string.Empty + num3 : "0" + num3) + ((num4 >= 10) ? string.Empty + num4 : "0" + num4) + ((num5 >= 10) ? string.Empty + num5 : "0" + num5);
+				int num6 = Math.Abs(i);
+				int num7 = 0;
 				text = string.Concat(new object[]
 				{
 					text,

@@ -58,7 +58,7 @@ namespace org.dorterex.html.doc
 					char ch = icon[i];
 					if (!System.Char.IsLetterOrDigit(ch))
 					{
-						icon = icon.JSubstring(0, i);
+						icon = icon.Substring(0, i);
 						break;
 					}
 				}
@@ -83,7 +83,7 @@ namespace org.dorterex.html.doc
 							}
 							else
 							{
-								img = System.Convert.FromBase64String(content.JSubstring(pos + 1));
+								img = System.Convert.FromBase64String(content.Substring(pos + 1));
 							}
 						}
 						else
@@ -265,7 +265,7 @@ namespace org.dorterex.html.doc
 								break;
 							}
 						}
-						attachDescription = pp.JSubstring(i).ToString();
+						attachDescription = pp.Substring(i).ToString();
 					}
 					PD4Device x1 = g;
 					System.Drawing.Rectangle r;

@@ -1,4 +1,4 @@
-namespace org.dorterex.elbevio
+namespace org.dorterex.elbevio.pdf
 {
 	using System.Drawing;
 
