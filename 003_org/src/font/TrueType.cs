@@ -611,7 +611,7 @@ namespace org.dorterex.font
 			return (int) System.Math.Round(units * 1000.0 / unitsPerEm);
 		}
 		
-		/// <summary>  The FontDescriptor dictionary; <code>fontFileObject</code> is the
+		/// <summary>  The entries of the FontDescriptor dictionary (the caller opens and closes it); <code>fontFileObject</code> is the
 		/// object number of the embedded font stream.
 		/// </summary>
 		public virtual System.String getFontDescriptor(int fontFileObject)
@@ -619,7 +619,7 @@ namespace org.dorterex.font
 			int flags = (fixedPitch?1:0) | (serif?2:0) | (symbolic?4:32) | ((macStyle & 2) != 0 || italicAngle != 0?64:0);
 			int stemV = (int) (50 + System.Math.Pow(weightClass / 65.0, 2));
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			sb.Append("<</Type/FontDescriptor/FontName/").Append(BaseFont);
+			sb.Append("/Type/FontDescriptor/FontName/").Append(BaseFont);
 			sb.Append("/Flags ").Append(flags);
 			sb.Append("/FontBBox[").Append(scale(xMin)).Append(' ').Append(scale(yMin)).Append(' ').Append(scale(xMax)).Append(' ').Append(scale(yMax)).Append(']');
 			sb.Append("/ItalicAngle ").Append(italicAngle.ToString(CultureInfo.InvariantCulture));
@@ -627,7 +627,7 @@ namespace org.dorterex.font
 			sb.Append("/Descent ").Append(scale(descent));
 			sb.Append("/CapHeight ").Append(scale(capHeight));
 			sb.Append("/StemV ").Append(stemV);
-			sb.Append("/FontFile2 ").Append(fontFileObject).Append(" 0 R>>");
+			sb.Append("/FontFile2 ").Append(fontFileObject).Append(" 0 R");
 			return sb.ToString();
 		}
 		
@@ -638,7 +638,7 @@ namespace org.dorterex.font
 		public virtual System.String getCIDFontType2(int fontDescriptorObject, Hashtable usedGlyphs, System.String registry, System.String ordering)
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			sb.Append("<</Type/Font/Subtype/CIDFontType2/BaseFont/").Append(BaseFont);
+			sb.Append("/Type/Font/Subtype/CIDFontType2/BaseFont/").Append(BaseFont);
 			sb.Append("/CIDSystemInfo<</Registry ").Append(registry).Append("/Ordering ").Append(ordering).Append("/Supplement 0>>");
 			sb.Append("/FontDescriptor ").Append(fontDescriptorObject).Append(" 0 R");
 			sb.Append("/DW ").Append(getGlyphWidth(0));
@@ -660,7 +660,7 @@ namespace org.dorterex.font
 			}
 			if (glyphs.Length > 0)
 				sb.Append(']');
-			sb.Append("]/CIDToGIDMap/Identity>>");
+			sb.Append("]/CIDToGIDMap/Identity");
 			return sb.ToString();
 		}
 		
@@ -692,7 +692,7 @@ namespace org.dorterex.font
 		/// </summary>
 		public virtual System.String getFontBaseType(int cidFontObject, int toUnicodeObject)
 		{
-			return "<</Type/Font/Subtype/Type0/BaseFont/" + BaseFont + "/Encoding/Identity-H/DescendantFonts[" + cidFontObject + " 0 R]/ToUnicode " + toUnicodeObject + " 0 R>>";
+			return "/Type/Font/Subtype/Type0/BaseFont/" + BaseFont + "/Encoding/Identity-H/DescendantFonts[" + cidFontObject + " 0 R]/ToUnicode " + toUnicodeObject + " 0 R";
 		}
 	}
 }

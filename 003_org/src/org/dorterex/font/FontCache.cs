@@ -497,7 +497,7 @@ namespace org.dorterex.font
 								fStyle |= FontStyle.Bold;
 							if (fontFace.IndexOf("-italic") > 0)
 								fStyle |= FontStyle.Italic;
-							newF = new Font(pfc.Families[it], 36, fStyle);
+							newF = new Font(pfc.Families[it].Name, 36, fStyle); // by name: libgdiplus gives no metrics for private families
 							if (debugOn)
 							System.Console.Error.WriteLine("----------------- found match from font name mapping for " + fontFace + " : " + workingFontFace);
 							break;
@@ -511,7 +511,7 @@ namespace org.dorterex.font
 							fStyle |= FontStyle.Bold;
 						if (fontFace.IndexOf("-italic") > 0)
 							fStyle |= FontStyle.Italic;
-						newF = new Font(pfc.Families[pfc.Families.Length - 1], 36, fStyle);
+						newF = new Font(pfc.Families[pfc.Families.Length - 1].Name, 36, fStyle);
 						if (debugOn)
 						System.Console.Error.WriteLine("-----------------*NOT* found match from font name mapping for " + fontFace + " so using " + newF.FontFamily.Name);
 					}

@@ -876,7 +876,7 @@ namespace org.dorterex.elbevio.pdf
 			if (shouldEmbedFonts())
 			{
 				text = "PD4Font-" + font.Name.ToLower();
-				org.dorterex.font.TrueType tTF = org.dorterex.font.FontCache.getTTF(font.Name.ToLower());
+				org.dorterex.font.TrueType tTF = org.dorterex.font.FontCache.getTTF(font);
 				if (tTF != null)
 				{
 					PD4FontMeta pD4FontMeta = lookupTrueTypeFont(font, tTF);
@@ -1002,8 +1002,8 @@ namespace org.dorterex.elbevio.pdf
 							this.WriteLine(stringBuilder.ToString());
 							int num2 = this.makeNewObject().objectNumber;
 							stringBuilder = PD4IOBase.startObject(num2);
-							string text2 = "<001B004D00320045>";
-							string text3 = "<00200010>";
+							string text2 = "Adobe";
+							string text3 = "Identity";
 							if (this.encryptor != null)
 							{
 								byte[] bytes = SupportClass.getBytes(text2);
@@ -1019,8 +1019,8 @@ namespace org.dorterex.elbevio.pdf
 							}
 							else
 							{
-								text2 = "1";
-								text3 = "1";
+								text2 = "(" + text2 + ")";
+								text3 = "(" + text3 + ")";
 							}
 							fontDescriptor = tt.getCIDFontType2(num, hashtable, text2, text3);
 							stringBuilder.Append(fontDescriptor);
