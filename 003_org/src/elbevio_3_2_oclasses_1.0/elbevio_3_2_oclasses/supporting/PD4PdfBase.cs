@@ -1411,7 +1411,7 @@ namespace org.dorterex.elbevio.pdf
 					writeFlags += 65536;
 					string buttonCaption = "Reset";
 					string jsRoutine = "reset";
-					if (options != null)
+					if (options != null && options.Count > 0) // InputElement passes an empty list when the form has no action
 					{
 						buttonCaption = (string) options[0];
 						if (buttonCaption == null)

@@ -260,6 +260,9 @@ namespace org.dorterex.html.doc
 			if (OffsetX <= 0)
 			{
 				OffsetX = LeftMargin + LeftBorder;
+			}
+			if (OffsetY <= 0)
+			{
 				OffsetY = TopMargin + TopBorder;
 			}
 			x += OffsetX;

@@ -465,7 +465,7 @@ namespace org.dorterex.elbevio
             }
             in_Renamed = isr;
             out_Renamed = os;
-            encoding = isr.CurrentEncoding.EncodingName;
+            encoding = isr.CurrentEncoding.WebName;
 
             doRender();
         }
@@ -517,7 +517,7 @@ namespace org.dorterex.elbevio
                 throw new System.ArgumentException("base_ is null"); // NOI18N
             }
             this.base_ = base_Renamed;
-            encoding = isr.CurrentEncoding.EncodingName;
+            encoding = isr.CurrentEncoding.WebName;
             render(isr, os);
 
         }

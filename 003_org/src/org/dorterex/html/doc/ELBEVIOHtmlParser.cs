@@ -1378,7 +1378,7 @@ namespace org.dorterex.html.doc
 				{
 					System.IO.StreamReader sr = new System.IO.StreamReader(stream);
 					this.streamReader = sr;
-					encoding = sr.CurrentEncoding.EncodingName;
+					encoding = sr.CurrentEncoding.WebName;
 				}
 				else
 				{
@@ -1409,6 +1409,7 @@ namespace org.dorterex.html.doc
                         try
                         {
                             streamReader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
+                            streamReader = new System.IO.StreamReader(streamReader.BaseStream, SupportClass.getEncoding(suggestedEncoding));
                         }
                         catch (System.IO.IOException)
                         {

@@ -569,7 +569,7 @@ namespace org.dorterex.elbevio.pdf
 			bool flag = false;
 			if (newPageSize != null)
 			{
-				SupportClass.Tokenizer tokenizer = new SupportClass.Tokenizer(newPageSize, " ");
+				SupportClass.Tokenizer tokenizer = new SupportClass.Tokenizer(newPageSize, "x "); // "WxH" as Document.getInitialPageSize gives it
 				if (tokenizer.HasMoreTokens())
 				{
 					string value = tokenizer.NextToken();
