@@ -535,7 +535,7 @@ namespace org.dorterex.html.doc.view
 			}
 			else
 			{
-				FontStyle style = FontStyle.Regular;
+				FontStyle style = fm.Font.Style; // the face's own style, plus what is emulated
 				if (fm.EmulateBold)
 				{
 					style |= FontStyle.Bold;
