@@ -587,7 +587,7 @@ namespace org.dorterex.html.doc.view
 				}
 				if (it.start)
 				{
-					System.String name = ce.getAttributeValue(HtmlAttribute.NAME, null, false);
+					System.String name = ce.getAttributeValue(org.dorterex.html.doc.css.CssConstants.ANCHOR_NAME, null, false);
 					if (name != null)
 					{
 						g.addDestination(ptop, name);

@@ -345,7 +345,7 @@ namespace org.dorterex.html.doc
 		{
 			get
 			{
-				return getAttributeValue(HtmlAttribute.NAME, null, true);
+				return getAttributeValue(org.dorterex.html.doc.css.CssConstants.ANCHOR_TITLE, null, true); // the keys CssUtil gives an anchor's attributes
 			}
 		}
 
@@ -353,7 +353,7 @@ namespace org.dorterex.html.doc
 		{
 			get
 			{
-				return getAttributeValue(HtmlAttribute.HREF, null, true);
+				return getAttributeValue(org.dorterex.html.doc.css.CssConstants.ANCHOR_HREF, null, true);
 			}
 		}
 
@@ -361,7 +361,7 @@ namespace org.dorterex.html.doc
 		{
 			get
 			{
-				return getAttributeValue(HtmlAttribute.ID, null, true);
+				return getAttributeValue(org.dorterex.html.doc.css.CssConstants.ANCHOR_NAME, null, true);
 			}
 		}
 
