@@ -58,7 +58,7 @@ namespace Elbevio.Tests
         }
 
         /// <summary>The page content of the Flate streams that inflate (encrypted ones do not).</summary>
-        private static string Contents(byte[] pdf)
+        internal static string Contents(byte[] pdf)
         {
             var sb = new StringBuilder();
             foreach (Match m in Regex.Matches(Encoding.Latin1.GetString(pdf), "stream\r?\n(.*?)\r?\nendstream", RegexOptions.Singleline))
@@ -69,6 +69,9 @@ namespace Elbevio.Tests
                     sb.Append(new StreamReader(z, Encoding.Latin1).ReadToEnd());
                 }
                 catch (InvalidDataException)
+                {
+                }
+                catch (IOException) // ZLibException: a stream of another filter (an ASCIIHex image mask)
                 {
                 }
             }

@@ -41,7 +41,7 @@ namespace org.dorterex.html.doc
 			}
 
 			// Pagebreaking for PDF
-			if (g is PD4Device)
+			if (this.Document.PdfGeneration) // g is always a PD4Device: bitmap mode has no pages to break
 			{
 				int curr_y = getIntAttributeValue(z.gb(507449955), - 1, false);
 				if (curr_y > 0 && g.fitsTheCurrentPage(y + 1, curr_y))

@@ -27,6 +27,7 @@ namespace org.dorterex.elbevio.pdf
 
         public ArrayList multiLayoutAndPaint(Document doc, int pageWidth, int pageHeight, bool debug)
         {
+            doc.layout(pageWidth);
             PD4Device d = new PD4Device(pageWidth, pageHeight, doc.Height, 0);
             int pageIndex = 0;
             int total_offset = 0;
@@ -51,6 +52,7 @@ namespace org.dorterex.elbevio.pdf
 
         public Bitmap layoutAndPaint(Document doc, int width, int hx, bool debug)
         {
+            doc.layout(width);
             int height = doc.Height;
             if (hx > 0)
             {

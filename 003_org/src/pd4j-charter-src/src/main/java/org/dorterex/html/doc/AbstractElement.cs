@@ -1178,7 +1178,7 @@ namespace org.dorterex.html.doc
 			}
 
 			int space = 1;
-			if (g is PD4Device)
+			if (Document.PdfGeneration) // g is always a PD4Device; Java told the PDF device apart by its type
 			{
 				space = 0;
 			}
