@@ -315,7 +315,7 @@ namespace org.dorterex.html.doc
 			{
 				try
 				{
-					documentBase = new System.Uri("src/dummyPath");
+					documentBase = new System.Uri(System.IO.Path.GetFullPath("src/dummyPath")); // a dummy base: a relative Uri cannot be made
 				}
 				catch (System.UriFormatException)
 				{
