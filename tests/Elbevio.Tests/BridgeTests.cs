@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using ElbevioBridge;
+using ElbevioNet;
+using Xunit;
+
+namespace Elbevio.Tests
+{
+    /// <summary>The stand-in bridge on a free port of 127.0.0.1, with ElbevioNet pointed at it.</summary>
+    public sealed class StandInBridge : IDisposable
+    {
+        private readonly BridgeServer _server = BridgeServer.Start(0);
+
+        public StandInBridge()
+        {
+            Bridge.Shutdown();
+            Bridge.Configure(o => o.Server = "tcp://127.0.0.1:" + _server.Port);
+        }
+
+        public void Dispose()
+        {
+            Bridge.Shutdown();
+            _server.Dispose();
+        }
+    }
+
+    public class BridgeTests : IClassFixture<StandInBridge>
+    {
+        private static string HtmlFile(string html)
+        {
+            var path = Path.Combine(Path.GetTempPath(), "elbevio-bridge-" + Guid.NewGuid().ToString("N") + ".html");
+            File.WriteAllText(path, html);
+            return path;
+        }
+
+        [Fact]
+        public void AnHtmlFileBecomesAPdfThroughPdfHtmlToPdf()
+        {
+            var path = HtmlFile("<html><body><h1>Bridge</h1><table border=\"1\"><tr><td>one</td><td>two</td></tr></table></body></html>");
+
+            var pdf = Encoding.Latin1.GetString(Pdf.HtmlToPdf(path, PageSize.A4));
+
+            Assert.StartsWith("%PDF-", pdf);
+            Assert.Contains("%%EOF", pdf);
+        }
+
+        [Fact]
+        public void AnHtmlStringBecomesPngPages()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<html><body><p>page one</p></body></html>");
+
+            var pages = elbevio.RenderPng();
+
+            Assert.NotEmpty(pages);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, pages[0][..4]);
+        }
+
+        [Fact]
+        public void TheRuntimeIsTheEnginesVersionInDemoModeAndRefusesEveryLicence()
+        {
+            Assert.Equal(org.dorterex.elbevio.ELBEVIO.Version, ELBEVIO.GetVersion());
+            var elbevio = new ELBEVIO("any licence");
+            Assert.True(elbevio.IsDemoMode());
+            Assert.False(elbevio.ApplyLicense("x"));
+            Assert.True(elbevio.IsDemoMode());
+        }
+
+        [Fact]
+        public void AJavaExceptionComesBackAsJavaExceptionWithItsClass()
+        {
+            var error = Assert.Throws<JavaException>(() => Java.Class("java.net.URL").New("no-protocol"));
+
+            Assert.Equal("java.net.MalformedURLException", error.JavaClass);
+            Assert.True(error.IsInstanceOf("java.io.IOException"));
+            Assert.Contains("no protocol", error.JavaMessage);
+        }
+
+        [Fact]
+        public void TheThreeTwoFourRuntimeHasNoLayoutEnginesAndNoMarkdown()
+        {
+            Assert.False(Runtime.HasLayoutEngines);
+
+            var error = Assert.Throws<InvalidOperationException>(() => new ELBEVIO().WriteMarkdown());
+
+            Assert.Contains("4.2.0", error.Message);
+            Assert.Equal("java.lang.NoSuchMethodException", Assert.IsType<JavaException>(error.InnerException).JavaClass);
+        }
+
+        [Fact]
+        public void JavaObjectsAreReachedThroughJavaClassAndCall()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "page.html");
+
+            var file = Java.Class("java.io.File").New(path);
+            var url = (JavaObject)((JavaObject)file.Call("toURI")).Call("toURL");
+
+            Assert.Equal("java.net.URL", url.JavaClassName);
+            Assert.Equal(new Uri(path).AbsoluteUri, url.ToString());
+            Assert.True(url.IsInstanceOf("java.io.Serializable"));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static (int, WeakReference) AFileNobodyKeeps()
+        {
+            var file = Java.Class("java.io.File").New("kept-nowhere");
+            var handle = (int)typeof(JavaObject).GetProperty("Handle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(file);
+            return (handle, new WeakReference(file));
+        }
+
+        private static object ToStringOf(int handle) => Bridge.Default.Request(new Dictionary<string, object>
+        {
+            ["op"] = "call", ["ref"] = handle, ["method"] = "toString", ["args"] = Array.Empty<object>()
+        });
+
+        [Fact]
+        public void ReleasedHandlesAreSentWithTheNextRequest()
+        {
+            var (handle, file) = AFileNobodyKeeps();
+            Assert.Equal("kept-nowhere", ToStringOf(handle));
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            Assert.False(file.IsAlive);
+            Assert.Equal("java.lang.IllegalArgumentException", Assert.Throws<JavaException>(() => ToStringOf(handle)).JavaClass);
+        }
+
+        [Fact]
+        public void ShutdownClosesTheConnectionAndTheNextCallOpensAFreshOne()
+        {
+            var before = Bridge.Default;
+            var file = Java.Class("java.io.File").New("before");
+
+            Bridge.Shutdown();
+
+            Assert.False(Bridge.IsStarted);
+            Assert.Throws<BridgeException>(() => file.ToString());
+            Assert.Equal("after", Java.Class("java.io.File").New("after").ToString());
+            Assert.NotSame(before, Bridge.Default);
+        }
+
+        [Fact]
+        public void ProxiesCallBackIntoDotNet()
+        {
+            var runs = 0;
+            Java.Proxy("java.lang.Runnable", _ => { runs++; }).Call("run");
+            Assert.Equal(1, runs);
+
+            Assert.Equal("from .NET", Java.Proxy("java.util.concurrent.Callable", _ => "from .NET").Call("call"));
+
+            var failing = Java.Proxy("java.util.concurrent.Callable", new Func<IList<object>, object>(_ => throw new InvalidOperationException("refused")));
+            Assert.Contains("refused", Assert.Throws<JavaException>(() => failing.Call("call")).JavaMessage);
+        }
+    }
+}
