@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace ElbevioBridge
 {
@@ -58,7 +59,11 @@ namespace ElbevioBridge
 
         internal static object Invoke(object target, string method, IList<object> args)
         {
-            return target is JavaProxy proxy ? proxy.Invoke(method, args) : Call(target.GetType(), target, method, args);
+            if (target is JavaProxy proxy) return proxy.Invoke(method, args);
+            // Object.toString: the class name and the identity hash
+            if (method == "toString" && args.Count == 0 && target.GetType().GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object))
+                return NameOf(target) + "@" + RuntimeHelpers.GetHashCode(target).ToString("x");
+            return Call(target.GetType(), target, method, args);
         }
 
         private static object Call(Type type, object target, string method, IList<object> args)
