@@ -1,5 +1,4 @@
 using System;
-using libsvg;
 
 namespace org.dorterex.svg.parser {
 	
