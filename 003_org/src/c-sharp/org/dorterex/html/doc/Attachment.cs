@@ -1,12 +1,12 @@
 using System;
 using System.Collections;
-using Org.Dorterex.Cache;
-using Org.Dorterex.Html;
-using Org.Dorterex.Html.Doc.View;
-using Org.Dorterex.Html.Util;
-using Org.Dorterex.Elbevio;
-using Org.Dorterex.Elbevio.Pdf;
-namespace Org.Dorterex.Html.Doc
+using org.dorterex.cache;
+using org.dorterex.html;
+using org.dorterex.html.doc.view;
+using org.dorterex.html.util;
+using org.dorterex.elbevio;
+using org.dorterex.elbevio.pdf;
+namespace org.dorterex.html.doc
 {
 	public class Attachment : BlockElement
 	{
@@ -58,7 +58,7 @@ namespace Org.Dorterex.Html.Doc
 					char ch = icon[i];
 					if (!System.Char.IsLetterOrDigit(ch))
 					{
-						icon = icon.JSubstring(0, i);
+						icon = icon.Substring(0, i);
 						break;
 					}
 				}
@@ -83,7 +83,7 @@ namespace Org.Dorterex.Html.Doc
 							}
 							else
 							{
-								img = Org.Dorterex.Html.Util.Base64.decode(content.JSubstring(pos + 1));
+								img = System.Convert.FromBase64String(content.Substring(pos + 1));
 							}
 						}
 						else
@@ -265,7 +265,7 @@ namespace Org.Dorterex.Html.Doc
 								break;
 							}
 						}
-						attachDescription = pp.JSubstring(i).ToString();
+						attachDescription = pp.Substring(i).ToString();
 					}
 					PD4Device x1 = g;
 					System.Drawing.Rectangle r;

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using org.w3c.css.sac;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc.css
 {
 	/// <summary>
@@ -39,6 +40,12 @@ namespace org.dorterex.html.doc.css
 			{
 				owner = a;
 				rules = new ArrayList();
+			}
+
+			// the rules read (Declarations and ImportDirectives), as parseStyleSheet returns them
+			internal ArrayList __nd70a6688c973d9321966a33b()
+			{
+				return rules;
 			}
 
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using com.steadystate.css.parser;
 using org.w3c.css.sac;
+using z=org.dorterex.elbevio.Localizer;
 namespace org.dorterex.html.doc.css
 {
 	/// <summary>
@@ -24,6 +25,11 @@ namespace org.dorterex.html.doc.css
 		
 		public CssUtil()
 		{
+		}
+		
+		static CssUtil()
+		{
+			doStatic_conversions(); // FONT_SIZE_NAMES / FONT_SIZE_STEPS are read directly, not only through COLOR_MAP
 		}
 		
 		private static System.Object convertToSACValue(LexicalUnit t, double scaleFactor)
