@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -43,9 +44,35 @@ namespace Elbevio.Tests
             var path = HtmlFile("<html><body><h1>Bridge</h1><table border=\"1\"><tr><td>one</td><td>two</td></tr></table></body></html>");
 
             var pdf = Encoding.Latin1.GetString(Pdf.HtmlToPdf(path, PageSize.A4));
+            File.Delete(path);
 
             Assert.StartsWith("%PDF-", pdf);
             Assert.Contains("%%EOF", pdf);
+        }
+
+        [Fact]
+        public void PageSizeMarginsAndTitleGoToTheEngine()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<p>letter</p>");
+            elbevio.SetPageSize(PageSize.LETTER);
+            elbevio.SetPageMargins(new PageMargins(72, 36, 36, 36));
+            elbevio.SetDocumentTitle("Bridge title");
+
+            var pdf = Encoding.Latin1.GetString(elbevio.WritePDF());
+
+            Assert.Contains("/MediaBox[0 0 612 792]", pdf);
+            Assert.Contains(Convert.ToHexString(Encoding.ASCII.GetBytes("Bridge title")), pdf, StringComparison.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void APasswordWithPermissionsEncryptsThePdf()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<p>secret</p>");
+            elbevio.SetPermissions("password", Constants.AllowPrint);
+
+            Assert.Contains("/Encrypt", Encoding.Latin1.GetString(elbevio.WritePDF()));
         }
 
         [Fact]
@@ -58,6 +85,9 @@ namespace Elbevio.Tests
 
             Assert.NotEmpty(pages);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, pages[0][..4]);
+            // 640 pixels wide (the html width), as high as an A4 page of that width
+            Assert.Equal(640, BinaryPrimitives.ReadInt32BigEndian(pages[0].AsSpan(16)));
+            Assert.Equal(640 * 842 / 595, BinaryPrimitives.ReadInt32BigEndian(pages[0].AsSpan(20)));
         }
 
         [Fact]
