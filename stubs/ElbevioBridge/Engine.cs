@@ -138,8 +138,7 @@ namespace ElbevioBridge
                 if (source.Encoding != null) parser.Encoding = source.Encoding;
                 var document = parser.buildDocument();
                 document.layout(_htmlWidth);
-                // the page's printable height in HTML pixels (predictPageHeight measures it from the page width)
-                var pageHeight = (int)((_pageSize.Height - _insets.X - _insets.Height) / EngineElbevio.predictScale(_insets, _pageSize, _htmlWidth));
+                var pageHeight = EngineElbevio.predictPageHeight(_insets, _pageSize, _htmlWidth);
                 var images = new List<byte[]>();
                 foreach (Bitmap page in new ImageWriter().multiLayoutAndPaint(document, _htmlWidth, pageHeight, false))
                 {

@@ -1725,7 +1725,7 @@ namespace org.dorterex.elbevio
         /// </summary>
         public static int predictPageHeight(System.Drawing.Rectangle pageInsets, System.Drawing.Size pageSize, int userSpace)
         {
-            int width = pageSize.Width - pageInsets.X - pageInsets.Height;
+            int width = pageSize.Height - pageInsets.X - pageInsets.Height;
             if (width < 1)
             {
                 width = 1;
