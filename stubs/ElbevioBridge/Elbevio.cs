@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using org.dorterex.elbevio.pdf;
 
 namespace ElbevioBridge
 {
@@ -188,14 +189,14 @@ namespace ElbevioBridge
 
         public const string PNG24 = "PNG24";
 
-        // the user access permissions of a PDF's standard security handler (the /P bits)
-        public const int AllowDegradedPrint = 4;
-        public const int AllowModify = 8;
-        public const int AllowCopy = 16;
-        public const int AllowAnnotate = 32;
-        public const int AllowFillingForms = 256;
-        public const int AllowContentExtraction = 512;
-        public const int AllowAssembly = 1024;
-        public const int AllowPrint = AllowDegradedPrint | 2048;
+        // the user access permissions: the engine's own bits
+        public const int AllowDegradedPrint = PD4Constants.AllowDegradedPrint;
+        public const int AllowModify = PD4Constants.AllowModify;
+        public const int AllowCopy = PD4Constants.AllowCopy;
+        public const int AllowAnnotate = PD4Constants.AllowAnnotate;
+        public const int AllowFillingForms = PD4Constants.AllowFillingForms;
+        public const int AllowContentExtraction = PD4Constants.AllowContentExtraction;
+        public const int AllowAssembly = PD4Constants.AllowAssembly;
+        public const int AllowPrint = PD4Constants.AllowPrint;
     }
 }
