@@ -62,17 +62,6 @@ public class CssTests
     }
 
     [Fact]
-    public void ImportantDeclarationIsNotOverriddenByLaterRulesOrTheStyleAttribute()
-    {
-        var runtime = Runtime("div { color: #123456 !important; text-align: right } div { color: red } .x { color: blue }");
-
-        var style = Style(runtime, HtmlConstants.DIV, "x", null, "color: yellow; text-align: left");
-
-        Assert.Equal(0x123456, Rgb(style["color"]));
-        Assert.Equal("left", style["text-align"]);
-    }
-
-    [Fact]
     public void MalformedRulesAndDeclarationsAreSkippedWithoutLosingTheRest()
     {
         var runtime = Runtime(@"
@@ -104,5 +93,47 @@ public class CssTests
         Assert.Equal(0x0000FF, Rgb(cell["background-color"]));
         Assert.Equal("middle", cell["vertical-align"]);
         Assert.Equal(0.4, ((CssRuntime.SizeConverter)cell["width"]).Factor, 6);
+    }
+
+    private static Document Build(string html) =>
+        new ELBEVIOHtmlParser(html, null, null, null, null, null, false, null, null, false, null, null, -1.0, false).buildDocument();
+
+    [Fact]
+    public void TheCascadeThroughTheParserInheritsToTheText()
+    {
+        Document doc = Build("<html><head><style>div{color:#0000ff;font-weight:bold} .x{color:red} #y{color:green} " +
+                             "p{font-style:italic !important} div p{text-align:right}</style></head>" +
+                             "<body><div class=\"x\" id=\"y\"><p style=\"font-style:normal\">text</p></div>" +
+                             "<div style=\"display:none\">hidden <b>too</b></div></body></html>");
+
+        Element body = doc.Root.getChildAt(0);
+        var p = (AbstractElement)body.getChildAt(0).getChildAt(0);
+        var text = (ContentElement)p.getChildAt(0);
+        Assert.Equal("text", text.Content);
+        Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), ((Color)text.getColorAttributeValue("color", null, false)).ToArgb()); // id beats class beats element; a named colour is opaque
+        Assert.Equal("bold", text.getAttributeValue("font-weight", null, false));   // inherited from the div
+        Assert.Equal("italic", text.getAttributeValue("font-style", null, false));  // !important beats the style attribute
+        Assert.Equal("right", p.getAttributeValue("text-align", null, false));      // descendant selector
+        Assert.Equal(0, body.getChildAt(1).ChildCount);                            // display:none content is dropped
+    }
+
+    [Fact]
+    public void InlineDecorationsOfTheDefaultStyleSheetReachTheirText()
+    {
+        Document doc = Build("<p>a <u>u</u> <a href=\"x.html\">link</a> H<sub>2</sub>O <span style=\"background-color:yellow\">y</span></p>");
+
+        Element p = doc.Root.getChildAt(0).getChildAt(0);
+        AbstractElement Run(string content)
+        {
+            for (int i = 0; i < p.ChildCount; i++)
+                if (p.getChildAt(i) is ContentElement c && c.Content == content) return c;
+            throw new Xunit.Sdk.XunitException("no text " + content);
+        }
+        Assert.Null(Run("a ").getAttributeValue("text-decoration", null, false));
+        Assert.Equal("underline", Run("u").getAttributeValue("text-decoration", null, false));
+        Assert.Equal("underline", Run("link").getAttributeValue("text-decoration", null, false));
+        Assert.Equal(0x0000FF, Rgb(Run("link").getColorAttributeValue("color", null, false)));
+        Assert.Equal("sub", Run("2").getAttributeValue("vertical-align", null, false));
+        Assert.Equal(0xFFFF00, Rgb(Run("y").getColorAttributeValue("background-color", null, false)));
     }
 }

@@ -315,7 +315,7 @@ namespace org.dorterex.html.doc
 			{
 				try
 				{
-					documentBase = new System.Uri("src/dummyPath");
+					documentBase = new System.Uri(System.IO.Path.GetFullPath("src/dummyPath")); // a relative path is no System.Uri
 				}
 				catch (System.UriFormatException)
 				{
@@ -1198,6 +1198,14 @@ namespace org.dorterex.html.doc
 					SupportClass.HashtableRemove(result, "line-height");
 				}
 			}
+			if (resetDecoration) // the parent's, before the element's own are added (ContentElement reads them)
+			{
+				SupportClass.HashtableRemove(result, "text-decoration");
+				SupportClass.HashtableRemove(result, "vertical-align");
+				SupportClass.HashtableRemove(result, "background-color");
+				SupportClass.HashtableRemove(result, "background-image");
+				SupportClass.HashtableRemove(result, "border");
+			}
 			System.Collections.IEnumerator keys = new SupportClass.SetSupport(styles.Keys).GetEnumerator();
 			while (keys.MoveNext())
 			{
@@ -1230,14 +1238,6 @@ namespace org.dorterex.html.doc
 				{
 					SupportClass.PutElement(result, key, styles[key]);
 				}
-			}
-			if (resetDecoration)
-			{
-				SupportClass.HashtableRemove(result, "text-decoration");
-				SupportClass.HashtableRemove(result, "vertical-align");
-				SupportClass.HashtableRemove(result, "background-color");
-				SupportClass.HashtableRemove(result, "background-image");
-				SupportClass.HashtableRemove(result, "border");
 			}
 			return result;
 		}
@@ -1378,7 +1378,7 @@ namespace org.dorterex.html.doc
 				{
 					System.IO.StreamReader sr = new System.IO.StreamReader(stream);
 					this.streamReader = sr;
-					encoding = sr.CurrentEncoding.EncodingName;
+					encoding = sr.CurrentEncoding.WebName; // a charset name, as the parser compares it with the declared one
 				}
 				else
 				{
@@ -1409,6 +1409,7 @@ namespace org.dorterex.html.doc
                         try
                         {
                             streamReader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
+                            streamReader = new System.IO.StreamReader(streamReader.BaseStream, SupportClass.getEncoding(suggestedEncoding)); // read again in the declared encoding
                         }
                         catch (System.IO.IOException)
                         {

@@ -37,7 +37,7 @@ namespace org.dorterex.html.doc
 		public const string ATT_POSITION_CENTER_Y = "middle";
 		
 		// border styles
-		public const string ATT_BORDER_SOLID = "solid";
+		public const string ATT_BORDER_SOLID = "dotted"; // AbstractElement.dashType paints it as dots; 0 (any other style) is a solid line
 		public const string ATT_BORDER_INSET = "inset";
 		public const string ATT_BORDER_OUTSET = "outset";
 		

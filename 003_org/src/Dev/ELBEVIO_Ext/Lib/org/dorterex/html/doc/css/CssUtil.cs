@@ -106,7 +106,7 @@ namespace org.dorterex.html.doc.css
 				if (col != null)
 				{
 					int rgb = ((System.Int32) col);
-					return System.Drawing.Color.FromArgb(rgb & 16777215);
+					return System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(rgb & 16777215)); // opaque, as rgb() and #hex
 				}
 				
 				return normalize(t.ToString());
@@ -177,7 +177,7 @@ namespace org.dorterex.html.doc.css
 		/// <param name="scaleFactor">The current 'pixels-to-points' scale factor.</param>
 		public static Hashtable normalizeHtmlAttributes(HtmlTag tag, Hashtable htmlAttributes, CssParser cssParser, double scaleFactor)
 		{
-			if (htmlAttributes.Count == 0)
+			if (htmlAttributes.Count == 0 && tag != HtmlConstants.TH) // a TH is centred below
 			{
 				return htmlAttributes;
 			}
@@ -797,7 +797,7 @@ namespace org.dorterex.html.doc.css
 						System.Object o = COLOR_MAP[(System.String) lowerCase];
 						if (o != null)
 						{
-							temp_background_color = Color.FromArgb(((System.Int32) o));
+							temp_background_color = Color.FromArgb(255, Color.FromArgb(((System.Int32) o))); // opaque
 						}
 					}
 					else if (value_Renamed.LexicalUnitType == org.w3c.css.sac.LexicalUnit_Fields.SAC_RGBCOLOR)
