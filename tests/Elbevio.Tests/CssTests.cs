@@ -69,7 +69,8 @@ public class CssTests
             div..broken { color: blue }
             div { text-align: right; color: ; nonsense here; letter-spacing: 4px }
             @media all { div { word-spacing: 2px } }
-            @media aural { div { word-spacing: 99px; text-indent: 99px } }
+            @media screen, aural { div { word-spacing: 99px; text-indent: 99px } }
+            @media print { div { font-variant: small-caps } }
             div { font-style: italic }");
 
         var style = Style(runtime, HtmlConstants.DIV, "broken", null, "color: green; !bad; text-indent: 5px");
@@ -79,6 +80,7 @@ public class CssTests
         Assert.Equal(4, style["letter-spacing"]);
         Assert.Equal(2, style["word-spacing"]);
         Assert.Equal("italic", style["font-style"]);
+        Assert.Equal("small-caps", style["font-variant"]);                 // print media rules apply, screen ones not
         Assert.Equal(5, style["text-indent"]);
     }
 

@@ -35,10 +35,10 @@ namespace org.dorterex.elbevio
 			{507499993, "right"},
 			{507500009, "action"}, // a form's action and method are inherited text keys: the form's buttons read them
 			{507500026, "method"},
-			// CssParser: the media a style sheet is read for
+			// CssParser: the media a style sheet is read for (print, as ELBEVIOHtmlParser takes only print style sheet links)
 			{507499907, "pdf"},
 			{507499917, "all"},
-			{507499924, "screen"},
+			{507499924, "print"},
 			// CssRuntime: messages, cache keys, BOM/comment marks, pseudo classes, the collapsed-table rule
 			{507478452, " "},
 			{507499941, "]"},
