@@ -90,11 +90,16 @@ public class CssTests
         var runtime = Runtime("td { background-color: #0000ff }");
 
         var cell = Style(runtime, HtmlConstants.TD, null, null, null,
-            new Hashtable { { "bgcolor", "#ff0000" }, { "valign", "center" }, { "width", "40%" } });
+            new Hashtable { { "bgcolor", "#ff0000" }, { "valign", "center" }, { "width", "40%" }, { "nowrap", "" } });
 
         Assert.Equal(0x0000FF, Rgb(cell["background-color"]));
         Assert.Equal("middle", cell["vertical-align"]);
         Assert.Equal(0.4, ((CssRuntime.SizeConverter)cell["width"]).Factor, 6);
+        Assert.Equal("nowrap", cell["white-space"]);                        // a bare <td nowrap>
+
+        var font = Style(runtime, HtmlConstants.FONT, null, null, null, new Hashtable { { "face", "Arial, Helvetica" }, { "color", "red" } });
+        Assert.Equal(new[] { "Arial", "Helvetica" }, (string[])font["font-family"]);
+        Assert.Equal(Color.Red.ToArgb(), ((Color)font["color"]).ToArgb());
     }
 
     private static Document Build(string html) =>

@@ -188,7 +188,7 @@ namespace org.dorterex.html.doc.css
 			{				
 				System.String atrname = ((System.String) it.Current);
 				System.String atrval = ((System.String) htmlAttributes[atrname]);
-				if (atrval.Length == 0)
+				if (atrval.Length == 0 && !atrname.Equals(z.gb(507503426))) // a bare nowrap (<td nowrap>) is handled below
 				{
 					SupportClass.PutElement(new_attrs, atrname, atrval);
 					continue;
@@ -390,7 +390,7 @@ namespace org.dorterex.html.doc.css
 						System.String[] facenames = new System.String[st.Count];
 						for (int i = 0; i < facenames.Length && st.HasMoreTokens(); i++)
 						{
-							facenames[i] = normalize(st.NextToken());
+							facenames[i] = normalize(st.NextToken().Trim()); // "Arial, Helvetica": no blank before a name
 						}
 						SupportClass.PutElement(new_attrs, z.gb(507499589), facenames);
 					}
