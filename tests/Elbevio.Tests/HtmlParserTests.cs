@@ -48,13 +48,14 @@ public class HtmlParserTests
     [Fact]
     public void BuildDocumentRepairsBrokenMarkup()
     {
-        // no html/head/body, an end tag that closes nothing, a <b> left open across </p>, a row without </tr>
-        Document doc = Build("Intro</div><p>one <b>bold</p><table><tr><td>x</td></table>");
+        // no html/head/body, an end tag that closes nothing, a <b> left open across </p>, a row without </tr>,
+        // options without </option>
+        Document doc = Build("Intro</div><p>one <b>bold</p><table><tr><td>x</td></table><select><option>a<option selected>b</select>");
 
         Element body = doc.Root.getChildAt(0);
         Assert.Same(HtmlConstants.HTML, doc.Root.Tag);
         Assert.Same(HtmlConstants.BODY, body.Tag);
-        Assert.Equal(3, body.ChildCount);
+        Assert.Equal(4, body.ChildCount);
         Assert.Equal("Intro", ((ContentElement)Child(body, 0)).Content);
         Element p = Child(body, 1);
         Assert.Same(HtmlConstants.P, p.Tag);
@@ -63,6 +64,9 @@ public class HtmlParserTests
         Element table = Child(body, 2);
         Assert.Same(HtmlConstants.TABLE, table.Tag);
         Assert.Equal("x", Text(table.getChildAt(0).getChildAt(0)));
+        Element select = Child(body, 3);
+        Assert.Equal(2, select.ChildCount);                    // the second <option> closes the first
+        Assert.Same(HtmlConstants.OPTION, select.getChildAt(1).Tag);
     }
 
     [Fact]

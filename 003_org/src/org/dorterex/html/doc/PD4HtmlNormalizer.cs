@@ -220,6 +220,7 @@ namespace org.dorterex.html.doc
 								}
 							}
 							
+							parentTag = (Tag) SupportClass.VectorLastElement((System.Collections.ArrayList) tagStack); // the repairs above may have closed it
 							if (tag.empty || hTag.Empty)
 							{
 								EndTag end = new EndTag(hTag);
