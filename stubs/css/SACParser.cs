@@ -334,8 +334,8 @@ namespace com.steadystate.css.parser
 					LexicalUnit args = Peek.type == T.RParen ? null : Expr();
 					SkipWS();
 					Expect(T.RParen);
-					bool rgb = t.text.Equals("rgb", StringComparison.OrdinalIgnoreCase);
-					return new LexicalUnit(rgb ? F.SAC_RGBCOLOR : F.SAC_FUNCTION, 0, rgb ? null : t.text, null) { Parameters = args };
+					if (t.text.Equals("rgb", StringComparison.OrdinalIgnoreCase)) return RgbColor(args);
+					return new LexicalUnit(F.SAC_FUNCTION, 0, t.text, null) { Parameters = args };
 			}
 			throw Error("value expected at " + t.text);
 		}
@@ -362,7 +362,34 @@ namespace com.steadystate.css.parser
 			if ((hex.Length != 3 && hex.Length != 6) || !int.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out int v))
 				throw Error("not a colour: #" + hex);
 			if (hex.Length == 3) v = ((v >> 8) * 17) << 16 | (((v >> 4) & 15) * 17) << 8 | (v & 15) * 17;
-			LexicalUnit r = Int(v >> 16), g = Int((v >> 8) & 255), b = Int(v & 255);
+			return Rgb(v >> 16, (v >> 8) & 255, v & 255);
+		}
+
+		/// <summary>rgb(r, g, b) of numbers or percentages, as the same colour of integers 0-255; anything else is an error
+		/// (the declaration is dropped).</summary>
+		private LexicalUnit RgbColor(LexicalUnit args)
+		{
+			var v = new int[3];
+			for (int i = 0; i < 3; i++)
+			{
+				if (args == null || (args.LexicalUnitType != F.SAC_INTEGER && args.LexicalUnitType != F.SAC_REAL && args.LexicalUnitType != F.SAC_PERCENTAGE))
+					throw Error("rgb() takes three numbers");
+				double x = args.LexicalUnitType == F.SAC_PERCENTAGE ? args.FloatValue * 255.0 / 100 : args.FloatValue;
+				v[i] = (int)Math.Round(Math.Clamp(x, 0, 255), MidpointRounding.AwayFromZero);
+				args = args.NextLexicalUnit;
+				if (i < 2)
+				{
+					if (args == null || args.LexicalUnitType != F.SAC_OPERATOR_COMMA) throw Error("rgb() takes three numbers");
+					args = args.NextLexicalUnit;
+				}
+			}
+			if (args != null) throw Error("rgb() takes three numbers");
+			return Rgb(v[0], v[1], v[2]);
+		}
+
+		private static LexicalUnit Rgb(int red, int green, int blue)
+		{
+			LexicalUnit r = Int(red), g = Int(green), b = Int(blue);
 			r.NextLexicalUnit = Comma(g);
 			g.NextLexicalUnit = Comma(b);
 			return new LexicalUnit(F.SAC_RGBCOLOR, 0, null, null) { Parameters = r };

@@ -68,6 +68,7 @@ public class CssTests
             div { color: red }
             div..broken { color: blue }
             div { text-align: right; color: ; nonsense here; letter-spacing: 4px }
+            div { background-color: rgb(); text-transform: uppercase; color: rgb(10, 20) }
             @media all { div { word-spacing: 2px } }
             @media screen, aural { div { word-spacing: 99px; text-indent: 99px } }
             @media print { div { font-variant: small-caps } }
@@ -78,6 +79,8 @@ public class CssTests
         Assert.Equal(0x008000, Rgb(style["color"]));
         Assert.Equal("right", style["text-align"]);
         Assert.Equal(4, style["letter-spacing"]);
+        Assert.Equal("uppercase", style["text-transform"]);
+        Assert.Null(style["background-color"]);
         Assert.Equal(2, style["word-spacing"]);
         Assert.Equal("italic", style["font-style"]);
         Assert.Equal("small-caps", style["font-variant"]);                 // print media rules apply, screen ones not
