@@ -220,7 +220,8 @@ namespace org.dorterex.html.doc
 								}
 							}
 							
-							parentTag = (Tag) SupportClass.VectorLastElement((System.Collections.ArrayList) tagStack); // the repairs above may have closed it
+							if (tagStack.Count > 0) // the repairs above may have closed it (all of it for a stray <html>)
+								parentTag = (Tag) SupportClass.VectorLastElement((System.Collections.ArrayList) tagStack);
 							if (tag.empty || hTag.Empty)
 							{
 								EndTag end = new EndTag(hTag);
