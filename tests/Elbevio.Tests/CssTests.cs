@@ -130,7 +130,7 @@ public class CssTests
     [Fact]
     public void InlineDecorationsOfTheDefaultStyleSheetReachTheirText()
     {
-        Document doc = Build("<p>a <u>u</u> <a href=\"x.html\">link</a> H<sub>2</sub>O <span style=\"background-color:yellow\">y</span></p>");
+        Document doc = Build("<p style=\"background-color:red\">a <u>u</u> <a href=\"x.html\">link</a> H<sub>2</sub>O <span style=\"background-color:yellow\">y</span></p>");
 
         Element p = doc.Root.getChildAt(0).getChildAt(0);
         AbstractElement Run(string content)
@@ -140,6 +140,7 @@ public class CssTests
             throw new Xunit.Sdk.XunitException("no text " + content);
         }
         Assert.Null(Run("a ").getAttributeValue("text-decoration", null, false));
+        Assert.Null(Run("a ").getColorAttributeValue("background-color", null, false));   // the block paints its own background
         Assert.Equal("underline", Run("u").getAttributeValue("text-decoration", null, false));
         Assert.Equal("underline", Run("link").getAttributeValue("text-decoration", null, false));
         Assert.Equal(0x0000FF, Rgb(Run("link").getColorAttributeValue("color", null, false)));

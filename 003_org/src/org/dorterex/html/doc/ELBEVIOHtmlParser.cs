@@ -1239,6 +1239,10 @@ namespace org.dorterex.html.doc
 					SupportClass.PutElement(result, key, styles[key]);
 				}
 			}
+			if (resetDecoration && tag != null && tag.isBlock())
+			{
+				SupportClass.HashtableRemove(result, "background-color"); // a block paints its own background, not behind each text run
+			}
 			return result;
 		}
 
