@@ -12,7 +12,8 @@ namespace Elbevio.Tests;
 
 /// <summary>The style cascade, driven the way ELBEVIOHtmlParser drives it: a &lt;style&gt; section goes to
 /// CssRuntime.parseStyle, each tag's attributes through CssUtil.normalizeHtmlAttributes and then
-/// CssRuntime.getStyle with the tag's class, id and style attribute.</summary>
+/// CssRuntime.getStyle with the tag's class, id and style attribute; then through ELBEVIOHtmlParser itself, down to the
+/// text runs that inherit the styles.</summary>
 public class CssTests
 {
     private static CssRuntime Runtime(string css)
