@@ -315,7 +315,7 @@ namespace org.dorterex.html.doc
 			{
 				try
 				{
-					documentBase = new System.Uri(System.IO.Path.GetFullPath("src/dummyPath")); // a relative path is no System.Uri
+					documentBase = new System.Uri(System.IO.Path.GetFullPath("src/dummyPath")); // a dummy base: a relative Uri cannot be made
 				}
 				catch (System.UriFormatException)
 				{
@@ -1382,7 +1382,7 @@ namespace org.dorterex.html.doc
 				{
 					System.IO.StreamReader sr = new System.IO.StreamReader(stream);
 					this.streamReader = sr;
-					encoding = sr.CurrentEncoding.WebName; // a charset name, as the parser compares it with the declared one
+					encoding = sr.CurrentEncoding.WebName;
 				}
 				else
 				{
@@ -1413,7 +1413,7 @@ namespace org.dorterex.html.doc
                         try
                         {
                             streamReader.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
-                            streamReader = new System.IO.StreamReader(streamReader.BaseStream, SupportClass.getEncoding(suggestedEncoding)); // read again in the declared encoding
+                            streamReader = new System.IO.StreamReader(streamReader.BaseStream, SupportClass.getEncoding(suggestedEncoding));
                         }
                         catch (System.IO.IOException)
                         {

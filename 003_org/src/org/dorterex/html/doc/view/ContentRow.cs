@@ -535,7 +535,7 @@ namespace org.dorterex.html.doc.view
 			}
 			else
 			{
-				FontStyle style = FontStyle.Regular;
+				FontStyle style = fm.Font.Style; // the face's own style, plus what is emulated
 				if (fm.EmulateBold)
 				{
 					style |= FontStyle.Bold;
@@ -587,7 +587,7 @@ namespace org.dorterex.html.doc.view
 				}
 				if (it.start)
 				{
-					System.String name = ce.getAttributeValue(HtmlAttribute.NAME, null, false);
+					System.String name = ce.getAttributeValue(org.dorterex.html.doc.css.CssConstants.ANCHOR_NAME, null, false);
 					if (name != null)
 					{
 						g.addDestination(ptop, name);
