@@ -12,7 +12,8 @@ namespace Elbevio.Tests;
 
 /// <summary>The style cascade, driven the way ELBEVIOHtmlParser drives it: a &lt;style&gt; section goes to
 /// CssRuntime.parseStyle, each tag's attributes through CssUtil.normalizeHtmlAttributes and then
-/// CssRuntime.getStyle with the tag's class, id and style attribute.</summary>
+/// CssRuntime.getStyle with the tag's class, id and style attribute; then through ELBEVIOHtmlParser itself, down to the
+/// text runs that inherit the styles.</summary>
 public class CssTests
 {
     private static CssRuntime Runtime(string css)
@@ -62,25 +63,16 @@ public class CssTests
     }
 
     [Fact]
-    public void ImportantDeclarationIsNotOverriddenByLaterRulesOrTheStyleAttribute()
-    {
-        var runtime = Runtime("div { color: #123456 !important; text-align: right } div { color: red } .x { color: blue }");
-
-        var style = Style(runtime, HtmlConstants.DIV, "x", null, "color: yellow; text-align: left");
-
-        Assert.Equal(0x123456, Rgb(style["color"]));
-        Assert.Equal("left", style["text-align"]);
-    }
-
-    [Fact]
     public void MalformedRulesAndDeclarationsAreSkippedWithoutLosingTheRest()
     {
         var runtime = Runtime(@"
             div { color: red }
             div..broken { color: blue }
             div { text-align: right; color: ; nonsense here; letter-spacing: 4px }
+            div { background-color: rgb(); text-transform: uppercase; color: rgb(10, 20) }
             @media all { div { word-spacing: 2px } }
-            @media aural { div { word-spacing: 99px; text-indent: 99px } }
+            @media screen, aural { div { word-spacing: 99px; text-indent: 99px } }
+            @media print { div { font-variant: small-caps } }
             div { font-style: italic }");
 
         var style = Style(runtime, HtmlConstants.DIV, "broken", null, "color: green; !bad; text-indent: 5px");
@@ -88,8 +80,11 @@ public class CssTests
         Assert.Equal(0x008000, Rgb(style["color"]));
         Assert.Equal("right", style["text-align"]);
         Assert.Equal(4, style["letter-spacing"]);
+        Assert.Equal("uppercase", style["text-transform"]);
+        Assert.Null(style["background-color"]);
         Assert.Equal(2, style["word-spacing"]);
         Assert.Equal("italic", style["font-style"]);
+        Assert.Equal("small-caps", style["font-variant"]);                 // print media rules apply, screen ones not
         Assert.Equal(5, style["text-indent"]);
     }
 
@@ -99,10 +94,58 @@ public class CssTests
         var runtime = Runtime("td { background-color: #0000ff }");
 
         var cell = Style(runtime, HtmlConstants.TD, null, null, null,
-            new Hashtable { { "bgcolor", "#ff0000" }, { "valign", "center" }, { "width", "40%" } });
+            new Hashtable { { "bgcolor", "#ff0000" }, { "valign", "center" }, { "width", "40%" }, { "nowrap", "" } });
 
         Assert.Equal(0x0000FF, Rgb(cell["background-color"]));
         Assert.Equal("middle", cell["vertical-align"]);
         Assert.Equal(0.4, ((CssRuntime.SizeConverter)cell["width"]).Factor, 6);
+        Assert.Equal("nowrap", cell["white-space"]);                        // a bare <td nowrap>
+
+        var font = Style(runtime, HtmlConstants.FONT, null, null, null, new Hashtable { { "face", "Arial, Helvetica" }, { "color", "red" } });
+        Assert.Equal(new[] { "Arial", "Helvetica" }, (string[])font["font-family"]);
+        Assert.Equal(Color.Red.ToArgb(), ((Color)font["color"]).ToArgb());
+    }
+
+    private static Document Build(string html) =>
+        new ELBEVIOHtmlParser(html, null, null, null, null, null, false, null, null, false, null, null, -1.0, false).buildDocument();
+
+    [Fact]
+    public void TheCascadeThroughTheParserInheritsToTheText()
+    {
+        Document doc = Build("<html><head><style>div{color:#0000ff;font-weight:bold} .x{color:red} #y{color:green} " +
+                             "p{font-style:italic !important} div p{text-align:right}</style></head>" +
+                             "<body><div class=\"x\" id=\"y\"><p style=\"font-style:normal\">text</p></div>" +
+                             "<div style=\"display:none\">hidden <b>too</b></div></body></html>");
+
+        Element body = doc.Root.getChildAt(0);
+        var p = (AbstractElement)body.getChildAt(0).getChildAt(0);
+        var text = (ContentElement)p.getChildAt(0);
+        Assert.Equal("text", text.Content);
+        Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), ((Color)text.getColorAttributeValue("color", null, false)).ToArgb()); // id beats class beats element; a named colour is opaque
+        Assert.Equal("bold", text.getAttributeValue("font-weight", null, false));   // inherited from the div
+        Assert.Equal("italic", text.getAttributeValue("font-style", null, false));  // !important beats the style attribute
+        Assert.Equal("right", p.getAttributeValue("text-align", null, false));      // descendant selector
+        Assert.Equal(0, body.getChildAt(1).ChildCount);                            // display:none content is dropped
+    }
+
+    [Fact]
+    public void InlineDecorationsOfTheDefaultStyleSheetReachTheirText()
+    {
+        Document doc = Build("<p style=\"background-color:red\">a <u>u</u> <a href=\"x.html\">link</a> H<sub>2</sub>O <span style=\"background-color:yellow\">y</span></p>");
+
+        Element p = doc.Root.getChildAt(0).getChildAt(0);
+        AbstractElement Run(string content)
+        {
+            for (int i = 0; i < p.ChildCount; i++)
+                if (p.getChildAt(i) is ContentElement c && c.Content == content) return c;
+            throw new Xunit.Sdk.XunitException("no text " + content);
+        }
+        Assert.Null(Run("a ").getAttributeValue("text-decoration", null, false));
+        Assert.Null(Run("a ").getColorAttributeValue("background-color", null, false));   // the block paints its own background
+        Assert.Equal("underline", Run("u").getAttributeValue("text-decoration", null, false));
+        Assert.Equal("underline", Run("link").getAttributeValue("text-decoration", null, false));
+        Assert.Equal(0x0000FF, Rgb(Run("link").getColorAttributeValue("color", null, false)));
+        Assert.Equal("sub", Run("2").getAttributeValue("vertical-align", null, false));
+        Assert.Equal(0xFFFF00, Rgb(Run("y").getColorAttributeValue("background-color", null, false)));
     }
 }

@@ -1198,6 +1198,14 @@ namespace org.dorterex.html.doc
 					SupportClass.HashtableRemove(result, "line-height");
 				}
 			}
+			if (resetDecoration) // the parent's, before the element's own are added (ContentElement reads them)
+			{
+				SupportClass.HashtableRemove(result, "text-decoration");
+				SupportClass.HashtableRemove(result, "vertical-align");
+				SupportClass.HashtableRemove(result, "background-color");
+				SupportClass.HashtableRemove(result, "background-image");
+				SupportClass.HashtableRemove(result, "border");
+			}
 			System.Collections.IEnumerator keys = new SupportClass.SetSupport(styles.Keys).GetEnumerator();
 			while (keys.MoveNext())
 			{
@@ -1231,13 +1239,9 @@ namespace org.dorterex.html.doc
 					SupportClass.PutElement(result, key, styles[key]);
 				}
 			}
-			if (resetDecoration)
+			if (resetDecoration && tag != null && tag.isBlock())
 			{
-				SupportClass.HashtableRemove(result, "text-decoration");
-				SupportClass.HashtableRemove(result, "vertical-align");
-				SupportClass.HashtableRemove(result, "background-color");
-				SupportClass.HashtableRemove(result, "background-image");
-				SupportClass.HashtableRemove(result, "border");
+				SupportClass.HashtableRemove(result, "background-color"); // a block paints its own background, not behind each text run
 			}
 			return result;
 		}

@@ -106,7 +106,7 @@ namespace org.dorterex.html.doc.css
 				if (col != null)
 				{
 					int rgb = ((System.Int32) col);
-					return System.Drawing.Color.FromArgb(rgb & 16777215);
+					return System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(rgb & 16777215)); // opaque, as rgb() and #hex
 				}
 				
 				return normalize(t.ToString());
@@ -177,7 +177,7 @@ namespace org.dorterex.html.doc.css
 		/// <param name="scaleFactor">The current 'pixels-to-points' scale factor.</param>
 		public static Hashtable normalizeHtmlAttributes(HtmlTag tag, Hashtable htmlAttributes, CssParser cssParser, double scaleFactor)
 		{
-			if (htmlAttributes.Count == 0)
+			if (htmlAttributes.Count == 0 && tag != HtmlConstants.TH) // a TH is centred below
 			{
 				return htmlAttributes;
 			}
@@ -188,7 +188,7 @@ namespace org.dorterex.html.doc.css
 			{				
 				System.String atrname = ((System.String) it.Current);
 				System.String atrval = ((System.String) htmlAttributes[atrname]);
-				if (atrval.Length == 0)
+				if (atrval.Length == 0 && !atrname.Equals(z.gb(507503426))) // a bare nowrap (<td nowrap>) is handled below
 				{
 					SupportClass.PutElement(new_attrs, atrname, atrval);
 					continue;
@@ -390,7 +390,7 @@ namespace org.dorterex.html.doc.css
 						System.String[] facenames = new System.String[st.Count];
 						for (int i = 0; i < facenames.Length && st.HasMoreTokens(); i++)
 						{
-							facenames[i] = normalize(st.NextToken());
+							facenames[i] = normalize(st.NextToken().Trim()); // "Arial, Helvetica": no blank before a name
 						}
 						SupportClass.PutElement(new_attrs, z.gb(507499589), facenames);
 					}
@@ -797,7 +797,7 @@ namespace org.dorterex.html.doc.css
 						System.Object o = COLOR_MAP[(System.String) lowerCase];
 						if (o != null)
 						{
-							temp_background_color = Color.FromArgb(((System.Int32) o));
+							temp_background_color = Color.FromArgb(255, Color.FromArgb(((System.Int32) o))); // opaque
 						}
 					}
 					else if (value_Renamed.LexicalUnitType == org.w3c.css.sac.LexicalUnit_Fields.SAC_RGBCOLOR)
