@@ -105,7 +105,7 @@ namespace org.dorterex.elbevio
 			{507501932, "table { border-collapse: separate }\n"},
 			{507502064, "caption { margin: 0px }\n"},
 			{507501982, "th { font-weight: bold }\n"},
-			{507501997, "td, th { padding: 1px }\n"},
+			{507501997, ""}, // no padding rule for td/th: TableElement gives the cells the cellpadding of their table (1px if none)
 			{507502201, "hr { margin-top: 0.5em; margin-bottom: 0.5em }\n"},
 			{507502086, "form { margin-bottom: 1em }\n"},
 			{507502297, "fieldset { margin-left: 2px; margin-right: 2px; padding: 0.35em 0.63em 0.75em 0.63em; border-width: 2px; border-style: groove }\n"},

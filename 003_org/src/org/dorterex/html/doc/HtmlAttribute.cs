@@ -27,8 +27,8 @@ namespace org.dorterex.html.doc
 		public const string BACKGROUND = "background-color";
 		public const string BGCOLOR = "bgcolor";
 		
-		/// <summary> the border width of a table (its border attribute)</summary>
-		public const string BORDER = "border";
+		/// <summary> the border width of a table (its border attribute, which CssUtil keeps as CssConstants.TABLE_BORDER)</summary>
+		public const string BORDER = org.dorterex.html.doc.css.CssConstants.TABLE_BORDER;
 		
 		public const string MARGIN = "margin";
 		public const string MARGIN_TOP = "margin-top";

@@ -28,9 +28,9 @@ namespace org.dorterex.html.doc
 		// attribute names and values the table layout reads
 		private const string explicitTableBorders = "collapse";
 		private const string collapseAttribute = "border-collapse";
-		private const string HARD_WIDTH = "width";
+		private const string CELLPADDING = "cellpadding";
 		private const string HARD_HEIGHT = "height";
-		private const string STRING_VALIGN = "valign";
+		private const string STRING_VALIGN = HtmlAttribute.VERTICAL_ALIGN; // CssUtil keeps the valign attribute as vertical-align
 		private const string PDTEXT = "middle";
 		private const string STRING_CENTER = "center";
 		private const string STRING_TOP = "top";
@@ -433,7 +433,7 @@ namespace org.dorterex.html.doc
 				}
 			}
 			
-			int th = getIntAttributeValue(HARD_WIDTH, - 1, false);
+			int th = getIntAttributeValue(CELLPADDING, 1, false);
 			ArrayList[] cols = new ArrayList[cellGrid.Length];
 			int i, j;
 			for (i = 0; i < cellGrid.Length; i++)
@@ -447,6 +447,12 @@ namespace org.dorterex.html.doc
 						if (i > 0 && tce == cellGrid[i - 1][j])
 							continue;
 						setCollapsedBorder(tce, cellGrid, i, j, th);
+					}
+					else if (!tce.BordersInit)
+					{
+						// the cellpadding of the table, unless the cell's style gives a padding
+						tce.setPaddings(th, th, th, th);
+						tce.initBorders(tce, false);
 					}
 					
 					int k = j;

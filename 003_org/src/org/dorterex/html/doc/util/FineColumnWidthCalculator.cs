@@ -14,6 +14,8 @@ namespace org.dorterex.html.doc.util
 		private ArrayList[] cols;
 		private TableCellElement[][] cellGrid;
 		private ColumnWidthCalculator calculator;
+		private int columnsCount;
+		private int cellSpacing;
 		
 		/// <param name="cols">for each row, the cells that start in it</param>
 		/// <param name="cellGrid">the cell of each row and column</param>
@@ -29,6 +31,8 @@ namespace org.dorterex.html.doc.util
 		{
 			this.cols = cols;
 			this.cellGrid = cellGrid;
+			this.columnsCount = columnsCount;
+			this.cellSpacing = cellSpacing;
 			int specified = Math.Max(0, width - 2 * cellSpacing);
 			int limit = Math.Max(0, parentWidth - horizontalMargins - tableChromeHorizontal - 2 * cellSpacing);
 			calculator = new ColumnWidthCalculator(columnsCount, specified, limit, cellSpacing, autoWidth, mode);
@@ -44,9 +48,15 @@ namespace org.dorterex.html.doc.util
 			
 		}
 		
-		/// <summary>Turns the measures of the cells into rules and works out the column borders.</summary>
+		/// <summary>Turns the measures of the cells into rules and works out the column borders.
+		/// The minimal and maximal widths of the cells that span several columns are shared out among those
+		/// columns (in proportion to their maximal widths) so that the spanned columns grow together.</summary>
 		public virtual void  balanceColumnWidths()
 		{
+			long[] cmin = new long[columnsCount];
+			long[] cmax = new long[columnsCount];
+			bool[] sized = new bool[columnsCount];
+			ArrayList spans = new ArrayList();
 			for (int i = 0; i < cols.Length; i++)
 			{
 				TableCellElement[] row = cellGrid[i];
@@ -73,18 +83,92 @@ namespace org.dorterex.html.doc.util
 						calculator.addProportionRule(j, k + 1, wc.Factor, insets);
 					}
 					// content that cannot overflow keeps the cell at least as wide as it
-					if (hardWidth > 0)
+					int max = hardWidth > 0?Math.Max(hardWidth, tce.MinWidth):tce.MaxWidth;
+					calculator.addMaxWidthRule(j, k + 1, max);
+					calculator.addMinWidthRule(j, k + 1, tce.MinWidth);
+					if (j == k)
 					{
-						calculator.addMaxWidthRule(j, k + 1, Math.Max(hardWidth, tce.MinWidth));
+						cmin[j] = Math.Max(cmin[j], tce.MinWidth);
+						cmax[j] = Math.Max(cmax[j], max);
+						sized[j] |= hardWidth > 0 || (wc != null && !wc.FontDependent);
 					}
 					else
 					{
-						calculator.addMaxWidthRule(j, k + 1, tce.MaxWidth);
+						spans.Add(new long[]{k - j, j, k, tce.MinWidth, max});
 					}
-					calculator.addMinWidthRule(j, k + 1, tce.MinWidth);
+				}
+			}
+			// narrow spans first: the wider ones then see the columns they already widened
+			spans.Sort(new SpanComparer());
+			for (int s = 0; s < spans.Count; s++)
+			{
+				long[] sp = (long[]) spans[s];
+				int j = (int) sp[1], k = (int) sp[2];
+				share(cmin, cmax, sized, j, k, sp[3]);
+				share(cmax, cmax, sized, j, k, sp[4]);
+			}
+			for (int j = 0; j < columnsCount; j++)
+			{
+				if (cmax[j] > 0 || cmin[j] > 0)
+				{
+					calculator.addMaxWidthRule(j, j + 1, Math.Max(cmin[j], cmax[j]));
+					calculator.addMinWidthRule(j, j + 1, cmin[j]);
 				}
 			}
 			calculator.recompute();
+		}
+		
+		/// <summary>Widens the columns j..k so that together (with the spacing between them) they take width:
+		/// the extra goes to the columns without a width of their own, in proportion to their maximal widths.</summary>
+		private void  share(long[] widths, long[] weights, bool[] sized, int j, int k, long width)
+		{
+			long have = (k - j) * (long) cellSpacing;
+			for (int c = j; c <= k; c++)
+			{
+				have += widths[c];
+			}
+			long extra = width - have;
+			if (extra <= 0)
+			{
+				return ;
+			}
+			bool anyFree = false;
+			for (int c = j; c <= k; c++)
+			{
+				anyFree |= !sized[c];
+			}
+			long total = 0;
+			int n = 0;
+			for (int c = j; c <= k; c++)
+			{
+				if (!anyFree || !sized[c])
+				{
+					total += weights[c];
+					n++;
+				}
+			}
+			long given = 0;
+			int last = - 1;
+			for (int c = j; c <= k; c++)
+			{
+				if (anyFree && sized[c])
+				{
+					continue;
+				}
+				long part = total > 0?extra * weights[c] / total:extra / n;
+				widths[c] += part;
+				given += part;
+				last = c;
+			}
+			widths[last] += extra - given;
+		}
+		
+		private class SpanComparer : IComparer
+		{
+			public virtual int Compare(object a, object b)
+			{
+				return ((long[]) a)[0].CompareTo(((long[]) b)[0]);
+			}
 		}
 		
 		/// <summary>Outer width of the cell: the columns it spans and the spacing between them.</summary>

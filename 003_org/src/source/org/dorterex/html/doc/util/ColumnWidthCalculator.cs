@@ -22,6 +22,9 @@ namespace org.dorterex.html.doc.util {
 
         private int tableLayoutMode;
 
+        /// <summary>sum of the maximal widths of the columns that have no width of their own</summary>
+        private long freeMaxWidth;
+
         public ColumnWidthCalculator(int columnsCount, int specifiedTableWidth, int widthLimit, int cellspacing,
             bool widthNotSpecified, int mode) {
             borders = new BorderPosition[columnsCount + 1];
@@ -152,6 +155,12 @@ namespace org.dorterex.html.doc.util {
                     allowance = -max;
             }
 
+            freeMaxWidth = 0;
+            for (int i = 1; i < borders.Length; i++) {
+                if (borders[i] != null) {
+                    freeMaxWidth += borders[i].FreeMax;
+                }
+            }
             for (int i = 0; i < borders.Length; i++) {
                 if (borders[i] == null) {
                     borders[i] = new BorderPosition(this, i);
@@ -412,6 +421,27 @@ namespace org.dorterex.html.doc.util {
                 }
             }
 
+            /// <summary>Maximal width of the column left of this border if no width is given to it, else 0.</summary>
+            public virtual long FreeMax {
+                get {
+                    long max = 0;
+                    System.Collections.IEnumerator ruleIter = rules.Values.GetEnumerator();
+                    while (ruleIter.MoveNext()) {
+                        WidthRule rule = (WidthRule)ruleIter.Current;
+                        if (rule.columnIndex != columnIndex - 1) {
+                            continue;
+                        }
+                        if (rule.Type == WidthRule.HARDCODED_WIDTH || rule.Type == WidthRule.PROPORTION) {
+                            return 0;
+                        }
+                        if (rule.Type == WidthRule.MAXIMAL_WIDTH) {
+                            max = rule.width - Enclosing_Instance.cellSpacing;
+                        }
+                    }
+                    return max;
+                }
+            }
+
             public virtual long Position {
                 get {
                     return pos;
@@ -643,6 +673,19 @@ namespace org.dorterex.html.doc.util {
                                         myWidth = Math.Max(myWidth, lmc2);
                                     }
                                 }
+                                else if (W > D) {
+                                    // wider than all the maximal widths: each column gets its maximum, and the columns
+                                    // without a width of their own share the rest in proportion to their maximal widths
+                                    long free = Enclosing_Instance.freeMaxWidth;
+                                    long lWid = maxCWidth;
+                                    if (free <= 0) {
+                                        free = limit - (W - D); // all the columns have widths: they all share
+                                    }
+                                    if (free > 0 && (wCWidth <= 0 || Enclosing_Instance.freeMaxWidth <= 0)) {
+                                        lWid += (long)((double)maxCWidth * (double)(W - D) / free);
+                                    }
+                                    myWidth = Math.Max(myWidth, lWid);
+                                }
                                 else {
                                     long lac = maxCWidth - minCWidth;
                                     if (lac > 0) {
@@ -652,7 +695,7 @@ namespace org.dorterex.html.doc.util {
 
                                     }
                                     else {
-                                        long lWid = (long)(minCWidth + (double)maxCWidth * (double)W / limit);
+                                        long lWid = minCWidth; // the column is as wide as its content can be
                                         myWidth = Math.Max(myWidth, lWid);
                                     }
                                 }
