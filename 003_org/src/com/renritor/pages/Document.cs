@@ -296,8 +296,44 @@ namespace org.dorterex.html.doc
 			}
 			
 		}
+		/// <summary>true if footnotes are painted (FootnoteElement)</summary>
+		virtual public bool FootnoteGeneration
+		{
+			get
+			{
+				return footnoteGeneration;
+			}
+			
+			set
+			{
+				footnoteGeneration = value;
+			}
+			
+		}
+		/// <summary>x of the content box of BODY in document coordinates: footnotes are painted from there</summary>
+		virtual public int LeftBodyMargin
+		{
+			get
+			{
+				if (root == null)
+				{
+					return 0;
+				}
+				for (int i = 0; i < root.ChildCount; i++)
+				{
+					Element e = root.getChildAt(i);
+					if (e.Tag == HtmlConstants.BODY && e is AbstractElement)
+					{
+						return root.OffsetX + ((AbstractElement) e).OffsetX;
+					}
+				}
+				return root.OffsetX;
+			}
+			
+		}
 		
 		private BranchElement root;
+		private bool footnoteGeneration;
 		private System.String title;
 		private System.String encoding;
 		private System.Uri baseUri;
