@@ -696,7 +696,196 @@ namespace org.dorterex.html.doc
 			{
 				floats.paint(x, y, clip, g);
 			}
+			if (Tag == HtmlConstants.LI)
+			{
+				paintListMarker(x, y - valign, g);
+			}
 			drawBorders(x, y - valign, g, Width);
+		}
+		
+		/// <summary>The marker of a list item, left of its first line (list-style-position outside): a disc, circle
+		/// or square, or the number of the item (the list's start, an item's value, the type attribute as
+		/// list-style-type).</summary>
+		private void  paintListMarker(int x, int y, PD4Device g)
+		{
+			int origin = Origin;
+			ContentElement ce = firstContent(this);
+			if (origin < 0 || ce == null)
+			{
+				return ;
+			}
+			int baseline = y - TopMargin - TopBorder - TopPadding + origin;
+			System.String type = getAttributeValue(org.dorterex.html.doc.css.CssConstants.LIST_STYLE_TYPE, null, false);
+			if (type == null && Parent != null)
+			{
+				type = Parent.getAttributeValue(org.dorterex.html.doc.css.CssConstants.LIST_STYLE_TYPE, null, false);
+			}
+			if (type == null)
+			{
+				type = Parent != null && Parent.Tag == HtmlConstants.OL?"decimal":listNesting() > 1?(listNesting() > 2?"square":"circle"):"disc";
+			}
+			if ("none".Equals(type.ToLower()))
+			{
+				return ;
+			}
+			System.Drawing.Color saved = SupportClass.GraphicsManager.manager.GetColor(g);
+			SupportClass.GraphicsManager.manager.SetColor(g, ce.Color);
+			int fs = ce.FontSize;
+			if ("disc".Equals(type.ToLower()) || "circle".Equals(type.ToLower()) || "square".Equals(type.ToLower()))
+			{
+				int d = Math.Max(3, fs / 3);
+				int bx = x - fs / 2 - d;
+				int by = baseline - fs / 3 - d / 2;
+				if ("circle".Equals(type.ToLower()))
+				{
+					g.DrawEllipse(SupportClass.GraphicsManager.manager.GetPen(g), bx, by, d, d);
+				}
+				else if ("square".Equals(type.ToLower()))
+				{
+					g.FillRectangle(SupportClass.GraphicsManager.manager.GetBrush(g), bx, by, d, d);
+				}
+				else
+				{
+					g.FillEllipse(SupportClass.GraphicsManager.manager.GetBrush(g), bx, by, d, d);
+				}
+			}
+			else
+			{
+				System.String text = listNumber(type, listItemNumber()) + ".";
+				if (Document.PdfGeneration)
+				{
+					g.setFont(ce.FontMetrics);
+				}
+				else
+				{
+					SupportClass.GraphicsManager.manager.SetFont(g, ce.Font);
+				}
+				int tx = x - ce.getStringWidth(text) - ce.SpaceWidth;
+				g.DrawString(text, SupportClass.GraphicsManager.manager.GetFont(g), SupportClass.GraphicsManager.manager.GetBrush(g), tx, baseline);
+			}
+			SupportClass.GraphicsManager.manager.SetColor(g, saved);
+		}
+		
+		/// <summary>The first text of the element (the marker takes its font and colour).</summary>
+		private static ContentElement firstContent(BranchElement b)
+		{
+			for (int i = 0; i < b.ChildCount; i++)
+			{
+				Element e = b.getChildAt(i);
+				if (e is ContentElement && ((ContentElement) e).hasVisibleContent())
+				{
+					return (ContentElement) e;
+				}
+				if (e is BlockElement)
+				{
+					ContentElement c = firstContent((BranchElement) e);
+					if (c != null)
+					{
+						return c;
+					}
+				}
+			}
+			return null;
+		}
+		
+		/// <summary>How many lists (UL, OL) hold this item.</summary>
+		private int listNesting()
+		{
+			int n = 0;
+			for (Element e = Parent; e != null; e = e.Parent)
+			{
+				if (e.Tag == HtmlConstants.UL || e.Tag == HtmlConstants.OL)
+				{
+					n++;
+				}
+			}
+			return n;
+		}
+		
+		/// <summary>The number of the item: its value attribute, else the one after the item before it, else the list's start.</summary>
+		private int listItemNumber()
+		{
+			int n = 0;
+			if (Parent is AbstractElement)
+			{
+				n = intValue(((AbstractElement) Parent).getAttributeValue("start", null, false), 1) - 1;
+			}
+			BranchElement list = Parent as BranchElement;
+			for (int i = 0; list != null && i < list.ChildCount; i++)
+			{
+				Element e = list.getChildAt(i);
+				if (e.Tag != HtmlConstants.LI)
+				{
+					continue;
+				}
+				n = intValue(e.getAttributeValue("value", null, false), n + 1);
+				if (e == this)
+				{
+					break;
+				}
+			}
+			return n;
+		}
+		
+		private static int intValue(System.String s, int dflt)
+		{
+			int v;
+			return s != null && System.Int32.TryParse(s.Trim(), out v)?v:dflt;
+		}
+		
+		/// <summary>n as the list-style-type (or HTML type attribute) writes it.</summary>
+		private static System.String listNumber(System.String type, int n)
+		{
+			if ("a".Equals(type) || "lower-alpha".Equals(type.ToLower()) || "lower-latin".Equals(type.ToLower()))
+			{
+				return alpha(n).ToLower();
+			}
+			if ("A".Equals(type) || "upper-alpha".Equals(type.ToLower()) || "upper-latin".Equals(type.ToLower()))
+			{
+				return alpha(n);
+			}
+			if ("i".Equals(type) || "lower-roman".Equals(type.ToLower()))
+			{
+				return roman(n).ToLower();
+			}
+			if ("I".Equals(type) || "upper-roman".Equals(type.ToLower()))
+			{
+				return roman(n);
+			}
+			return "" + n;
+		}
+		
+		private static System.String alpha(int n)
+		{
+			if (n < 1)
+			{
+				return "" + n;
+			}
+			System.String s = "";
+			for (; n > 0; n = (n - 1) / 26)
+			{
+				s = (char) ('A' + (n - 1) % 26) + s;
+			}
+			return s;
+		}
+		
+		private static System.String roman(int n)
+		{
+			if (n < 1 || n > 3999)
+			{
+				return "" + n;
+			}
+			int[] v = new int[]{1000, 900, 500, 400, 100, 90, 50, 40, 10, 9, 5, 4, 1};
+			System.String[] r = new System.String[]{"M", "CM", "D", "CD", "C", "XC", "L", "XL", "X", "IX", "V", "IV", "I"};
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			for (int i = 0; i < v.Length; i++)
+			{
+				for (; n >= v[i]; n -= v[i])
+				{
+					sb.Append(r[i]);
+				}
+			}
+			return sb.ToString();
 		}
 		
 		/// <summary>1..6 for H1..H6, 0 otherwise</summary>
