@@ -510,7 +510,7 @@ namespace org.dorterex.html.doc
 				}
 			}
 			thf.recompute();
-			int tx1 = twf2.TableWidth - LeftBorder - RightBorder;
+			int tx1 = twf2.TableWidth; // the rows span the cells: the content box of the table (the borders are outside it)
 			int tx2 = OffsetX - cellSpacing;
 			int pos = 0;
 			for (int i6 = 0; i6 < ChildCount; i6++)
