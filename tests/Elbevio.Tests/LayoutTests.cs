@@ -93,11 +93,13 @@ namespace Elbevio.Tests
         }
 
         [Fact]
-        public void WideTableSharesTheRestByContentWidthAndKeepsFixedColumns()
+        public void WideTableSharesTheRestByContentWidthAndKeepsFixedAndPercentColumns()
         {
             Document doc = Layout("<html><body style='margin:0'><table id='t' width='100%' cellspacing='0' cellpadding='0'>"
-                + "<tr><td id='x'>xx</td><td id='y'>yyyy yyyy</td><td id='w' width='50'>w</td></tr></table></body></html>", 600);
+                + "<tr><td id='x'>xx</td><td id='y'>yyyy yyyy</td><td id='w' width='50'>w</td></tr></table>"
+                + "<table width='100%' cellspacing='0' cellpadding='0'><tr><td id='q' width='25%'>q</td><td>" + Text + Text + "</td></tr></table></body></html>", 600);
             AbstractElement t = Id(doc, "t"), x = Id(doc, "x"), y = Id(doc, "y"), w = Id(doc, "w");
+            Assert.InRange(Id(doc, "q").Width, 149, 151); // a percentage column keeps it beside text that wraps
             Assert.Equal(600, t.getOuterWidth());
             Assert.Equal(50, w.Width);
             Assert.Equal(600, x.Width + y.Width + w.Width);

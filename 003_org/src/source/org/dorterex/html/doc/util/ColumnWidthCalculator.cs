@@ -545,6 +545,10 @@ namespace org.dorterex.html.doc.util {
                             case WidthRule.HARDCODED_WIDTH:
                             pMin = Math.Max(pMin, rule.width + Enclosing_Instance.borders[rule.columnIndex].Position);
                             break;
+                            case WidthRule.PROPORTION:
+                            // a column with a percentage keeps it, as stretch() does
+                            pMin = Math.Max(pMin, rule.getWidth((int)Enclosing_Instance.tableWidth) + Enclosing_Instance.borders[rule.columnIndex].Position);
+                            break;
                         }
                     }
                 }
