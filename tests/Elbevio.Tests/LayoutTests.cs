@@ -43,21 +43,23 @@ namespace Elbevio.Tests
         private const string Text = "The quick brown fox jumps over the lazy dog and keeps running through the long grass of the field. ";
 
         [Fact]
-        public void NestedBlocksTakeTheirInsetsAndAParagraphWrapsIntoMoreLinesWhenNarrower()
+        public void NestedBlocksTakeTheirInsetsAndMarginsAndAParagraphWrapsIntoMoreLinesWhenNarrower()
         {
             string html = "<html><body style='margin:0'><div id='o' style='margin:10px;border:3px solid black;padding:5px'>"
-                + "<p id='p' style='margin:4px 0;line-height:20px'>" + Text + Text + "</p><div id='i' style='padding:2px'>end</div></div></body></html>";
+                + "<p id='p' style='margin:4px 0;line-height:20px'>" + Text + Text + "</p><div id='i' style='padding:2px'>end</div>"
+                + "<div id='m' style='width:100px;margin:0 auto'>centred</div></div></body></html>";
             Document wide = Layout(html, 600), narrow = Layout(html, 300);
             foreach (Document doc in new[] { wide, narrow })
             {
-                AbstractElement o = Id(doc, "o"), p = Id(doc, "p"), i = Id(doc, "i");
+                AbstractElement o = Id(doc, "o"), p = Id(doc, "p"), i = Id(doc, "i"), m = Id(doc, "m");
                 int width = doc.Root.Width;
                 Assert.Equal(10 + 3 + 5, o.OffsetX);
                 Assert.Equal(width - 2 * (10 + 3 + 5), o.Width);
                 Assert.Equal(4, p.OffsetY);
                 Assert.Equal(0, p.Height % 20); // whole lines of the line-height
                 Assert.Equal(p.getOuterHeight() + 2, i.OffsetY); // the next block starts below the paragraph's margin
-                Assert.Equal(p.getOuterHeight() + i.getOuterHeight(), o.Height);
+                Assert.Equal((o.Width - 100) / 2, m.OffsetX); // auto margins centre a block of a given width
+                Assert.Equal(p.getOuterHeight() + i.getOuterHeight() + m.getOuterHeight(), o.Height);
                 Assert.Equal(o.getOuterHeight(), doc.Height);
             }
             Assert.True(Id(narrow, "p").Height > Id(wide, "p").Height, "the narrower paragraph has more lines");

@@ -188,6 +188,12 @@ namespace org.dorterex.html.doc
 			if (w >= 0)
 			{
 				Width = w;
+				// auto left/right margins of a block with a width: centered, or pushed right (not floats)
+				int rest = pw - w - HorizontalInsets;
+				if (rest > 0 && mode != LAYOUT_PARENT_WIDTH_UNKNOWN && !shrinkToFit(mode) && HtmlValues.ATT_MODE_AUTO.Equals(getAttributeValue(HtmlAttribute.MARGIN_LEFT, null, false)))
+				{
+					OffsetX += HtmlValues.ATT_MODE_AUTO.Equals(getAttributeValue(HtmlAttribute.MARGIN_RIGHT, null, false))?rest / 2:rest;
+				}
 			}
 			else
 			{
