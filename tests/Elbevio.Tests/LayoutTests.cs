@@ -113,12 +113,14 @@ namespace Elbevio.Tests
         public void TableAttributesGiveBordersPaddingAndVerticalAlignment()
         {
             Document doc = Layout("<html><body><table id='t' border='2' cellpadding='6'><tr><td id='h'>1<br>2<br>3</td>"
-                + "<td id='top' valign='top'>t</td><td id='mid'>m</td><td id='bot' style='vertical-align:bottom'>b</td><td id='own' style='padding:0'>o</td></tr></table></body></html>", 640);
+                + "<td id='top' valign='top'>t</td><td id='mid'>m</td><td id='bot' style='vertical-align:bottom'>b</td><td id='own' style='padding:0'>o</td></tr>"
+                + "<tr style='height:40px'><td id='tall'>x</td></tr></table></body></html>", 640);
             AbstractElement t = Id(doc, "t"), h = Id(doc, "h"), own = Id(doc, "own");
             Assert.Equal(2, t.LeftBorder);
             Assert.Equal(1, h.LeftBorder); // border=N draws 1px cell borders
             Assert.Equal(6, h.LeftPadding);
             Assert.Equal(0, own.LeftPadding); // the cell's own style wins over cellpadding
+            Assert.Equal(40, Id(doc, "tall").getOuterHeight()); // the row's height
             // the baseline of the first line: cells of one row, one font; the first cell is three lines high
             int top = ((BlockElement)Id(doc, "top")).Origin, mid = ((BlockElement)Id(doc, "mid")).Origin, bot = ((BlockElement)Id(doc, "bot")).Origin;
             Assert.Equal(((BlockElement)h).Origin, top);

@@ -485,6 +485,12 @@ namespace org.dorterex.html.doc
 			for (int i2 = 0; i2 < ChildCount; i2++)
 			{
 				TableRowElement tr = (TableRowElement) getChildAt(i2);
+				int rowHeight = tr.getIntAttributeValue(HARD_HEIGHT, - 1, false);
+				if (rowHeight > 0)
+				{
+					// the height of a row is the least height of its cells
+					thf.addHeightRule(i2, i2 + 1, rowHeight);
+				}
 				IEnumerator i4 = tr.ChildIterator;
 				while (i4.MoveNext())
 				{
