@@ -425,7 +425,8 @@ namespace org.dorterex.html.doc
 					int rest = Width - leftPad - rightPad - rw.Width;
 					if (rest > 0 && (e.Tag == HtmlConstants.TABLE || isHr) && mode != LAYOUT_PARENT_WIDTH_UNKNOWN)
 					{
-						System.String align = e.getAttributeValue(ALIGN, isHr?org.dorterex.html.doc.css.CssConstants.CENTER:AbstractElement.DEFAULT_ALIGN, false);
+						// (CssUtil keeps the align attribute of HR as its text-align)
+						System.String align = e.getAttributeValue(ALIGN, isHr?e.getAttributeValue(TEXT_ALIGN, org.dorterex.html.doc.css.CssConstants.CENTER, false):AbstractElement.DEFAULT_ALIGN, false);
 						if (!isHr && AbstractElement.DEFAULT_ALIGN.Equals(align))
 						{
 							align = TextAlign;
