@@ -121,6 +121,20 @@ namespace org.dorterex.html.doc.util {
 
                     }
                     tableWidth = Math.Max(tableWidth, (int)(rel * 100.0));
+                    // the columns with a percentage leave the rest of the table to the others: wide enough for
+                    // their maximal widths, within the width available
+                    double percent = 0;
+                    long others = 0;
+                    for (int i = 1; i < borders.Length; i++) {
+                        if (borders[i] != null) {
+                            double prop = borders[i].Proportion;
+                            percent += prop;
+                            others += prop > 0 ? cellSpacing : borders[i].SingleMax;
+                        }
+                    }
+                    if (percent > 0 && percent < 1) {
+                        tableWidth = Math.Max(tableWidth, Math.Min(maxWidth, (long)(others / (1 - percent))));
+                    }
                     if (multiPropRuleExists == false && widthRuleExists == false || maxWidthLayouting) {
                         // no rules exist
                         mode = 2; // as wide as necessary
@@ -418,6 +432,22 @@ namespace org.dorterex.html.doc.util {
                         }
                     }
                     return minPos;
+                }
+            }
+
+            /// <summary>The percentage (0..1) given to the column left of this border, 0 if none.</summary>
+            public virtual double Proportion {
+                get {
+                    WidthRule rule = (WidthRule)rules[WidthRule.PROPORTION + ":" + (columnIndex - 1)];
+                    return rule != null ? rule.proportion : 0;
+                }
+            }
+
+            /// <summary>Maximal width of the column left of this border, with the cell spacing.</summary>
+            public virtual long SingleMax {
+                get {
+                    WidthRule rule = (WidthRule)rules[WidthRule.MAXIMAL_WIDTH + ":" + (columnIndex - 1)];
+                    return rule != null ? rule.width : Enclosing_Instance.cellSpacing;
                 }
             }
 
