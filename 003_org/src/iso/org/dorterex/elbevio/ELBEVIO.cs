@@ -465,7 +465,7 @@ namespace org.dorterex.elbevio
             }
             in_Renamed = isr;
             out_Renamed = os;
-            encoding = isr.CurrentEncoding.EncodingName;
+            encoding = isr.CurrentEncoding.WebName;
 
             doRender();
         }
@@ -517,7 +517,7 @@ namespace org.dorterex.elbevio
                 throw new System.ArgumentException("base_ is null"); // NOI18N
             }
             this.base_ = base_Renamed;
-            encoding = isr.CurrentEncoding.EncodingName;
+            encoding = isr.CurrentEncoding.WebName;
             render(isr, os);
 
         }
@@ -1725,7 +1725,7 @@ namespace org.dorterex.elbevio
         /// </summary>
         public static int predictPageHeight(System.Drawing.Rectangle pageInsets, System.Drawing.Size pageSize, int userSpace)
         {
-            int width = pageSize.Width - pageInsets.X - pageInsets.Height;
+            int width = pageSize.Height - pageInsets.X - pageInsets.Height;
             if (width < 1)
             {
                 width = 1;
