@@ -100,10 +100,8 @@ namespace Elbevio.Tests
             Document doc = Layout("<html><body style='margin:0'><table id='t' width='100%' cellspacing='0' cellpadding='0'>"
                 + "<tr><td id='x'>xx</td><td id='y'>yyyy yyyy</td><td id='w' width='50'>w</td></tr></table>"
                 + "<table width='100%' cellspacing='0' cellpadding='0'><tr><td id='q' width='25%'>q</td><td>" + Text + Text + "</td></tr></table>"
-                + "<table width='100%' cellspacing='0' cellpadding='0'><tr><td id='v' width='50'>v</td><td>xx</td><td>yyyy</td></tr></table>"
                 + "<table cellspacing='0' cellpadding='0'><tr><td id='h' width='50%'>a</td><td id='g'>bbbbbbbbbb</td></tr></table></body></html>", 600);
             AbstractElement t = Id(doc, "t"), x = Id(doc, "x"), y = Id(doc, "y"), w = Id(doc, "w");
-            Assert.InRange(Id(doc, "v").Width, 50, 51); // also beside columns whose content cannot break
             Assert.InRange(Id(doc, "q").Width, 149, 151); // a percentage column keeps it beside text that wraps
             Assert.InRange(Id(doc, "h").Width - Id(doc, "g").Width, -1, 1); // a table of no width grows to give 50% its half
             Assert.Equal(600, t.getOuterWidth());

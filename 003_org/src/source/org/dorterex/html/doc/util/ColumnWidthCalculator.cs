@@ -696,19 +696,14 @@ namespace org.dorterex.html.doc.util {
                                 if (D < 0) {
                                     // column would gain debt
                                     long lmc = maxCWidth;
-                                    // the columns without a width of their own take the extra (as below)
-                                    long share = Enclosing_Instance.freeMaxWidth > 0 ? Enclosing_Instance.freeMaxWidth : -D;
 
-                                    if (wCWidth > 0 && Enclosing_Instance.freeMaxWidth > 0) {
-                                        myWidth = Math.Max(myWidth, maxCWidth);
-                                    }
-                                    else if (lmc > 0) {
+                                    if (lmc > 0) {
                                         // we know max width of the column
-                                        long lWid = (long)(minCWidth + (double)lmc * (double)W / share);
+                                        long lWid = (long)(minCWidth + (double)lmc * (double)W / (-D));
                                         myWidth = Math.Max(myWidth, lWid);
                                     }
                                     else {
-                                        long lmc2 = (long)(minCWidth + (double)maxCWidth * (double)W / share);
+                                        long lmc2 = (long)(minCWidth + (double)maxCWidth * (double)W / (-D));
                                         myWidth = Math.Max(myWidth, lmc2);
                                     }
                                 }
