@@ -22,6 +22,9 @@ namespace org.dorterex.html.doc.util {
 
         private int tableLayoutMode;
 
+        /// <summary>sum of the maximal widths of the columns that have no width of their own</summary>
+        private long freeMaxWidth;
+
         public ColumnWidthCalculator(int columnsCount, int specifiedTableWidth, int widthLimit, int cellspacing,
             bool widthNotSpecified, int mode) {
             borders = new BorderPosition[columnsCount + 1];
@@ -118,6 +121,20 @@ namespace org.dorterex.html.doc.util {
 
                     }
                     tableWidth = Math.Max(tableWidth, (int)(rel * 100.0));
+                    // the columns with a percentage leave the rest of the table to the others: wide enough for
+                    // their maximal widths, within the width available
+                    double percent = 0;
+                    long others = 0;
+                    for (int i = 1; i < borders.Length; i++) {
+                        if (borders[i] != null) {
+                            double prop = borders[i].Proportion;
+                            percent += prop;
+                            others += prop > 0 ? cellSpacing : borders[i].SingleMax;
+                        }
+                    }
+                    if (percent > 0 && percent < 1) {
+                        tableWidth = Math.Max(tableWidth, Math.Min(maxWidth, (long)(others / (1 - percent))));
+                    }
                     if (multiPropRuleExists == false && widthRuleExists == false || maxWidthLayouting) {
                         // no rules exist
                         mode = 2; // as wide as necessary
@@ -152,6 +169,12 @@ namespace org.dorterex.html.doc.util {
                     allowance = -max;
             }
 
+            freeMaxWidth = 0;
+            for (int i = 1; i < borders.Length; i++) {
+                if (borders[i] != null) {
+                    freeMaxWidth += borders[i].FreeMax;
+                }
+            }
             for (int i = 0; i < borders.Length; i++) {
                 if (borders[i] == null) {
                     borders[i] = new BorderPosition(this, i);
@@ -412,6 +435,43 @@ namespace org.dorterex.html.doc.util {
                 }
             }
 
+            /// <summary>The percentage (0..1) given to the column left of this border, 0 if none.</summary>
+            public virtual double Proportion {
+                get {
+                    WidthRule rule = (WidthRule)rules[WidthRule.PROPORTION + ":" + (columnIndex - 1)];
+                    return rule != null ? rule.proportion : 0;
+                }
+            }
+
+            /// <summary>Maximal width of the column left of this border, with the cell spacing.</summary>
+            public virtual long SingleMax {
+                get {
+                    WidthRule rule = (WidthRule)rules[WidthRule.MAXIMAL_WIDTH + ":" + (columnIndex - 1)];
+                    return rule != null ? rule.width : Enclosing_Instance.cellSpacing;
+                }
+            }
+
+            /// <summary>Maximal width of the column left of this border if no width is given to it, else 0.</summary>
+            public virtual long FreeMax {
+                get {
+                    long max = 0;
+                    System.Collections.IEnumerator ruleIter = rules.Values.GetEnumerator();
+                    while (ruleIter.MoveNext()) {
+                        WidthRule rule = (WidthRule)ruleIter.Current;
+                        if (rule.columnIndex != columnIndex - 1) {
+                            continue;
+                        }
+                        if (rule.Type == WidthRule.HARDCODED_WIDTH || rule.Type == WidthRule.PROPORTION) {
+                            return 0;
+                        }
+                        if (rule.Type == WidthRule.MAXIMAL_WIDTH) {
+                            max = rule.width - Enclosing_Instance.cellSpacing;
+                        }
+                    }
+                    return max;
+                }
+            }
+
             public virtual long Position {
                 get {
                     return pos;
@@ -514,6 +574,10 @@ namespace org.dorterex.html.doc.util {
                         switch (rule.Type) {
                             case WidthRule.HARDCODED_WIDTH:
                             pMin = Math.Max(pMin, rule.width + Enclosing_Instance.borders[rule.columnIndex].Position);
+                            break;
+                            case WidthRule.PROPORTION:
+                            // a column with a percentage keeps it, as stretch() does
+                            pMin = Math.Max(pMin, rule.getWidth((int)Enclosing_Instance.tableWidth) + Enclosing_Instance.borders[rule.columnIndex].Position);
                             break;
                         }
                     }
@@ -643,6 +707,19 @@ namespace org.dorterex.html.doc.util {
                                         myWidth = Math.Max(myWidth, lmc2);
                                     }
                                 }
+                                else if (W > D) {
+                                    // wider than all the maximal widths: each column gets its maximum, and the columns
+                                    // without a width of their own share the rest in proportion to their maximal widths
+                                    long free = Enclosing_Instance.freeMaxWidth;
+                                    long lWid = maxCWidth;
+                                    if (free <= 0) {
+                                        free = limit - (W - D); // all the columns have widths: they all share
+                                    }
+                                    if (free > 0 && (wCWidth <= 0 || Enclosing_Instance.freeMaxWidth <= 0)) {
+                                        lWid += (long)((double)maxCWidth * (double)(W - D) / free);
+                                    }
+                                    myWidth = Math.Max(myWidth, lWid);
+                                }
                                 else {
                                     long lac = maxCWidth - minCWidth;
                                     if (lac > 0) {
@@ -652,7 +729,7 @@ namespace org.dorterex.html.doc.util {
 
                                     }
                                     else {
-                                        long lWid = (long)(minCWidth + (double)maxCWidth * (double)W / limit);
+                                        long lWid = minCWidth; // the column is as wide as its content can be
                                         myWidth = Math.Max(myWidth, lWid);
                                     }
                                 }
