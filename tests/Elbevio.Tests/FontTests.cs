@@ -30,5 +30,14 @@ namespace Elbevio.Tests
             Assert.Equal(bold.Tt.convertToHex(text), subset.convertToHex(text));
             Assert.Equal(bold.Tt.getWidth(text), subset.getWidth(text));
         }
+
+        /// <summary>Image output measures with the system font; a trailing space counts, as the text that follows needs it.</summary>
+        [Fact]
+        public void BitmapMetricsCountTrailingSpaces()
+        {
+            var metrics = new PD4FontMetrics(new[] { "Helvetica" }, FontStyle.Regular, 16, false, SupportClass.Context);
+
+            Assert.True(metrics.getStringWidth("some ") > metrics.getStringWidth("some") + 2);
+        }
     }
 }

@@ -11,6 +11,8 @@ namespace org.dorterex.font
 		private System.String fFaceName;
 		private System.Drawing.FontStyle fStyle_Renamed;
 		private System.Drawing.Graphics context;
+		// advance widths as Java's FontMetrics gives them: no padding, trailing spaces counted
+		private static readonly System.Drawing.StringFormat measureFormat = measuringFormat();
 		private bool fEmulateItalic = false;
 		private bool fEmulateBold = false;
 		private System.Drawing.Font font;
@@ -312,6 +314,13 @@ namespace org.dorterex.font
 			
 		}
 		
+		private static System.Drawing.StringFormat measuringFormat()
+		{
+			System.Drawing.StringFormat format = (System.Drawing.StringFormat) System.Drawing.StringFormat.GenericTypographic.Clone();
+			format.FormatFlags |= System.Drawing.StringFormatFlags.MeasureTrailingSpaces;
+			return format;
+		}
+		
 		public virtual double getStringWidth(System.String str)
 		{
 			if (str == null)
@@ -327,7 +336,7 @@ namespace org.dorterex.font
 				}
 				else if (context != null)
 				{
-					SizeF stringBounds = context.MeasureString(str, font);
+					SizeF stringBounds = context.MeasureString(str, font, PointF.Empty, measureFormat);
 					return stringBounds.Width;
 				}
 				else
@@ -384,7 +393,7 @@ namespace org.dorterex.font
 					}
 					else if (context != null)
 					{
-						sizeSummary += context.MeasureString(System.String.Empty + chars[i], font).Width;
+						sizeSummary += context.MeasureString(System.String.Empty + chars[i], font, PointF.Empty, measureFormat).Width;
 					}
 				}
 				else if (chars[i] > 255 || chars[i] < 0)
@@ -434,7 +443,7 @@ namespace org.dorterex.font
 				}
 				else if (context != null)
 				{
-					SizeF stringBounds = context.MeasureString(System.String.Empty + c, font);
+					SizeF stringBounds = context.MeasureString(System.String.Empty + c, font, PointF.Empty, measureFormat);
 					return stringBounds.Width;
 				}
 				else
