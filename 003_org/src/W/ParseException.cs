@@ -1,6 +1,7 @@
 namespace org.dorterex.html.parser {
     using System;
     using System.Text;
+    using Token = org.dorterex.elbevio.pdf.parser.Token;
 
     public class ParseException : System.Exception {
         /// <summary> This constructor is used by the method "generateParseException"

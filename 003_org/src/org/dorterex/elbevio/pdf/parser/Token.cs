@@ -14,6 +14,9 @@ namespace org.dorterex.elbevio.pdf.parser
         /// </summary>
         public string image;
 
+        /// <summary>The line and column where the token starts.</summary>
+        public int beginLine, beginColumn;
+
         /// <summary>
         /// A reference to the next regular (non-special) token from the input
         /// stream.  If this is the last token from the input stream, or if the
