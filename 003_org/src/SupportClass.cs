@@ -303,12 +303,6 @@ public class SupportClass
 		return literal;
 	}
 
-	/// <summary>String.equalsIgnoreCase.</summary>
-	public static bool EqIC(object a, object b)
-	{
-		return a != null && b != null && string.Equals(a.ToString(), b.ToString(), StringComparison.OrdinalIgnoreCase);
-	}
-
 	/// <summary>Character.isWhitespace: Unicode space separators except the non-breaking ones, and the controls
 	/// \t \n \u000B \f \r \u001C-\u001F.</summary>
 	public static bool IsWhiteSpace(char c)
@@ -323,12 +317,6 @@ public class SupportClass
 			return true;
 		}
 		return (c >= '\t' && c <= '\r') || (c >= '\u001C' && c <= '\u001F');
-	}
-
-	/// <summary>Float.parseFloat.</summary>
-	public static float ParseFloat(string s)
-	{
-		return float.Parse(s.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>Float.toString: the shortest decimal that reads back as the value, always with a fraction digit;

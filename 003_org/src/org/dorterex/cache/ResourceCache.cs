@@ -67,35 +67,6 @@ namespace org.dorterex.cache
 			this.debug = debug;
 		}
 
-		public virtual String getTtfDir()
-		{
-			return ttfDir;
-		}
-
-		public virtual String DefaultSerif
-		{
-			get
-			{
-				return defaultSerif;
-			}
-		}
-
-		public virtual String DefaultSansSerif
-		{
-			get
-			{
-				return defaultSansSerif;
-			}
-		}
-
-		public virtual String DefaultMonospace
-		{
-			get
-			{
-				return defaultMonospace;
-			}
-		}
-
 		/// <summary>The bytes of a resource, or null when it cannot be had.</summary>
 		public virtual byte[] getObject(String path)
 		{

@@ -117,31 +117,15 @@ namespace org.dorterex.html.doc
 
 		// tags of element classes that the tag table does not map (nothing creates their elements from HTML yet)
 		public static readonly HtmlTag COL = new HtmlTag("COL", 1, 0, 1, 0, 0, 0);
-		public static readonly HtmlTag SVG = new HtmlTag("SVG", 1, 0, 0, 0, 0, 0);
 		public static readonly HtmlTag FOOTNOTE = new HtmlTag("FOOTNOTE", 1, 0, 0, 0, 0, 0);
 		public static readonly HtmlTag FOOTNOTECAPTION = new HtmlTag("FOOTNOTECAPTION", 1, 0, 0, 0, 0, 0);
 
 		// attribute names
-		public const string TAG_ATTR_ALIGN = "align";
-		public const string TAG_ATTR_NOWRAP = "nowrap";
-		public const string TAG_ATTR_PAGE_BREAK_BEFORE = "page-break-before";
-		public const string TAG_ATTR_PAGE_BREAK_AFTER = "page-break-after";
 		public const string PAGE_BREAK_MODE = "page-break-mode";
 		public const string NOSHADE = "noshade";
-		public const string ENCODING = "encoding";
-		public const string RAWDEBUG = "rawdebug";
 
 		// the line separator of multi-line form values
 		public const string NLAFTEROPEN = "\n";
-
-		// encodings and MIME (included documents)
-		public const string ISO_8859_1 = "ISO-8859-1";
-		public const string ENCODING_ASCII = "US-ASCII";
-		public const string ENCODING_QUOTEDPRINTABLE = "quoted-printable";
-		public const string BASE64 = "base64";
-		public const string MIMETEXTTYPE = "text/";
-		public const string MIMEXHTMLTYPE = "text/html";
-		public const string MIME_CHARSET = "charset=";
 		
 		public static System.Collections.Hashtable tags = new System.Collections.Hashtable();
 		
