@@ -14,7 +14,6 @@ namespace com.steadystate.css.parser
 	/// <summary>A lexical error (the parser itself reports errors as CSSException).</summary>
 	public class TokenMgrError : Exception
 	{
-		public TokenMgrError(string message) : base(message) { }
 	}
 
 	public class SACParser : Parser

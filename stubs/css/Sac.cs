@@ -191,7 +191,6 @@ namespace org.w3c.css.sac
 		public int IntegerValue => (int)FloatValue;
 		/// <summary>The text of an ident, string or url; null for numbers, operators and colours.</summary>
 		public string StringValue => LexicalUnitType == LexicalUnit_Fields.SAC_FUNCTION ? null : text;
-		public string FunctionName => text;
 		public LexicalUnit Parameters { get; set; }
 		public LexicalUnit NextLexicalUnit { get; set; }
 

@@ -40,9 +40,6 @@ namespace org.dorterex.elbevio
 		public virtual string TitleTemplate { set { titleTemplate = value; } }
 		public virtual string PageNumberTemplate { set { pageNumberTemplate = value; } }
 		public virtual string HtmlTemplate { set { htmlTemplate = value; } }
-		public virtual Font Font { set { font = value; } }
-		public virtual Color PageBackgroundColor { set { pageBackgroundColor = value; } }
-		public virtual string PageBackgroundImageUrl { set { pageBackgroundImageUrl = value; } }
 
 		/// <summary>Height of the header/footer area in points; negative: computed from the HTML template.</summary>
 		public virtual int AreaHeight { get { return areaHeight; } set { areaHeight = value; } }

@@ -6,8 +6,6 @@ namespace org.dorterex.html.doc
 	public class HtmlAttribute
 	{
 		public const string ID = "id";
-		public const string NAME = "name";
-		public const string HREF = "href";
 		public const string TYPE = "type";
 		
 		public const string WIDTH = "width";

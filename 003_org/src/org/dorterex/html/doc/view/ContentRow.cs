@@ -17,7 +17,6 @@ namespace org.dorterex.html.doc.view
 		private int x;
 		private int y;
 		private int width;
-		private bool calc;
 		private ArrayList items = new ArrayList();
 		private int used;
 		private int baseline;
@@ -54,7 +53,6 @@ namespace org.dorterex.html.doc.view
 			this.x = x;
 			this.y = y;
 			this.width = width;
-			this.calc = calc;
 		}
 		
 		public override int BoxX
@@ -154,15 +152,6 @@ namespace org.dorterex.html.doc.view
 			set
 			{
 				lastRow = value;
-			}
-			
-		}
-		/// <summary>True if floats narrow this row.</summary>
-		public virtual bool Calc
-		{
-			get
-			{
-				return calc;
 			}
 			
 		}
