@@ -115,10 +115,6 @@ namespace ElbevioBridge
 
         public PageSize Rotate() => new PageSize(Height, Width) { Rotated = !Rotated };
 
-        public float MmWidth() => Width / PointsPerMm;
-
-        public float MmHeight() => Height / PointsPerMm;
-
         internal Size ToEngine() => new Size((int)Math.Round(Width), (int)Math.Round(Height));
 
         // the paper sizes the engine has
