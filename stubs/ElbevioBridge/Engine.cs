@@ -1,3 +1,4 @@
+// Stands in for the rendering inside ELBEVIO.jar (what com.elbevio.ELBEVIO hands its work to).
 // The one place where the stand-in bridge calls this repository's engine (003_org): org.dorterex.elbevio.ELBEVIO
 // (its setters and render) makes the PDF, ELBEVIOHtmlParser and org.dorterex.elbevio.pdf.ImageWriter the page images.
 using System;
