@@ -77,7 +77,6 @@ namespace org.dorterex.elbevio.pdf
 
         /// <summary>The device type: 2 paints the whole document into one bitmap.</summary>
         public int DevType {
-            get { return devType; }
             set { devType = value; }
         }
 

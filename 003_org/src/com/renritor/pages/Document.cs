@@ -304,11 +304,6 @@ namespace org.dorterex.html.doc
 				return footnoteGeneration;
 			}
 			
-			set
-			{
-				footnoteGeneration = value;
-			}
-			
 		}
 		/// <summary>x of the content box of BODY in document coordinates: footnotes are painted from there</summary>
 		virtual public int LeftBodyMargin

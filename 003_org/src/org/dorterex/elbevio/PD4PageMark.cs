@@ -43,16 +43,16 @@ namespace org.dorterex.elbevio
 
 		/// <summary>Height of the header/footer area in points; negative: computed from the HTML template.</summary>
 		public virtual int AreaHeight { get { return areaHeight; } set { areaHeight = value; } }
-		public virtual int InitialPageNumber { get { return initialPageNumber; } set { initialPageNumber = value; } }
-		public virtual int PagesToSkip { get { return pagesToSkip; } set { pagesToSkip = value; } }
-		public virtual Color Color { get { return color; } set { color = value; } }
-		public virtual int TitleAlignment { get { return titleAlignment; } set { titleAlignment = value; } }
-		public virtual int PageNumberAlignment { get { return pageNumberAlignment; } set { pageNumberAlignment = value; } }
+		public virtual int InitialPageNumber { get { return initialPageNumber; } }
+		public virtual int PagesToSkip { get { return pagesToSkip; } }
+		public virtual Color Color { get { return color; } }
+		public virtual int TitleAlignment { get { return titleAlignment; } }
+		public virtual int PageNumberAlignment { get { return pageNumberAlignment; } }
 
 		/// <summary>Watermark image (resolved against the document base), its bounds on the page in points
 		/// and its opacity in percent (negative: opaque).</summary>
-		public virtual Uri WatermarkUrl { get { return watermarkUrl; } set { watermarkUrl = value; } }
-		public virtual Rectangle WatermarkBounds { get { return watermarkBounds; } set { watermarkBounds = value; } }
-		public virtual int WatermarkOpacity { get { return watermarkOpacity; } set { watermarkOpacity = value; } }
+		public virtual Uri WatermarkUrl { get { return watermarkUrl; } }
+		public virtual Rectangle WatermarkBounds { get { return watermarkBounds; } }
+		public virtual int WatermarkOpacity { get { return watermarkOpacity; } }
 	}
 }

@@ -557,7 +557,6 @@ namespace org.dorterex.html.doc
 			crow.close();
 			floats.arrangeFloats(crow);
 			int ny = crow.Empty?y:Math.Max(y, crow.BoxY + crow.Height);
-			crow.AreaHeight = ny - crow.BoxY;
 			return ny;
 		}
 		

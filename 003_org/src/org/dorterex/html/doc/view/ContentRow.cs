@@ -26,7 +26,6 @@ namespace org.dorterex.html.doc.view
 		private bool closed;
 		private bool firstRow;
 		private bool lastRow;
-		private int areaHeight = - 1;
 		
 		private class Item
 		{
@@ -97,20 +96,6 @@ namespace org.dorterex.html.doc.view
 			}
 			
 		}
-		/// <summary>Vertical space the row takes in the flow (up to the next row).</summary>
-		public virtual int AreaHeight
-		{
-			get
-			{
-				return areaHeight < 0?height:areaHeight;
-			}
-			
-			set
-			{
-				areaHeight = value;
-			}
-			
-		}
 		public virtual int RemainingSpace
 		{
 			get
@@ -144,11 +129,6 @@ namespace org.dorterex.html.doc.view
 		/// <summary>The last row of a paragraph (not justified).</summary>
 		public virtual bool LastRow
 		{
-			get
-			{
-				return lastRow;
-			}
-			
 			set
 			{
 				lastRow = value;
