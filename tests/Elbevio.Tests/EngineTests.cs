@@ -120,6 +120,19 @@ namespace Elbevio.Tests
         }
 
         [Fact]
+        public void ImageWriterPaintsTheBordersOfATableBorderAttributeAndAnHr()
+        {
+            var doc = new ELBEVIOHtmlParser("<table border=\"1\"><tr><td>a</td></tr></table><hr>", new Uri(Path.GetTempPath()),
+                null, null, null, null, false, null, null, false, null, null, -1.0, false).buildDocument();
+            var ms = new MemoryStream();
+            new ImageWriter().write(doc, "png", 200, -1, ms);
+            ms.Position = 0;
+            using var png = new Bitmap(ms);
+            Assert.True(HasColour(png, c => c.R == 236 && c.G == 233 && c.B == 216)); // the 3D border's light side
+            Assert.True(HasColour(png, c => c.R == 172 && c.G == 168 && c.B == 153)); // and its dark side
+        }
+
+        [Fact]
         public void TiffWriterWritesOnePagePerPageHeight()
         {
             var ms = new MemoryStream();

@@ -65,8 +65,8 @@ namespace org.dorterex.html.doc
 			x += OffsetX;
 			y += OffsetY;
 			
-			Color shade = System.Drawing.Color.FromArgb(15526360);
-			Color highlight = System.Drawing.Color.FromArgb(11315353);
+			Color shade = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(15526360));
+			Color highlight = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(11315353));
 			
 			if (solidlines)
 			{

@@ -1146,10 +1146,10 @@ namespace org.dorterex.html.doc
 
 		protected internal virtual void  drawBorders(int x, int y, PD4Device g, int peakWidth, int topBorderGap, int leftOffset)
 		{
-			Color topLeft = System.Drawing.Color.FromArgb(15526360);
-			Color bottomRight = System.Drawing.Color.FromArgb(11315353);
+			Color topLeft = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(15526360));
+			Color bottomRight = System.Drawing.Color.FromArgb(255, System.Drawing.Color.FromArgb(11315353));
 
-			Color t = (this is ImageElement)?System.Drawing.Color.Black:Color.FromArgb(15526360);
+			Color t = (this is ImageElement)?System.Drawing.Color.Black:Color.FromArgb(255, Color.FromArgb(15526360));
 			Color l = t;
             Color b = t;
             Color r = t;
