@@ -8,6 +8,9 @@ using org.dorterex.elbevio.pdf;
 using org.dorterex.html.doc;
 using Xunit;
 
+// the engine keeps its caches (fonts, images) in statics and draws through libgdiplus: one rendering at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Elbevio.Tests
 {
     /// <summary>The engine's own entry points, from an HTML file to the PDF / page images.</summary>
