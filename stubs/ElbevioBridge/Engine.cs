@@ -60,7 +60,7 @@ namespace ElbevioBridge
     {
         private readonly EngineElbevio _engine = new EngineElbevio();
         private Size _pageSize = EngineElbevio.A4;
-        private Rectangle _insets;
+        private Rectangle _insets = new Rectangle(20, 20, 20, 20); // the engine's own default (ELBEVIO.init)
         private int _htmlWidth = 640;
         private (PD4PageMark Mark, int HeightPx)? _header, _footer;
 

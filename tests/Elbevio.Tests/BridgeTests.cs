@@ -85,9 +85,9 @@ namespace Elbevio.Tests
 
             Assert.NotEmpty(pages);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, pages[0][..4]);
-            // 640 pixels wide (the html width), as high as an A4 page of that width
+            // 640 pixels wide (the html width), as high as the printable part of an A4 page (20pt margins) at that scale
             Assert.Equal(640, BinaryPrimitives.ReadInt32BigEndian(pages[0].AsSpan(16)));
-            Assert.Equal(640 * 842 / 595, BinaryPrimitives.ReadInt32BigEndian(pages[0].AsSpan(20)));
+            Assert.Equal((842 - 40) * 640 / (595 - 40), BinaryPrimitives.ReadInt32BigEndian(pages[0].AsSpan(20)));
         }
 
         [Fact]
