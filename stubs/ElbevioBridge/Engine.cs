@@ -138,7 +138,6 @@ namespace ElbevioBridge
                     : new ELBEVIOHtmlParser(Reader(source), source.Base ?? source.Url, null, null, null, null, false, null, new CookieManager(), false, null, null, -1.0, false);
                 if (source.Encoding != null) parser.Encoding = source.Encoding;
                 var document = parser.buildDocument();
-                document.layout(_htmlWidth);
                 var pageHeight = EngineElbevio.predictPageHeight(_insets, _pageSize, _htmlWidth);
                 var images = new List<byte[]>();
                 foreach (Bitmap page in new ImageWriter().multiLayoutAndPaint(document, _htmlWidth, pageHeight, false))
