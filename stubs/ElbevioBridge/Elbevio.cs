@@ -1,5 +1,5 @@
 // Stands in for the classes of ELBEVIO.jar that ElbevioNet's wrappers call for HTML to PDF and page images:
-// com.elbevio.ELBEVIO, com.elbevio.PageSize, com.elbevio.PageMargins, com.elbevio.Dimensions$Units and the
+// com.elbevio.ELBEVIO, com.elbevio.PageSize, com.elbevio.PageMargins, com.elbevio.Dimensions (and its Units) and the
 // com.elbevio.Constants they read. com.elbevio.ELBEVIO keeps what readHTML gave it and hands the rendering and
 // the settings to this repository's engine (Engine.cs). The engine is ELBEVIO 3.2.4: its version is reported,
 // a licence is never accepted and demo mode stays on; what 3.2.4 does not have is not here.
@@ -25,6 +25,9 @@ namespace ElbevioBridge
     {
         private readonly EngineDocument _engine = new EngineDocument();
         private HtmlSource _source;
+        private bool _generateForms, _bookmarksFromHeadings, _bookmarksFromAnchors, _hyperlinksDisabled;
+        private string _formFont;
+        private short _fitPageVertically = -1;
 
         public Elbevio()
         {
@@ -57,7 +60,98 @@ namespace ElbevioBridge
 
         public void SetDocumentTitle(string title) => _engine.SetDocumentTitle(title);
 
-        public void SetPermissions(string password, int permissions) => _engine.SetPermissions(password, permissions);
+        public void SetPermissions(string password, int permissions) => _engine.SetPermissions(password, permissions, true);
+
+        /// <summary>RC4 128 bit is the engine's strong encryption, RC4 40 bit its weak one; 3.2.4 has no AES.</summary>
+        public void SetPermissions(string password, int permissions, int encryptionMethod) =>
+            _engine.SetPermissions(password, permissions, encryptionMethod == ElbevioConstants.RC4_128BIT
+                || (encryptionMethod == ElbevioConstants.RC4_40BIT ? false
+                    : throw new JavaThrowable("java.lang.IllegalArgumentException", "unknown encryption method: " + encryptionMethod)));
+
+        public void UseTTF(string pathToFontDirs) => _engine.UseTTF(pathToFontDirs);
+
+        public void UseTTF(string pathToFontDirs, bool generateFontMappingFileIfMissing) => _engine.UseTTF(pathToFontDirs);
+
+        public void EmbedTTFs(bool embed, bool allGlyphs) => _engine.EmbedTTFs(embed);
+
+        public void GenerateForms(bool enable, string useTtfFont)
+        {
+            _engine.GeneratePdfForms(enable, useTtfFont);
+            (_generateForms, _formFont) = (enable, useTtfFont);
+        }
+
+        public bool IsGenerateForms() => _generateForms;
+
+        public string GetFormFont() => _formFont;
+
+        public void GenerateMulticolumn(int columns, int span, bool millimeters) => _engine.GenerateMulticolumn(columns, span, millimeters);
+
+        /// <summary>The engine generates outlines from headings or from links; once on, they stay on.</summary>
+        public void GenerateBookmarksFromHeadings(bool enable)
+        {
+            if (enable) _engine.GenerateOutlines(true);
+            _bookmarksFromHeadings = enable;
+        }
+
+        public void GenerateBookmarksFromAnchors(bool enable)
+        {
+            if (enable) _engine.GenerateOutlines(false);
+            _bookmarksFromAnchors = enable;
+        }
+
+        public bool GenerateBookmarksFromHeadings() => _bookmarksFromHeadings;
+
+        public bool GenerateBookmarksFromAnchors() => _bookmarksFromAnchors;
+
+        /// <summary>Hyperlinks are on by default; the engine can only turn them off.</summary>
+        public void EnableHyperlinks(bool enable)
+        {
+            if (!enable) _engine.DisableHyperlinks();
+            _hyperlinksDisabled |= !enable;
+        }
+
+        public bool IsHyperlinksDisabled() => _hyperlinksDisabled;
+
+        public void AdjustHtmlWidth(bool adjust)
+        {
+            if (adjust) _engine.AdjustHtmlWidth();
+        }
+
+        public void FitPageVertically(int align)
+        {
+            _engine.FitPageVertically();
+            _fitPageVertically = (short)align;
+        }
+
+        public short GetFitPageVertically() => _fitPageVertically;
+
+        public void ProtectPhysicalUnitDimensions(bool keepPhysicalUnitDimensions)
+        {
+            if (keepPhysicalUnitDimensions) _engine.ProtectPhysicalUnitDimensions();
+        }
+
+        public void SetCookie(string name, string value) => _engine.SetCookie(name, value);
+
+        public void AddStyle(JavaUrl stylesheet, bool overrideDocumentStyles) => _engine.AddStyle(stylesheet.Uri, overrideDocumentStyles);
+
+        public void AddStyle(string stylesheet, bool overrideDocumentStyles) => _engine.AddStyle(stylesheet, overrideDocumentStyles);
+
+        public void SetSessionID(string sessionID) => _engine.SetSessionID(sessionID);
+
+        public void SetDynamicData(System.Collections.IDictionary map) => _engine.SetDynamicParams(map);
+
+        public void SetInitialPageNumber(int initialPageNumber) => _engine.InitialPageNumber = initialPageNumber;
+
+        /// <summary>Every page has the one page size and the margins that were set (or the engine's defaults).</summary>
+        public PageSize GetPageSize(int pageNum) => new PageSize(_engine.PageSize.Width, _engine.PageSize.Height);
+
+        public PageMargins GetPageMargins(int pageNum, bool imageGeneration) => PageMargins.FromEngine(_engine.Insets);
+
+        public static float PredictScale(PageMargins pageMargins, PageSize pageSize, int userSpace) =>
+            Engine.PredictScale(pageMargins.ToEngine(), pageSize.ToEngine(), userSpace);
+
+        public static int PredictPageHeight(PageMargins pageMargins, PageSize pageSize, int userSpace) =>
+            Engine.PredictPageHeight(pageMargins.ToEngine(), pageSize.ToEngine(), userSpace);
 
         public void ReadHTML(JavaUrl url) => _source = new HtmlSource { Url = url.Uri };
 
@@ -72,11 +166,23 @@ namespace ElbevioBridge
 
         public void WritePDF(Stream output) => _engine.WritePdf(Source, output);
 
-        /// <summary>One image per page, in the format asked for (PNG24: 24-bit PNG).</summary>
+        /// <summary>The page images in the format asked for: PNG24 (24-bit PNG) one per page, TIFF and TIFF_COMPRESSED
+        /// one image of the whole document, MULTIPAGE_TIFF and MULTIPAGE_TIFF_COMPRESSED one TIFF with a page per page.</summary>
         public byte[][] RenderAsImages(string format)
         {
-            if (format != ElbevioConstants.PNG24) throw new JavaThrowable("java.lang.IllegalArgumentException", "unsupported image format: " + format);
-            return _engine.RenderPng(Source).ToArray();
+            if (Array.IndexOf(ElbevioConstants.ImageFormats, format) < 0) throw new JavaThrowable("java.lang.IllegalArgumentException", "unsupported image format: " + format);
+            return _engine.RenderImages(Source, format).ToArray();
+        }
+
+        /// <summary>Writes the images into dir: name.png / name.tif, numbered from 1 when there are several.</summary>
+        public JavaFile RenderAsImages(string dir, string name, string format)
+        {
+            var images = RenderAsImages(format);
+            var extension = format == ElbevioConstants.PNG24 ? ".png" : ".tif";
+            Directory.CreateDirectory(dir);
+            for (var i = 0; i < images.Length; i++)
+                File.WriteAllBytes(Path.Combine(dir, name + (images.Length > 1 ? (i + 1).ToString() : "") + extension), images[i]);
+            return new JavaFile(dir);
         }
 
         private HtmlSource Source => _source ?? throw new JavaThrowable("java.lang.IllegalStateException", "no document: call readHTML first");
@@ -90,12 +196,20 @@ namespace ElbevioBridge
         PX
     }
 
+    /// <summary>The unit conversions: the engine's millimetres to points, and CSS pixels of 0.75 points.</summary>
+    [Java("com.elbevio.Dimensions", "java.lang.Object")]
+    internal static class Dimensions
+    {
+        public const float MM_PER_INCH = 25.4f;
+        public const float POINTS_PER_MM = (float)PD4Constants.TRANSLATE_FACTOR;
+        public const float POINTS_PER_INCH = 72f;
+        public const float PIXELS_PER_POINT = 4f / 3f;
+    }
+
     /// <summary>A page size in points (or in the units given).</summary>
     [Java("com.elbevio.PageSize", "java.lang.Object")]
     internal sealed class PageSize
     {
-        internal const float PointsPerMm = 72f / 25.4f;
-
         public PageSize(float width, float height) : this(width, height, Units.PT)
         {
         }
@@ -107,7 +221,7 @@ namespace ElbevioBridge
         }
 
         internal static float ToPoints(float value, Units units) =>
-            units == Units.MM ? value * PointsPerMm : units == Units.PX ? value * 0.75f : value;
+            units == Units.MM ? value * Dimensions.POINTS_PER_MM : units == Units.PX ? value / Dimensions.PIXELS_PER_POINT : value;
 
         public float Width { get; set; }
         public float Height { get; set; }
@@ -165,6 +279,8 @@ namespace ElbevioBridge
             Bottom = PageSize.ToPoints(bottom, units);
         }
 
+        public static PageMargins DEFAULT_PAGE_MARGINS => FromEngine(EngineDocument.DefaultInsets);
+
         public float Left { get; set; }
         public float Top { get; set; }
         public float Right { get; set; }
@@ -173,9 +289,12 @@ namespace ElbevioBridge
         /// <summary>The engine's insets: top (x), left (y), right (width), bottom (height).</summary>
         internal Rectangle ToEngine() =>
             new Rectangle((int)Math.Round(Top), (int)Math.Round(Left), (int)Math.Round(Right), (int)Math.Round(Bottom));
+
+        internal static PageMargins FromEngine(Rectangle insets) => new PageMargins(insets.Y, insets.X, insets.Width, insets.Height);
     }
 
-    /// <summary>The constants that the wrappers read for these jobs: the image format and the PDF permission bits.</summary>
+    /// <summary>The constants that the wrappers read for these jobs: the image formats, the PDF permission bits and
+    /// the encryption methods that 3.2.4 has (RC4 only).</summary>
     [Java("com.elbevio.Constants", "java.lang.Object")]
     internal sealed class ElbevioConstants
     {
@@ -184,6 +303,14 @@ namespace ElbevioBridge
         }
 
         public const string PNG24 = "PNG24";
+        public const string TIFF = "TIFF";
+        public const string TIFF_COMPRESSED = "TIFF_COMPRESSED";
+        public const string MULTIPAGE_TIFF = "MULTIPAGE_TIFF";
+        public const string MULTIPAGE_TIFF_COMPRESSED = "MULTIPAGE_TIFF_COMPRESSED";
+        internal static readonly string[] ImageFormats = { PNG24, TIFF, TIFF_COMPRESSED, MULTIPAGE_TIFF, MULTIPAGE_TIFF_COMPRESSED };
+
+        public const int RC4_40BIT = 40;
+        public const int RC4_128BIT = 128;
 
         // the user access permissions: the engine's own bits
         public const int AllowDegradedPrint = PD4Constants.AllowDegradedPrint;
@@ -194,5 +321,6 @@ namespace ElbevioBridge
         public const int AllowContentExtraction = PD4Constants.AllowContentExtraction;
         public const int AllowAssembly = PD4Constants.AllowAssembly;
         public const int AllowPrint = PD4Constants.AllowPrint;
+        public const int DefaultPermissions = PD4Constants.DefaultPermissions;
     }
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using com.elbevio.util;
 using org.dorterex.elbevio;
@@ -23,6 +24,10 @@ namespace ElbevioBridge
         internal static string Version => EngineElbevio.Version;
 
         internal static bool DemoMode => EngineElbevio.DemoMode;
+
+        internal static float PredictScale(Rectangle insets, Size pageSize, int userSpace) => EngineElbevio.predictScale(insets, pageSize, userSpace);
+
+        internal static int PredictPageHeight(Rectangle insets, Size pageSize, int userSpace) => EngineElbevio.predictPageHeight(insets, pageSize, userSpace);
 
         internal static Size PaperSize(string name)
         {
@@ -56,14 +61,24 @@ namespace ElbevioBridge
         }
     }
 
-    /// <summary>One engine ELBEVIO with its settings; what it was given is kept for the page images and header heights.</summary>
+    /// <summary>One engine ELBEVIO with its settings; what it was given is kept for the page images, header heights and getters.</summary>
     internal sealed class EngineDocument
     {
+        internal static readonly Rectangle DefaultInsets = new Rectangle(20, 20, 20, 20); // the engine's own default (ELBEVIO.init)
+
         private readonly EngineElbevio _engine = new EngineElbevio();
         private Size _pageSize = EngineElbevio.A4;
-        private Rectangle _insets = new Rectangle(20, 20, 20, 20); // the engine's own default (ELBEVIO.init)
+        private Rectangle _insets = DefaultInsets;
         private int _htmlWidth = 640;
         private (PD4PageMark Mark, int HeightPx)? _header, _footer;
+        private string _fontDirs;
+        private bool _embedFonts = true;
+
+        internal Size PageSize => _pageSize;
+
+        internal Rectangle Insets => _insets;
+
+        internal int InitialPageNumber { get; set; } = 1;
 
         internal void SetHtmlWidth(int width)
         {
@@ -87,7 +102,39 @@ namespace ElbevioBridge
 
         internal void SetDocumentTitle(string title) => _engine.DocumentTitle = title;
 
-        internal void SetPermissions(string password, int permissions) => _engine.setPermissions(password, permissions, true);
+        internal void SetPermissions(string password, int permissions, bool isStrong) => _engine.setPermissions(password, permissions, isStrong);
+
+        internal void UseTTF(string fontDirs) => _engine.useTTF(_fontDirs = fontDirs, _embedFonts);
+
+        internal void EmbedTTFs(bool embed)
+        {
+            _embedFonts = embed;
+            if (_fontDirs != null) _engine.useTTF(_fontDirs, embed);
+        }
+
+        internal void GeneratePdfForms(bool enable, string ttfFont) => _engine.generatePdfForms(enable, ttfFont);
+
+        internal void GenerateMulticolumn(int columns, int span, bool millimeters) => _engine.generateMulticolumn(columns, span, millimeters);
+
+        internal void GenerateOutlines(bool fromHeadings) => _engine.generateOutlines(fromHeadings);
+
+        internal void DisableHyperlinks() => _engine.disableHyperlinks();
+
+        internal void AdjustHtmlWidth() => _engine.adjustHtmlWidth();
+
+        internal void FitPageVertically() => _engine.fitPageVertically();
+
+        internal void ProtectPhysicalUnitDimensions() => _engine.protectPhysicalUnitDimensions();
+
+        internal void SetCookie(string name, string value) => _engine.setCookie(name, value);
+
+        internal void AddStyle(Uri stylesheet, bool overrideDocumentStyles) => _engine.addStyle(stylesheet, overrideDocumentStyles);
+
+        internal void AddStyle(string stylesheet, bool overrideDocumentStyles) => _engine.addStyle(stylesheet, overrideDocumentStyles);
+
+        internal void SetSessionID(string sessionID) => _engine.SessionID = sessionID;
+
+        internal void SetDynamicParams(System.Collections.IDictionary map) => _engine.DynamicParams = map;
 
         internal void SetPageHeader(string html, int heightPx)
         {
@@ -117,8 +164,11 @@ namespace ElbevioBridge
             {
                 // a header's height in HTML pixels becomes page points at the current scale; none: the engine measures it
                 var scale = EngineElbevio.predictScale(_insets, _pageSize, _htmlWidth);
-                if (_header is var (header, headerPx)) header.AreaHeight = headerPx > 0 ? (int)Math.Ceiling(headerPx * scale) : -1;
-                if (_footer is var (footer, footerPx)) footer.AreaHeight = footerPx > 0 ? (int)Math.Ceiling(footerPx * scale) : -1;
+                foreach (var (mark, heightPx) in new[] { _header, _footer }.OfType<(PD4PageMark, int)>())
+                {
+                    mark.AreaHeight = heightPx > 0 ? (int)Math.Ceiling(heightPx * scale) : -1;
+                    mark.InitialPageNumber = InitialPageNumber;
+                }
 
                 if (source.Html == null && source.Encoding == null) _engine.render(source.Url, output);
                 else if (source.Html == null) _engine.render(new MemoryStream(Fetch(source.Url)), output, source.Url, source.Encoding);
@@ -128,8 +178,9 @@ namespace ElbevioBridge
             }
         }
 
-        /// <summary>The document laid out at the html width, painted page by page (pages of the page size's proportions).</summary>
-        internal List<byte[]> RenderPng(HtmlSource source)
+        /// <summary>The document laid out at the html width and painted: as PNG page by page (pages of the page size's
+        /// proportions), or through TIFFWriter as one TIFF, of the whole document or (MULTIPAGE_) with a page per page.</summary>
+        internal List<byte[]> RenderImages(HtmlSource source, string format)
         {
             lock (Engine.Lock)
             {
@@ -140,6 +191,16 @@ namespace ElbevioBridge
                 var document = parser.buildDocument();
                 var pageHeight = EngineElbevio.predictPageHeight(_insets, _pageSize, _htmlWidth);
                 var images = new List<byte[]>();
+                if (format != ElbevioConstants.PNG24)
+                {
+                    var multipage = format.StartsWith("MULTIPAGE_");
+                    using (var tiff = new MemoryStream())
+                    {
+                        new TIFFWriter().write(document, _htmlWidth, multipage ? pageHeight : -1, multipage, tiff, format.EndsWith("_COMPRESSED"));
+                        images.Add(tiff.ToArray());
+                    }
+                    return images;
+                }
                 foreach (Bitmap page in new ImageWriter().multiLayoutAndPaint(document, _htmlWidth, pageHeight, false))
                 {
                     using (page)

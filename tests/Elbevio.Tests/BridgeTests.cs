@@ -91,6 +91,53 @@ namespace Elbevio.Tests
         }
 
         [Fact]
+        public void FontOutlineAndHyperlinkSettingsReachThePdf()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<h1>Chapter</h1><p><a href=\"http://example.com/\">link</a></p>");
+            elbevio.UseTTF("/usr/share/fonts/truetype/dejavu");
+            elbevio.AddStyle("body{font-family:\"DejaVu Sans\"}", false);
+            elbevio.GenerateBookmarksFromHeadings(true);
+            elbevio.EnableHyperlinks(false);
+
+            var pdf = Encoding.Latin1.GetString(elbevio.WritePDF());
+
+            Assert.Contains("/Outlines", pdf);
+            Assert.Matches(@"/BaseFont/[A-Z]{6}\+DejaVuSans", pdf);
+            Assert.DoesNotContain("/URI", pdf);
+        }
+
+        [Fact]
+        public void TheEncryptionMethodPicksTheEnginesStrengthAndAesIsUnknown()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<p>secret</p>");
+            elbevio.SetPermissions("password", Constants.DefaultPermissions, Constants.RC4_40BIT);
+
+            Assert.Contains("/Filter/Standard /P -4 /V 1 /R 2 ", Encoding.Latin1.GetString(elbevio.WritePDF()));
+            Assert.Equal("java.lang.IllegalArgumentException",
+                Assert.Throws<JavaException>(() => elbevio.SetPermissions("password", Constants.DefaultPermissions, 256)).JavaClass);
+            Assert.Equal("java.lang.NoSuchFieldException", Assert.Throws<JavaException>(() => Constants.AES_128BIT).JavaClass);
+        }
+
+        [Fact]
+        public void AMultipageTiffHasAPagePerPage()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<div style=\"height:2000px\">tall</div>");
+            var pngPages = elbevio.RenderPng().Length;
+
+            var tiff = Assert.Single(elbevio.RenderAsImages(Constants.MULTIPAGE_TIFF));
+
+            Assert.Equal("II*\0", Encoding.ASCII.GetString(tiff, 0, 4));
+            var pages = 0;
+            for (var ifd = BinaryPrimitives.ReadInt32LittleEndian(tiff.AsSpan(4)); ifd != 0; pages++)
+                ifd = BinaryPrimitives.ReadInt32LittleEndian(tiff.AsSpan(ifd + 2 + 12 * BinaryPrimitives.ReadInt16LittleEndian(tiff.AsSpan(ifd))));
+            Assert.True(pages > 1);
+            Assert.Equal(pngPages, pages);
+        }
+
+        [Fact]
         public void TheRuntimeIsTheEnginesVersionInDemoModeAndRefusesEveryLicence()
         {
             Assert.Equal(org.dorterex.elbevio.ELBEVIO.Version, ELBEVIO.GetVersion());

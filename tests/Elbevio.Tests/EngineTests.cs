@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using org.dorterex.elbevio;
 using org.dorterex.elbevio.pdf;
 using org.dorterex.html.doc;
@@ -65,6 +66,22 @@ namespace Elbevio.Tests
             Assert.Contains("(Second page) Tj", contents);
             Assert.Contains("(Report) Tj", contents);
             Assert.Contains("(2/2) Tj", contents);
+        }
+
+        [Fact]
+        public void AHeaderMarksAlignmentColourBackgroundAndWatermarkReachThePdf()
+        {
+            var pdf = Render(e => e.PageHeader = new PD4PageMark
+            {
+                TitleTemplate = "$title", AreaHeight = 20, TitleAlignment = PD4PageMark.ALIGNMENT_RIGHT, Color = Color.Red,
+                PageBackgroundColor = Color.Yellow, WatermarkUrl = new Uri("pic.png", UriKind.Relative), WatermarkBounds = new Rectangle(100, 100, 50, 50)
+            });
+
+            var contents = PdfTests.Contents(pdf);
+            Assert.Contains("1 1 0 rg 1 1 0 RG 0 0 595 842 re f", contents); // the yellow page background
+            var title = Regex.Match(contents, @"1 0 0 rg 1 0 0 RG[\s\S]{0,99}?1 0 0 -1 (\d+) \d+ cm[\s\S]{0,99}?\(Report\) Tj"); // red, at the right edge
+            Assert.True(title.Success && int.Parse(title.Groups[1].Value) > 400, contents);
+            Assert.Matches(@"50 0 0 50 100 \d+ cm /G\d+ +Do", contents); // the watermark image in its bounds
         }
 
         [Fact]

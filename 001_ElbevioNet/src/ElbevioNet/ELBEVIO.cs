@@ -149,7 +149,7 @@ namespace ElbevioNet
 
         public void SetInitialPageNumber(int initialPageNumber) => Invoke("setInitialPageNumber", initialPageNumber);
 
-        public void AddStyle(Uri stylesheet, bool overrideDocumentStyles) => Invoke("addStyle", stylesheet, overrideDocumentStyles);
+        public void AddStyle(Uri stylesheet, bool overrideDocumentStyles) => Invoke("addStyle", Runtime.ToUrl(stylesheet.IsAbsoluteUri ? stylesheet.AbsoluteUri : stylesheet.OriginalString), overrideDocumentStyles);
 
         public void AddStyle(string stylesheet, bool overrideDocumentStyles) => Invoke("addStyle", stylesheet, overrideDocumentStyles);
 

@@ -40,19 +40,22 @@ namespace org.dorterex.elbevio
 		public virtual string TitleTemplate { set { titleTemplate = value; } }
 		public virtual string PageNumberTemplate { set { pageNumberTemplate = value; } }
 		public virtual string HtmlTemplate { set { htmlTemplate = value; } }
+		public virtual Font Font { set { font = value; } }
+		public virtual Color PageBackgroundColor { set { pageBackgroundColor = value; } }
+		public virtual string PageBackgroundImageUrl { set { pageBackgroundImageUrl = value; } }
 
 		/// <summary>Height of the header/footer area in points; negative: computed from the HTML template.</summary>
 		public virtual int AreaHeight { get { return areaHeight; } set { areaHeight = value; } }
-		public virtual int InitialPageNumber { get { return initialPageNumber; } }
-		public virtual int PagesToSkip { get { return pagesToSkip; } }
-		public virtual Color Color { get { return color; } }
-		public virtual int TitleAlignment { get { return titleAlignment; } }
-		public virtual int PageNumberAlignment { get { return pageNumberAlignment; } }
+		public virtual int InitialPageNumber { get { return initialPageNumber; } set { initialPageNumber = value; } }
+		public virtual int PagesToSkip { get { return pagesToSkip; } set { pagesToSkip = value; } }
+		public virtual Color Color { get { return color; } set { color = value; } }
+		public virtual int TitleAlignment { get { return titleAlignment; } set { titleAlignment = value; } }
+		public virtual int PageNumberAlignment { get { return pageNumberAlignment; } set { pageNumberAlignment = value; } }
 
 		/// <summary>Watermark image (resolved against the document base), its bounds on the page in points
 		/// and its opacity in percent (negative: opaque).</summary>
-		public virtual Uri WatermarkUrl { get { return watermarkUrl; } }
-		public virtual Rectangle WatermarkBounds { get { return watermarkBounds; } }
-		public virtual int WatermarkOpacity { get { return watermarkOpacity; } }
+		public virtual Uri WatermarkUrl { get { return watermarkUrl; } set { watermarkUrl = value; } }
+		public virtual Rectangle WatermarkBounds { get { return watermarkBounds; } set { watermarkBounds = value; } }
+		public virtual int WatermarkOpacity { get { return watermarkOpacity; } set { watermarkOpacity = value; } }
 	}
 }

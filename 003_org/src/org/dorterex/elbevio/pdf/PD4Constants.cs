@@ -42,6 +42,7 @@ namespace org.dorterex.elbevio.pdf
 		public const int AllowContentExtraction = 512;
 		public const int AllowAssembly = 1024;
 		public const int AllowPrint = AllowDegradedPrint | 2048;
+		public const int DefaultPermissions = AllowPrint | AllowModify | AllowCopy | AllowAnnotate | AllowFillingForms | AllowContentExtraction | AllowAssembly;
 
 		/// <summary>addStyle() argument: the document inherits the styles of the base document.</summary>
 		public const string STYLESHEET_IS_BASE_DOCUMENT = "elbevio:stylesheet-is-base-document";
