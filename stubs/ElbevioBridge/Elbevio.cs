@@ -63,10 +63,12 @@ namespace ElbevioBridge
         public void SetPermissions(string password, int permissions) => _engine.SetPermissions(password, permissions, true);
 
         /// <summary>RC4 128 bit is the engine's strong encryption, RC4 40 bit its weak one; 3.2.4 has no AES.</summary>
-        public void SetPermissions(string password, int permissions, int encryptionMethod) =>
-            _engine.SetPermissions(password, permissions, encryptionMethod == ElbevioConstants.RC4_128BIT
-                || (encryptionMethod == ElbevioConstants.RC4_40BIT ? false
-                    : throw new JavaThrowable("java.lang.IllegalArgumentException", "unknown encryption method: " + encryptionMethod)));
+        public void SetPermissions(string password, int permissions, int encryptionMethod)
+        {
+            if (encryptionMethod != ElbevioConstants.RC4_40BIT && encryptionMethod != ElbevioConstants.RC4_128BIT)
+                throw new JavaThrowable("java.lang.IllegalArgumentException", "unknown encryption method: " + encryptionMethod);
+            _engine.SetPermissions(password, permissions, encryptionMethod == ElbevioConstants.RC4_128BIT);
+        }
 
         public void UseTTF(string pathToFontDirs) => _engine.UseTTF(pathToFontDirs);
 
