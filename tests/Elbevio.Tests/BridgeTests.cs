@@ -186,5 +186,27 @@ namespace Elbevio.Tests
             var failing = Java.Proxy("java.util.concurrent.Callable", new Func<IList<object>, object>(_ => throw new InvalidOperationException("refused")));
             Assert.Contains("refused", Assert.Throws<JavaException>(() => failing.Call("call")).JavaMessage);
         }
+
+        [Fact]
+        public void APdfIsOpenedRetitledWrittenWithAPasswordAndMerged()
+        {
+            var elbevio = new ELBEVIO();
+            elbevio.ReadHtmlString("<h1>Opened</h1><p>again</p>");
+            var document = Pdf.Open(elbevio.WritePDF());
+            var pages = document.GetNumberOfPages();
+            document.SetTitle("Retitled");
+
+            var encrypted = Pdf.Write(document, "secret", Constants.AllowPrint);
+            var plain = Pdf.Write(document);
+
+            Assert.Contains("/Encrypt", Encoding.Latin1.GetString(encrypted));
+            Assert.Equal("java.io.IOException", Assert.Throws<JavaException>(() => Pdf.Open(encrypted)).JavaClass);
+            var reopened = Pdf.Open(encrypted, "secret");
+            Assert.Equal("Retitled", reopened.GetTitle());
+            Assert.Equal(pages, reopened.GetNumberOfPages());
+            // PDFsharp always grants extraction for accessibility (as PDF 2.0 asks)
+            Assert.Equal(Constants.AllowPrint | Constants.AllowContentExtraction, reopened.GetPermissions());
+            Assert.Equal(2 * pages, Pdf.Open(Pdf.Merge(plain, plain)).GetNumberOfPages());
+        }
     }
 }
