@@ -222,7 +222,7 @@ namespace ElbevioBridge
                 : new StreamReader(new MemoryStream(bytes), System.Text.Encoding.GetEncoding(source.Encoding));
         }
 
-        private static byte[] Fetch(Uri url)
+        internal static byte[] Fetch(Uri url)
         {
             if (url.IsFile) return File.ReadAllBytes(url.LocalPath);
             using (var http = new HttpClient()) return http.GetByteArrayAsync(url).GetAwaiter().GetResult();

@@ -10,7 +10,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Security.Cryptography;
 using org.dorterex.elbevio.pdf;
 using PdfSharp.Pdf;
@@ -46,7 +45,7 @@ namespace ElbevioBridge
             _document = Open(pdf, password);
         }
 
-        public PdfDocument(string url, string password) : this(Fetch(url), password)
+        public PdfDocument(string url, string password) : this(EngineDocument.Fetch(new Uri(url)), password)
         {
         }
 
@@ -171,21 +170,6 @@ namespace ElbevioBridge
                 catch (PdfReaderException) { return PdfReader.Open(new MemoryStream(pdf), password, PdfDocumentOpenMode.Import); }
             }
             catch (Exception e) when (e is PdfReaderException || e is InvalidOperationException)
-            {
-                throw new JavaThrowable("java.io.IOException", e.Message, e);
-            }
-        }
-
-        private static byte[] Fetch(string url)
-        {
-            var uri = new Uri(url);
-            if (uri.IsFile) return File.ReadAllBytes(uri.LocalPath);
-            if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps) throw new JavaThrowable("java.io.IOException", "unsupported protocol: " + uri.Scheme);
-            try
-            {
-                using (var http = new HttpClient()) return http.GetByteArrayAsync(uri).GetAwaiter().GetResult();
-            }
-            catch (HttpRequestException e)
             {
                 throw new JavaThrowable("java.io.IOException", e.Message, e);
             }
