@@ -210,7 +210,7 @@ namespace ElbevioNet
 
             var logFile = options.LogFile ?? Environment.GetEnvironmentVariable("ELBEVIO_BRIDGE_LOG");
             TextWriter logWriter = string.IsNullOrEmpty(logFile) ? null : TextWriter.Synchronized(new StreamWriter(logFile, true) { AutoFlush = true });
-            process.ErrorDataReceived += delegate(object _, DataReceivedEventArgs e) { if (e.Data != null) logWriter?.WriteLine(e.Data); };
+            process.ErrorDataReceived += delegate(object _, DataReceivedEventArgs e) { if (e.Data != null) logWriter?.WriteLine(e.Data); else logWriter?.Dispose(); };
             process.BeginErrorReadLine();
             return process;
         }
