@@ -89,6 +89,7 @@ namespace java.lang.refs
                     refsToCheck = new ArrayList();
                     QueueMgr mgr = new QueueMgr();
                     Thread t = new Thread(new ThreadStart(mgr.Run));
+                    t.IsBackground = true;
                     t.Start();
                 }
                 refsToCheck.Add(this);
