@@ -205,6 +205,8 @@ namespace org.dorterex.html.doc
 				int sum = 0;
 				for (int i = 0; i < ChildCount; i++)
 				{
+					if (!(getChildAt(i) is TableCellElement))
+						continue;
 					TableCellElement child = (TableCellElement) getChildAt(i);
 					sum += child.ColSpan;
 				}
@@ -250,7 +252,7 @@ namespace org.dorterex.html.doc
 			Header = true;
 			for (int i = 0, j = 0; j < ChildCount && i < columnsNumber; j++)
 			{
-				for (; columns[i] != null && i < columnsNumber;i++);
+				for (; i < columnsNumber && columns[i] != null;i++);
 				if (i == columnsNumber)
 				{
 					//has no more rows with cells which should be defined
