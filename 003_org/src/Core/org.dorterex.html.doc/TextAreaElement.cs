@@ -379,7 +379,7 @@ namespace org.dorterex.html.doc
 						
 						String wrap = getAttributeValue("wrap", "soft", false);
 						if (!("Soft".ToUpper().Equals(wrap.ToUpper()) 
-							|| "Off".ToUpper().Equals(wrap.ToUpper()) 
+							|| "Hard".ToUpper().Equals(wrap.ToUpper()) 
 							|| "Physical".ToUpper().Equals(wrap.ToUpper()) 
 							|| "Virtual".ToUpper().Equals(wrap.ToUpper())))
 						{
