@@ -1246,19 +1246,19 @@ namespace org.dorterex.html.doc.css
 			if (number > GB_SIZE)
 			{
 				intPart = number / GB_SIZE;
-				decPart = System.Convert.ToString(number % GB_SIZE / (GB_SIZE / 100));
+				decPart = (number % GB_SIZE / (GB_SIZE / 100)).ToString("D2");
 				unit = z.gb(507504982);
 			}
 			else if (number > MB_SIZE)
 			{
 				intPart = number / MB_SIZE;
-				decPart = System.Convert.ToString(number % MB_SIZE / (MB_SIZE / 10000));
+				decPart = (number % MB_SIZE / (MB_SIZE / 10000)).ToString("D4");
 				unit = z.gb(507504960);
 			}
 			else if (number > KB_SIZE)
 			{
 				intPart = number / KB_SIZE;
-				decPart = System.Convert.ToString(number % KB_SIZE / (KB_SIZE / 100));
+				decPart = (number % KB_SIZE / (KB_SIZE / 100)).ToString("D2");
 				unit = z.gb(507504970);
 			}
 			else
@@ -1276,7 +1276,7 @@ namespace org.dorterex.html.doc.css
 			{
 				decPart = decPart.Substring(0, 2);
 			}
-			if (z.gb(507505006).Equals(decPart))
+			if ((z.gb(507505006) + z.gb(507505006)).Equals(decPart))
 			{
 				decPart = System.String.Empty;
 			}
