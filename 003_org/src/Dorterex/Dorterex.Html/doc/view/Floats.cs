@@ -293,7 +293,7 @@ namespace org.dorterex.html.doc.view
 					break;
 				}
 			}
-			return r;
+			return r > y ? r : y2;
 		}
 
         private int getMaxLineEdge(int a)
