@@ -143,6 +143,9 @@ namespace org.dorterex.html.doc.view
 			catch (System.IO.IOException)
 			{
 			}
+			catch (IndexOutOfRangeException)
+			{
+			}
 			
 			if (type != UNKNOWN_TYPE)
 			{
