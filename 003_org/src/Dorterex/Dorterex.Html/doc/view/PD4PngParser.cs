@@ -16,6 +16,7 @@ namespace org.dorterex.html.doc.view
 		public int width;
 		public int height;
         internal int bpp = -1;
+        private int colorspaceLength = -1;
 		internal int bitDepth;
 		internal int colorType;
         public bool unsupportedType = false;
@@ -100,7 +101,7 @@ namespace org.dorterex.html.doc.view
                 {
                     parseImage();
                 }
-                return bpp;
+                return colorspaceLength;
             }
 
         }
@@ -266,6 +267,7 @@ namespace org.dorterex.html.doc.view
                             additionalHeader[i] = headerString[i];
                         }
                         bpp = headerString.Length;
+                        colorspaceLength = chunklength * 2;
                         for (int i = 0; i < chunklength; i++)
                         {
                             byte b = data[dataIndex + i];
