@@ -104,10 +104,17 @@ namespace org.dorterex.elbevio.pdf
             f = gr2.f;
             os = gr2.os;
             ous = gr2.ous;
+            result = gr2.result;
+            states = gr2.states;
+            devType = gr2.devType;
+            bitmapHeight = gr2.bitmapHeight;
+            documentHeight = gr2.documentHeight;
+            offset = gr2.offset;
+            if (ous == null) canvas = gr2.Canvas;
             debug("PD4Device(PD4Device... bg: ");
             this.userSpaceWidth = gr2.userSpaceWidth;
             Clip    = gr2.Clip;
-            ous.LineThickness = -1;
+            if (ous != null) ous.LineThickness = -1;
 
         }
 
