@@ -2574,6 +2574,11 @@ namespace org.dorterex.elbevio.pdf
 					System.Console.Error.WriteLine("[ELBEVIO] IMG-FETCHER-EXC:" + e2.Message);
 					return;
 				}
+				catch (System.Net.WebException e3)
+				{
+					System.Console.Error.WriteLine("[ELBEVIO] IMG-FETCHER-EXC:" + e3.Message);
+					return;
+				}
 			}
 			string aliasCode = this.registerDocImage(image, imageLocation, imageLocation, null, opacity);
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
@@ -2757,7 +2762,7 @@ namespace org.dorterex.elbevio.pdf
 				return true;
 			}
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-			stringBuilder.Append("q ").Append(width).Append(" 0 0 ").Append(-height).Append(" ").Append(x).Append(" ").Append(num + height).Append(" cm ").Append("BI ").Append("/W ").Append(width).Append(" ").Append("/H ").Append(img.Width).Append(" ").Append("/CS /RGB /BPC 8 \n").Append("/F [/AHx").Append(" ");
+			stringBuilder.Append("q ").Append(width).Append(" 0 0 ").Append(-height).Append(" ").Append(x).Append(" ").Append(num + height).Append(" cm ").Append("BI ").Append("/W ").Append(width).Append(" ").Append("/H ").Append(height).Append(" ").Append("/CS /RGB /BPC 8 \n").Append("/F [/AHx").Append(" ");
 			System.Text.StringBuilder stringBuilder2 = null;
 			try
 			{
