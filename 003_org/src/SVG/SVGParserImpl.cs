@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using com.adobe.dp.css;
 using com.adobe.dp.xml.util;
 
@@ -130,7 +131,7 @@ namespace org.dorterex.svg.parser {
                     int i = Convert.ToInt32(s, 16);
                     if (oo != null)
                         return Color.FromArgb(i | opacity);
-                    return Color.FromArgb(i);
+                    return Color.FromArgb(unchecked((int)0xFF000000) | i);
                 } catch (FormatException) {
                     return getNamedColor(s);
                 }
@@ -191,7 +192,7 @@ namespace org.dorterex.svg.parser {
                     s = s.Substring(0, s.Length - 3);
                 }
 
-                float f = float.Parse(s);
+                float f = float.Parse(s, CultureInfo.InvariantCulture);
                 return f * multiplier;
             }
         }
@@ -264,7 +265,7 @@ namespace org.dorterex.svg.parser {
                 }
                 if (s.EndsWith("%")) {
                     s = s.Substring(0, s.Length - 1);
-                    return float.Parse(s) * 0.01f * (float)baseValue;
+                    return float.Parse(s, CultureInfo.InvariantCulture) * 0.01f * (float)baseValue;
                 }
                 if (s.EndsWith("ms")) {
                     multiplier = 0.001f;
@@ -286,7 +287,7 @@ namespace org.dorterex.svg.parser {
                 float f;
                 try
                 {
-                    f = float.Parse(s);
+                    f = float.Parse(s, CultureInfo.InvariantCulture);
                 }
                 catch (FormatException e)
                 {
@@ -311,7 +312,7 @@ namespace org.dorterex.svg.parser {
                     }
                     if (k > 0)
                     {
-                        f = float.Parse(s.Substring(0, k));
+                        f = float.Parse(s.Substring(0, k), CultureInfo.InvariantCulture);
                     }
                     else
                         throw e;
@@ -381,7 +382,7 @@ namespace org.dorterex.svg.parser {
                 }
                 float f;
                 try{
-                    f = float.Parse(s);
+                    f = float.Parse(s, CultureInfo.InvariantCulture);
                 } catch (FormatException e) {
                     int i = s.IndexOf(',');
                     int j = s.IndexOf(' ');
@@ -401,7 +402,7 @@ namespace org.dorterex.svg.parser {
                             k = j;
                     }
                     if (k > 0) {
-                        f = float.Parse(s.Substring(0, k));
+                        f = float.Parse(s.Substring(0, k), CultureInfo.InvariantCulture);
                     } else
                         throw e;
                 }
