@@ -339,7 +339,12 @@ namespace org.dorterex.html.parser{
 							}
 							code = ((System.Int32) value_Renamed);
 						}
-						buf.Append((char) code);
+						if (code > 0xFFFF) {
+							buf.Append(System.Char.ConvertFromUtf32(code));
+						}
+						else {
+							buf.Append((char) code);
+						}
 					}
 					catch (System.Exception e) {
 						buf.Append(z.gb(507455483));
@@ -372,7 +377,7 @@ namespace org.dorterex.html.parser{
 			if (token == null) {
 				return System.String.Empty;
 			}
-			if ((token.StartsWith(z.gb(507502795)) && token.EndsWith(z.gb(507502795))) || (token.StartsWith(z.gb(507478668)) && token.EndsWith(z.gb(507478668)))) {
+			if (token.Length >= 2 && ((token.StartsWith(z.gb(507502795)) && token.EndsWith(z.gb(507502795))) || (token.StartsWith(z.gb(507478668)) && token.EndsWith(z.gb(507478668))))) {
 				return token.Substring(1, (token.Length - 1) - (1));
 			}
 			return token;
