@@ -51,7 +51,7 @@ namespace org.dorterex.html.doc
 			if (null == img && !noAttachmentSection)
 			{
 				description = getAttributeValue("description", null, false);
-				icon = getAttributeValue("pageNum", null, false);
+				icon = getAttributeValue("icon", null, false);
 				// extract the only word
 				for (int i = 0; null != icon && i < icon.Length; i++)
 				{
