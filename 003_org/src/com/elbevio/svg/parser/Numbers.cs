@@ -56,7 +56,7 @@ namespace org.dorterex.svg.parser {
                         case ')': {
                                 System.String str = s.Substring(start, (i) - (start));
                                 if (str.Trim().Length > 0) {
-                                    System.Single d = System.Single.Parse(str);
+                                    System.Single d = System.Single.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
                                     numbers.Add((System.Object)d);
                                 }
                                 start = i;
@@ -70,7 +70,7 @@ namespace org.dorterex.svg.parser {
                         case '-': {
                                 System.String str = s.Substring(start, (i) - (start));
                                 if (str.Trim().Length > 0) {
-                                    System.Single d = System.Single.Parse(str);
+                                    System.Single d = System.Single.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
                                     numbers.Add((System.Object)d);
                                     if (c == '-') {
                                         start = i;
@@ -95,7 +95,7 @@ namespace org.dorterex.svg.parser {
             System.String last = s.Substring(start);
             if (last.Length > 0) {
                 try {
-                    numbers.Add(System.Single.Parse(last));
+                    numbers.Add(System.Single.Parse(last, System.Globalization.CultureInfo.InvariantCulture));
                 } catch (System.FormatException) {
                     // bug report #16270: occurred with elliptical arcs like "a3.9 3.9 45 0 1"
                 }
