@@ -76,9 +76,10 @@ namespace org.dorterex.svg.parser {
                         prevq = false;
                         float x = pp.nextFloat();
                         float y = pp.nextFloat();
+                        p.StartFigure();
                         if (command == 'm') {
-                            subix += x;
-                            subiy += y;
+                            subix = cpx + x;
+                            subiy = cpy + y;
                             cpx += x;
                             cpy += y;
                         } else {
@@ -389,7 +390,13 @@ namespace org.dorterex.svg.parser {
             // bounds
             RectangleF r = new RectangleF((float) (cx - rx), (float) (cy - ry), (float) (rx * 2.0), (float) (ry * 2.0));
             // bounds, start, angleExtent
-            path.AddArc(r, (float) angleStart, (float) angleExtent);
+            using (GraphicsPath arc = new GraphicsPath())
+            using (Matrix m = new Matrix()) {
+                arc.AddArc(r, (float) angleStart, (float) angleExtent);
+                m.RotateAt((float) xAxisRotation, new PointF((float) cx, (float) cy));
+                arc.Transform(m);
+                path.AddPath(arc, true);
+            }
         }
 
         /// <summary> Appends a quadratic Bezier curve, converted to a cubic one,
