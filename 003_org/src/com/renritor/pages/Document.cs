@@ -910,7 +910,7 @@ namespace org.dorterex.html.doc
 				while (st.HasMoreTokens())
 				{
 					System.String cnd = st.NextToken();
-					if ("all".ToUpper().Equals(cnd.ToUpper()) && currentPage % 2 != 1)
+					if ("odd".ToUpper().Equals(cnd.ToUpper()) && currentPage % 2 != 1)
 					{
 						ret = true;
 					}
