@@ -46,7 +46,7 @@ namespace org.dorterex.svg.parser {
 			for (int i = 0; i < CSS_COLORS.Length; i++) {
 				if (CSS_COLORS[i].Equals(color)) {
 					int intRGB = (int)COLOR_MAP[color];
-					return Color.FromArgb(intRGB);
+					return Color.FromArgb(255, Color.FromArgb(intRGB));
 				}
 			}
 			
