@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Collections.Generic;
 
 namespace org.dorterex.svg.parser.paintutil {
 	public class Jdk16 {
@@ -24,7 +25,8 @@ namespace org.dorterex.svg.parser.paintutil {
 				float x2 = (gr.pX2 ? (float) gr.x2 * width + xx : (float) gr.x2);
 				float y2 = (gr.pY2 ? (float) gr.y2 * height + yy : (float) gr.y2);
 
-				LinearGradientBrush lgb = new LinearGradientBrush(new RectangleF(x1, y1, x2, y2), cls[0], cls[1], LinearGradientMode.Horizontal);
+				LinearGradientBrush lgb = new LinearGradientBrush(new PointF(x1, y1), new PointF(x2, y2), cls[0], cls[1]);
+				lgb.InterpolationColors = toBlend(cls, positions, false);
 				if (gr.matrix != null) lgb.Transform = gr.matrix;
 				canvas.PaintGR = lgb;
 			}
@@ -38,7 +40,7 @@ namespace org.dorterex.svg.parser.paintutil {
 					return ;
 				}
 				GraphicsPath gp = new GraphicsPath();
-				gp.AddEllipse(xx, yy, xx + fx + x, yy + fy + y);
+				gp.AddEllipse(xx + x - r, yy + y - r, 2 * r, 2 * r);
 				if (gr.matrix != null) gp.Transform(gr.matrix);
 				PathGradientBrush pgb = new PathGradientBrush(gp);
 				pgb.CenterPoint = new PointF(xx + x, yy + y);
@@ -46,9 +48,29 @@ namespace org.dorterex.svg.parser.paintutil {
 				if (gr.matrix != null) pgb.Transform = gr.matrix;
 				pgb.FocusScales = new PointF(xx + fx, yy + fy);
 				pgb.SurroundColors = new Color[]{cls[1]};
+				pgb.InterpolationColors = toBlend(cls, positions, true);
 				canvas.PaintGR = pgb;
 
 			}
+		}
+
+		private static ColorBlend toBlend(Color[] cls, float[] positions, bool reverse) {
+			int n = Math.Min(cls.Length, positions.Length);
+			List<Color> c = new List<Color>();
+			List<float> p = new List<float>();
+			for (int i = 0; i < n; i++) {
+				int k = reverse ? n - 1 - i : i;
+				c.Add(cls[k]);
+				p.Add(reverse ? 1f - positions[k] : positions[k]);
+			}
+			if (p[0] > 0f) { c.Insert(0, c[0]); p.Insert(0, 0f); }
+			if (p[p.Count - 1] < 1f) { c.Add(c[c.Count - 1]); p.Add(1f); }
+			p[0] = 0f;
+			p[p.Count - 1] = 1f;
+			ColorBlend cb = new ColorBlend(c.Count);
+			cb.Colors = c.ToArray();
+			cb.Positions = p.ToArray();
+			return cb;
 		}
 	}
 }
