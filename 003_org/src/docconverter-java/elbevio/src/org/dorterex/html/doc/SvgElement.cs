@@ -286,6 +286,14 @@ namespace org.dorterex.html.doc
 				{
 					g.endHyperlink(false);
 				}
+				if (rotated)
+				{
+					int temp = Width;
+					int iw = Height;
+					Width = iw;
+					Height = temp;
+					g.Restore();
+				}
 				return ;
 			}
 			
