@@ -159,7 +159,7 @@ namespace org.dorterex.svg.parser
 					}
 					else if (reader.NodeType == XmlNodeType.EndElement)
 					{
-						System.String fullname = reader.Name;
+						System.String fullname = reader.LocalName;
 						while (stack.Count > 0)
 						{
 							System.String topName = (System.String) stack.Pop();
