@@ -160,7 +160,7 @@ namespace org.dorterex.elbevio.pdf
 			string result = "(" + escape("" + text) + ")";
 			if (encryptor != null)
 			{
-				byte[] bytes = SupportClass.getBytes(text);
+				byte[] bytes = SupportClass.getBytes("" + text);
 				encryptor.init(objectNumber);
 				encryptor.encrypt(bytes, bytes);
 				string hex = PD4IOBase.arrayToHexString(bytes);
@@ -1259,7 +1259,7 @@ namespace org.dorterex.elbevio.pdf
 				}
 				if (this.id == null)
 				{
-					this.id = string.Concat("", Enclosing_Instance.GetHashCode());
+					this.id = string.Concat("", obj.objectNumber);
 				}
 			}
 			protected internal string id;
@@ -1440,12 +1440,12 @@ namespace org.dorterex.elbevio.pdf
 					
 					string b = Enclosing_Instance.toPdfString(buttonCaption, obj.objectNumber);
 					
-					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm/Flags " + kind + ">>";
+					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm/Flags " + kind + ">>" + "/Ff " + writeFlags + "\n";
 				}
 				else if (type == RESET_TYPE)
 				{
 					writeFlags += 65536;
-					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + Enclosing_Instance.toPdfString("Reset", obj.objectNumber) + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm>>";
+					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + Enclosing_Instance.toPdfString("Reset", obj.objectNumber) + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm>>" + "/Ff " + writeFlags + "\n";
 				}
 				else if (type == TEXTAREA_TYPE || type == PASSWORD_TYPE || type == TEXT_TYPE)
 				{
