@@ -362,6 +362,12 @@ namespace org.dorterex.font
 			return 0;
 		}
 		
+		/// <summary>  The character at <code>i</code>, a surrogate pair taken as one. </summary>
+		private static int codePointAt(System.String s, int i)
+		{
+			return System.Char.IsSurrogatePair(s, i)?System.Char.ConvertToUtf32(s, i):s[i];
+		}
+		
 		/// <summary>  Advance width of a glyph in 1/1000 em. </summary>
 		private int getGlyphWidth(int glyph)
 		{
@@ -376,7 +382,10 @@ namespace org.dorterex.font
 			int width = 0;
 			for (int i = 0; i < str.Length; i++)
 			{
-				width += getGlyphWidth(getGlyph(str[i]));
+				int c = codePointAt(str, i);
+				width += getGlyphWidth(getGlyph(c));
+				if (c > 0xFFFF)
+					i++;
 			}
 			return width;
 		}
@@ -389,7 +398,10 @@ namespace org.dorterex.font
 			System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Length * 4);
 			for (int i = 0; i < text.Length; i++)
 			{
-				sb.Append(getGlyph(text[i]).ToString("X4"));
+				int c = codePointAt(text, i);
+				sb.Append(getGlyph(c).ToString("X4"));
+				if (c > 0xFFFF)
+					i++;
 			}
 			return sb.ToString();
 		}
@@ -402,11 +414,14 @@ namespace org.dorterex.font
 			Hashtable used = new Hashtable();
 			for (int i = 0; text != null && i < text.Length; i++)
 			{
-				int g = getGlyph(text[i]);
+				int c = codePointAt(text, i);
+				int g = getGlyph(c);
 				if (g > 0 && !used.ContainsKey(g))
 				{
-					used[g] = text[i];
+					used[g] = text.Substring(i, c > 0xFFFF ? 2 : 1);
 				}
+				if (c > 0xFFFF)
+					i++;
 			}
 			// the subset tag: six capitals that follow from the glyphs embedded
 			ulong hash = 17;
@@ -680,7 +695,7 @@ namespace org.dorterex.font
 				sb.Append(n).Append(" beginbfchar\n");
 				for (int j = i; j < i + n; j++)
 				{
-					sb.Append('<').Append(glyphs[j].ToString("X4")).Append("> <").Append(((int) (char) usedGlyphs[glyphs[j]]).ToString("X4")).Append(">\n");
+					sb.Append('<').Append(glyphs[j].ToString("X4")).Append("> <").Append(System.Convert.ToHexString(System.Text.Encoding.BigEndianUnicode.GetBytes((System.String) usedGlyphs[glyphs[j]]))).Append(">\n");
 				}
 				sb.Append("endbfchar\n");
 			}

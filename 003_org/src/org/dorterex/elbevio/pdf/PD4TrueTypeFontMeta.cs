@@ -11,7 +11,7 @@ namespace org.dorterex.elbevio.pdf
 	public class PD4TrueTypeFontMeta : PD4FontMeta
 	{
 		private org.dorterex.font.TrueType tt;
-		private SortedList usedChars = new SortedList();
+		private SortedList usedChars = new SortedList(System.StringComparer.Ordinal);
 
 		public PD4TrueTypeFontMeta(string name, FontStyle style, org.dorterex.font.TrueType tt, PD4PdfBase owner) : base(name, style, owner, "PD4Font-" + name)
 		{
@@ -30,7 +30,9 @@ namespace org.dorterex.elbevio.pdf
 		{
 			for (int i = 0; i < text.Length; i++)
 			{
-				usedChars[text[i]] = null;
+				int n = char.IsSurrogatePair(text, i) ? 2 : 1; // a character outside the BMP is one
+				usedChars[text.Substring(i, n)] = null;
+				i += n - 1;
 			}
 		}
 
@@ -40,7 +42,7 @@ namespace org.dorterex.elbevio.pdf
 			get
 			{
 				StringBuilder sb = new StringBuilder(usedChars.Count);
-				foreach (char c in usedChars.Keys)
+				foreach (string c in usedChars.Keys)
 				{
 					sb.Append(c);
 				}
