@@ -459,7 +459,7 @@ namespace org.dorterex.html.doc.css {
 								System.String name_Renamed = (System.String) it.Current;
 								if (name_Renamed.ToUpper().Equals(attrName.ToUpper()))
 								{
-									value_Renamed = (System.String) attrs[name_Renamed];
+									value_Renamed = attrs[name_Renamed] == null ? null : System.Convert.ToString(attrs[name_Renamed], System.Globalization.CultureInfo.InvariantCulture);
 								}
 							}
 							if (value_Renamed == null)
@@ -625,6 +625,10 @@ namespace org.dorterex.html.doc.css {
 					}
 					Selector parentSel = descSel.AncestorSelector;
 					int val = 0;
+					if (stackDepth < 1)
+					{
+						return 0;
+					}
 					Element elem = (Element) elements[stackDepth - 1];
 					val = checkSelector(parentSel, elem.Tag.ToString(), elem.getCssClass(), elem.getID(), attrs, elements, stackDepth - 1);
 					if (val > 0)
