@@ -38,7 +38,7 @@ namespace org.dorterex.html.doc
 		{
 			if (!initialized)
 				initComponent();
-			return 0 + TopMargin + BottomMargin + TopBorder + BottomBorder;
+			return Height + TopMargin + BottomMargin + TopBorder + BottomBorder;
 		}
 		public override int getOuterWidth()
 		{
@@ -111,8 +111,8 @@ namespace org.dorterex.html.doc
 			w = System.Math.Max(1, w);
 			parentArea.Width = w;
 			
-			System.String tmp = getAttributeValue(HtmlConstants.ALIGN, null, false);
-            if (tmp != null && !tmp.ToUpper().Equals(HtmlConstants.NOSHADE.ToUpper()))
+			System.String tmp = getAttributeValue(HtmlConstants.NOSHADE, null, false);
+            if (tmp != null)
             {
                 solidlines = false;
             }
