@@ -640,6 +640,7 @@ namespace org.dorterex.elbevio
             urls = new System.Uri[1];
             urls[0] = url;
             base_ = url;
+            in_Renamed = null;
             out_Renamed = os;
             doRender();
         }
@@ -688,6 +689,7 @@ namespace org.dorterex.elbevio
             }
             sb.Append(" CM\n");
             this.urls = urls;
+            in_Renamed = null;
             out_Renamed = os;
             doRender();
         }
