@@ -173,8 +173,7 @@ namespace org.dorterex.html.doc
 
                 Document doc = Document;
                 if (rawdebug) Console.Error.WriteLine(cnt);
-                DirectoryInfo lttt = new DirectoryInfo(".");
-                Uri uri = new Uri(((Uri)Pow.CurrentDirURI).AbsolutePath + lttt.FullName);
+                Uri uri = (Uri)Pow.CurrentDirURI;
                 if (contentType != null)
                     uri = new Uri(contentType);
                 ELBEVIOHtmlParser parser = new ELBEVIOHtmlParser(cnt, uri, doc.DataCache.getTtfDir(),
