@@ -433,6 +433,8 @@ namespace org.dorterex.html.doc
 					off = LeftMargin + LeftBorder + LeftPadding;
 				}
 				int max = 0;
+				if (children == null)
+					return max;
 				System.Collections.IEnumerator it = children.GetEnumerator();
 				while (it.MoveNext())
 				{
