@@ -738,6 +738,7 @@ namespace org.dorterex.html.doc
 					c = org.dorterex.elbevio.pdf.PD4IOBase.replaceString(c, org.dorterex.html.ExtHtmlDoc.PLACEHOLDER_PRE + key + org.dorterex.html.ExtHtmlDoc.PLACEHOLDER_POST, value_Renamed);
 				}
 				content = c;
+				texter = null;
 				substituted = (short) generation;
 				Bibi = false;
 			}
