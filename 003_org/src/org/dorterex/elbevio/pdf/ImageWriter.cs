@@ -66,8 +66,6 @@ namespace org.dorterex.elbevio.pdf
             PD4Device d = new PD4Device(width, width, height, 0);
             d.DevType = 2;
 
-            Bitmap image = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-
             SupportClass.GraphicsManager.manager.SetColor(d, Color.White);
             d.BgColor = Color.White;
             d.FillRectangle(d.Brush, 0, 0, width, height);
