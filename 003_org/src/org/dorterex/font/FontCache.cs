@@ -194,7 +194,7 @@ namespace org.dorterex.font
 			}
 			else
 			{
-				return ((int) (ch - 'A') & unchecked((int) 0xff));
+				return ((int) (ch - 'A' + 10) & unchecked((int) 0xff));
 			}
 		}
 		
@@ -208,10 +208,10 @@ namespace org.dorterex.font
 			int ind;
 			while ((ind = line.IndexOf("\\0x")) >= 0)
 			{
-				System.String hex = line.Substring(ind + 2, (ind + 6) - (ind + 2)).ToUpper();
-				long val = ((toHex(hex[0]) & unchecked((int) 0xff)) << 24 | (((toHex(hex[1]) & unchecked((int) 0xff)) << 16) | (((toHex(hex[2]) & unchecked((int) 0xff)) << 8) | (toHex(hex[3]) & unchecked((int) 0xff)))));
+				System.String hex = line.Substring(ind + 3, (ind + 7) - (ind + 3)).ToUpper();
+				long val = ((toHex(hex[0]) & unchecked((int) 0xff)) << 12 | (((toHex(hex[1]) & unchecked((int) 0xff)) << 8) | (((toHex(hex[2]) & unchecked((int) 0xff)) << 4) | (toHex(hex[3]) & unchecked((int) 0xff)))));
 				char newChar = (char) val;
-				line = line.Substring(0, ind) + newChar + line.Substring(ind + 6);
+				line = line.Substring(0, ind) + newChar + line.Substring(ind + 7);
 			}
 			return line;
 		}
@@ -484,7 +484,7 @@ namespace org.dorterex.font
 					Marshal.Copy(fontData, (int) 0, fontPtr, fontData.Length);
 					
 					pfc.AddMemoryFont(fontPtr, fontData.Length);
-					Marshal.FreeHGlobal(fontPtr);
+					// fontPtr is not freed: pfc reads the font from it as long as pfc lives
 					
 					System.String workingFontFace = fontFace.Replace("-bold", "").Replace("-italic", "");
 					
