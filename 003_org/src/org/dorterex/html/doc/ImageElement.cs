@@ -65,7 +65,7 @@ namespace org.dorterex.html.doc
 						else
 						{
 							System.String lower = path.ToLower();
-							if (lower.StartsWith("http://") || lower.StartsWith("file://"))
+							if (lower.StartsWith("http://") || lower.StartsWith("https://") || lower.StartsWith("file://"))
 							{
 								targetURL = new System.Uri(path);
 							}
