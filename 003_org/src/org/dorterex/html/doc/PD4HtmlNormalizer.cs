@@ -654,7 +654,7 @@ namespace org.dorterex.html.doc
 				Tag t = (Tag) stack[len];
 				count++;
 				
-				if (t.tag == hTag)
+				if (t.tag == hTag || t.tag == DD && hTag == DT || t.tag == DT && hTag == DD)
 				{
 					// found the target tag
 					break;
@@ -742,13 +742,14 @@ namespace org.dorterex.html.doc
             {
 
                 Tag tag = (Tag)removed[j];
-                if (ind + count >= elements.Count)
+                int pos = ind + count + (removed.Count - 1 - j);
+                if (pos >= elements.Count)
                 {
                     elements.Add(tag);
                 }
                 else
                 {
-                    elements.insert(ind + count, tag);
+                    elements.insert(pos, tag);
                 }
                 // restoted this tag
                 stack.Push(tag);
