@@ -465,7 +465,7 @@ namespace org.dorterex.html.doc
 							break;
 						}
 					}
-					if (i <= 0 || (!cols[i - 1].Contains(tce)))
+					if (i <= 0 || cellGrid[i - 1][j] != tce)
 					{
 						tce.layoutMin();
 						tce.layoutMax(mode);
