@@ -86,8 +86,8 @@ namespace org.dorterex.html.doc.bidi
 				{
 					j++;
 				}
-				int before = i == 0 ? (rtl ? -1 : 1) : direction(type[i - 1]);
-				int after = j == n ? (rtl ? -1 : 1) : direction(type[j]);
+				int before = i == 0 ? (rtl ? -1 : 1) : (type[i - 1] == 2 && level[i - 1] == 0 ? 1 : direction(type[i - 1]));
+				int after = j == n ? (rtl ? -1 : 1) : (type[j] == 2 && level[j] == 0 ? 1 : direction(type[j]));
 				int lv = before == after ? (before == -1 ? 1 : (baseLevel == 1 ? 2 : 0)) : baseLevel;
 				for (int k = i; k < j; k++)
 				{
