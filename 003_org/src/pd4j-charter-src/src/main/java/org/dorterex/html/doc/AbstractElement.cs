@@ -107,7 +107,7 @@ namespace org.dorterex.html.doc
 
 			// TBLR
 			string s1 = getAttributeValue(HtmlAttribute.__LAYOUT_FLOW, "", true);
-			if (HtmlValues.ATT_LAYOUT_FLOW_VERTICAL.ToUpper().Equals(s1))
+			if (HtmlValues.ATT_LAYOUT_FLOW_VERTICAL.ToUpper().Equals(s1.ToUpper()))
 			{
 				TBRL = true;
 			}
