@@ -632,6 +632,9 @@ namespace org.dorterex.svg.parser
 		}
 		
 		private System.Collections.Stack clippings = new System.Collections.Stack();
+		private System.Collections.Stack clipDepths = new System.Collections.Stack();
+		private System.Collections.Stack savedOrigins = new System.Collections.Stack();
+		private int elementDepth = 0;
 		
 		private void  updateLimits(float x, float y)
 		{
@@ -676,10 +679,11 @@ namespace org.dorterex.svg.parser
 			
 			DfMatrix t = Transform.parseTransform(transformations);
 			
+			savedOrigins.Push(new int[] { elementDepth, movedOriginX, movedOriginY });
 			if (t.Elements[4] != 0)
-				movedOriginX = ((int) t.Elements[4]);
+				movedOriginX += ((int) t.Elements[4]);
 			if (t.Elements[5] != 0)
-				movedOriginY = ((int) t.Elements[5]);
+				movedOriginY += ((int) t.Elements[5]);
 			
 			if (idleMode)
 			{
@@ -822,7 +826,7 @@ namespace org.dorterex.svg.parser
 							
 							string fill = pp.getString("clip-rule");
 							
-							p = new GraphicsPath((System.Drawing.Drawing2D.FillMode) (EqIC("evenodd", fill)?1:0));
+							p = new GraphicsPath(EqIC("evenodd", fill) ? System.Drawing.Drawing2D.FillMode.Alternate : System.Drawing.Drawing2D.FillMode.Winding);
 							float lastX = pts[0];
 							float lastY = pts[1];
 							for (int i = 2; i < pts.Length; i += 2)
@@ -927,6 +931,7 @@ namespace org.dorterex.svg.parser
 				localName = qName;
 			}
 			
+			elementDepth++;
 			SMap att = null;
 			if (atts == null)
 			{
@@ -1267,7 +1272,7 @@ namespace org.dorterex.svg.parser
 			
             else if (Eq(localName, "use"))
 			{
-				string xlink = atts.getValue("xlink:href");
+				string xlink = atts.getValue("xlink:href") ?? atts.getValue("href") ?? "";
                 xlink = xlink.Trim();
 				
 				
@@ -1471,6 +1476,7 @@ namespace org.dorterex.svg.parser
 				
 				
 				// replace rectangle to fill the whole area
+				p.Reset();
                 if (radiusH != null && radiusV != null)
                 {
                     AddRoundRect(p, (float)x, (float)y, (float)width, (float)height, (float)radiusH * 2, (float)radiusV * 2);
@@ -1659,10 +1665,10 @@ namespace org.dorterex.svg.parser
 					{
 						
 						string fill = a.getString("fill-rule");
-                        System.Drawing.Drawing2D.FillMode f = System.Drawing.Drawing2D.FillMode.Alternate;
+                        System.Drawing.Drawing2D.FillMode f = System.Drawing.Drawing2D.FillMode.Winding;
                         if (EqIC("evenodd", fill))
                         {
-                            f = System.Drawing.Drawing2D.FillMode.Winding;
+                            f = System.Drawing.Drawing2D.FillMode.Alternate;
                         }
 						
 						GraphicsPath p = new GraphicsPath();
@@ -1809,6 +1815,7 @@ namespace org.dorterex.svg.parser
 							applyClipPath(currentClipPath);
 
                             clippings.Push(currentClipPath);
+                            clipDepths.Push(elementDepth);
 						}
 					}
 				}
@@ -1836,7 +1843,7 @@ namespace org.dorterex.svg.parser
 			
 			if (defs && !recursion)
 			{
-				sbx.Append(str);
+				sbx.Append(System.Security.SecurityElement.Escape(str));
 			}
 			
 			if (currentText != null)
@@ -1861,6 +1868,14 @@ namespace org.dorterex.svg.parser
 			cascadeEngine.popElement();
 			
 			bool skip = hidden | patternDefinition | metaData | defs;
+			
+			int depth = elementDepth--;
+			if (savedOrigins.Count > 0 && ((int[]) savedOrigins.Peek())[0] == depth)
+			{
+				int[] o = (int[]) savedOrigins.Pop();
+				movedOriginX = o[1];
+				movedOriginY = o[2];
+			}
 			
 			if (!recursion)
 			{
@@ -1978,7 +1993,7 @@ namespace org.dorterex.svg.parser
 						if (idleMode)
 						{
 							int textWidth = ((span.text == null)?0:span.text.Length);
-							updateLimits(new System.Drawing.RectangleF((float)left, (float)top, (float)textWidth * 10, (float)top));
+							updateLimits(new System.Drawing.RectangleF((float)left, (float)top, (float)textWidth * 10, 0));
 							left += textWidth * 10;
 							continue;
 						}
@@ -2119,11 +2134,6 @@ namespace org.dorterex.svg.parser
 			else if (Eq(localName, "g"))
 			{
 				
-				if (idleMode)
-				{
-					return ;
-				}
-				
 				if (boundsMode)
 				{
 					boundsMode = false;
@@ -2158,11 +2168,12 @@ namespace org.dorterex.svg.parser
                         ClipPathElement e = (ClipPathElement)clippings.Peek();
                         if (e != null)
                         {
-                            if (Eq(localName, e.getCaller()))
+                            if (Eq(localName, e.getCaller()) && (int)clipDepths.Peek() == depth)
                             {
                                 // hit the end of the element that put it on the stack
                                 canvas.resetGState();
                                 clippings.Pop();
+                                clipDepths.Pop();
                             }
                         }
                         currentClipPath = e;
@@ -2179,7 +2190,7 @@ namespace org.dorterex.svg.parser
 			{
 				for (int i = 0; i < atts.Count; i++)
 				{
-					sb.Append(" ").Append(atts[i].LocalName).Append("=\"").Append(atts[i].Value).Append("\"");
+					sb.Append(" ").Append(atts[i].LocalName).Append("=\"").Append(System.Security.SecurityElement.Escape(atts[i].Value)).Append("\"");
 				}
 			}
 			sb.Append(">\n");
