@@ -65,6 +65,7 @@ namespace org.dorterex.html.doc.util {
             for (int i = 0; i < borders.Length; i++) {
                 if (borders[i] == null) {
                     borders[i] = new BorderPosition(this, i);
+                    borders[i].recompute();
                 }
                 else {
                     borders[i].recompute();
@@ -89,7 +90,7 @@ namespace org.dorterex.html.doc.util {
                             for (int k = i + 1; k < borders.Length; k++) {
                                 borders[k].move(available);
                             }
-                            tableHeight = borders[borders.Length - 1].Position;
+                            tableHeight = borders[borders.Length - 1].Position + cellSpacing;
                             if (tableHeight == specifiedHeight) {
                                 break;
                             }
@@ -120,6 +121,7 @@ namespace org.dorterex.html.doc.util {
                         TableCellElement c = matrix[r][i];
                         if (c == cell) {
                             first = r;
+                            break;
                         }
                     }
                     if (first != row) {
