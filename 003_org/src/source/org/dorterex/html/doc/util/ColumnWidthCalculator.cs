@@ -116,7 +116,7 @@ namespace org.dorterex.html.doc.util {
                     tableWidth = max;
                     double rel = tableWidth / 100.0;
                     for (int i = 1; i < borders.Length; i++) {
-                        double nRel = borders[i].getMaxPixToPercentRel(rel);
+                        double nRel = borders[i] != null ? borders[i].getMaxPixToPercentRel(rel) : rel;
                         rel = Math.Max(nRel, rel);
 
                     }
