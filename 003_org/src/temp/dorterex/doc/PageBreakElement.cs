@@ -64,7 +64,7 @@ namespace org.dorterex.html.doc
 					keepPage = true;
 				}
 
-				if (z.gb(507450065).ToUpper().Equals(pageSize.ToUpper()))
+				if (pageSize != null && z.gb(507450065).ToUpper().Equals(pageSize.ToUpper()))
 				{
 					pageSize = this.Document.getInitialPageSize();
 					if (pageSize != null)
