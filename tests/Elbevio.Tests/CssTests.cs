@@ -129,6 +129,19 @@ public class CssTests
     }
 
     [Fact]
+    public void AChildSelectorReachingTheRootAndAnAttributeSelectorOnANumberMatch()
+    {
+        Document doc = Build("<html><head><style>div > * span{color:red} td[width='50']{color:blue}</style></head>" +
+                             "<body><div><p><span>s</span></p></div><table><tr><td width=\"50\">c</td></tr></table></body></html>");
+
+        Element body = doc.Root.getChildAt(0);
+        var span = (AbstractElement)body.getChildAt(0).getChildAt(0).getChildAt(0);
+        Assert.Equal(0xFF0000, Rgb(span.getColorAttributeValue("color", null, false)));
+        var cell = (AbstractElement)body.getChildAt(1).getChildAt(0).getChildAt(0);
+        Assert.Equal(0x0000FF, Rgb(cell.getColorAttributeValue("color", null, false))); // the width attribute is a number by now
+    }
+
+    [Fact]
     public void InlineDecorationsOfTheDefaultStyleSheetReachTheirText()
     {
         Document doc = Build("<p style=\"background-color:red\">a <u>u</u> <a href=\"x.html\">link</a> H<sub>2</sub>O <span style=\"background-color:yellow\">y</span></p>");

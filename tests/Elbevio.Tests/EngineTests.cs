@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using org.dorterex.elbevio;
@@ -90,6 +91,42 @@ namespace Elbevio.Tests
             var pdf = Render(e => e.setPermissions("secret", PD4Constants.AllowPrint, true));
             Assert.Matches(@"/Encrypt \d+ 0 R", Encoding.Latin1.GetString(pdf));
             Assert.DoesNotContain("Heading One", PdfTests.Contents(pdf));
+        }
+
+        /// <summary>Renders an HTML file of its own, beside an empty (so unreadable) empty.png; the PDF as Latin-1 text.</summary>
+        private static string RenderLatin1(string html, Action<ELBEVIO> settings)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "elbevio-engine-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, "empty.png"), new byte[0]);
+            File.WriteAllText(Path.Combine(dir, "doc.html"), html);
+            var engine = new ELBEVIO();
+            settings(engine);
+            var ms = new MemoryStream();
+            engine.render(new Uri(Path.Combine(dir, "doc.html")), ms);
+            return Encoding.Latin1.GetString(ms.ToArray());
+        }
+
+        [Fact]
+        public void AnEmptyImageAndAMissingWatermarkAreLeftOutOfThePage()
+        {
+            var pdf = RenderLatin1("<p>before <img src=\"empty.png\" width=\"10\" height=\"10\"> after</p>", e => e.PageHeader = new PD4PageMark
+            {
+                AreaHeight = 20, WatermarkUrl = new Uri("missing.png", UriKind.Relative), WatermarkBounds = new Rectangle(100, 100, 50, 50)
+            });
+            var contents = PdfTests.Contents(Encoding.Latin1.GetBytes(pdf));
+            Assert.Contains("(before", contents);
+            Assert.DoesNotContain(" Do", contents);
+        }
+
+        [Fact]
+        public void FormFieldsWithoutANameStayApartAndEncryptWithAnEmptySelect()
+        {
+            const string form = "<form action=\"x\"><input type=\"text\"><input type=\"text\"><select><option>a<option>b</select></form>";
+            var names = Regex.Matches(RenderLatin1(form, e => e.generatePdfForms(true, null)), @"/T\((\w+)\)");
+            Assert.Equal(3, names.Select(m => m.Groups[1].Value).Distinct().Count()); // each field its own name
+            var encrypted = RenderLatin1(form, e => { e.generatePdfForms(true, null); e.setPermissions("secret", PD4Constants.AllowPrint, true); });
+            Assert.Matches(@"/Encrypt \d+ 0 R", encrypted);
         }
 
         [Fact]

@@ -67,6 +67,8 @@ public class HtmlParserTests
         Element select = Child(body, 3);
         Assert.Equal(2, select.ChildCount);                    // the second <option> closes the first
         Assert.Same(HtmlConstants.OPTION, select.getChildAt(1).Tag);
+        Element dl = Build("<dl><dt>a<dd>b<dt>c<dd>d</dl>").Root.getChildAt(0).getChildAt(0);
+        Assert.Equal(4, dl.ChildCount);                        // each <dt> or <dd> closes the one before it
     }
 
     [Fact]

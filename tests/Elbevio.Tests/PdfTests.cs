@@ -111,6 +111,7 @@ namespace Elbevio.Tests
             Assert.Equal("abc \u05d4\u05d3 \u05d2\u05d1\u05d0 xyz", bidi.ProcessedText);
             Assert.Equal("\u05d2\u05d1\u05d0", bidi.substring(4, 7));
             Assert.Equal("12 (\u05d1\u05d0)", new BidiText("(\u05d0\u05d1) 12", true).ProcessedText);
+            Assert.Equal("1 (2) \u05d1\u05d0", new BidiText("1 (2) \u05d0\u05d1", false).ProcessedText); // numbers in left-to-right text
         }
     }
 }
