@@ -985,7 +985,7 @@ namespace org.dorterex.html.doc
 			{
 				return false;
 			}
-			if (a.StartsWith(HtmlAttribute.__BORDER_WIDTH))
+			if (a.StartsWith(HtmlAttribute.__BORDER))
 			{
 				if (a.EndsWith(HtmlAttribute.WIDTH))
 				{
@@ -1012,7 +1012,7 @@ namespace org.dorterex.html.doc
 			{
 				return false;
 			}
-			if (a.Equals(HtmlAttribute.__ALIGN) || a.Equals(HtmlAttribute.__TOP_OFFSET) || a.Equals(HtmlAttribute.__LEFT_OFFSET) || a.Equals(HtmlAttribute.__IMG_ALIGN))
+			if (a.Equals(HtmlAttribute.__VERTICAL_ALIGN) || a.Equals(HtmlAttribute.__TOP_OFFSET) || a.Equals(HtmlAttribute.__LEFT_OFFSET) || a.Equals(HtmlAttribute.__IMG_ALIGN))
 			{
 				return false;
 			}
@@ -1066,7 +1066,7 @@ namespace org.dorterex.html.doc
 			string key = getAttributeValue(attr, null);
 			if (key != null)
 			{
-				if (HtmlValues.ATT_BORDER_SOLID.ToUpper().Equals(key.ToUpper()))
+				if (HtmlValues.ATT_BORDER_DOTTED.ToUpper().Equals(key.ToUpper()))
 				{
 					return 1;
 				}
@@ -1989,9 +1989,9 @@ namespace org.dorterex.html.doc
 				if (!(this is TableCellElement) || ((TableCellElement) (object) this).Parent.getOuterHeight() > 0 || ((TableCellElement) (object) this).getContentHeight() > 0)
 				{
 
-					string repeatAtt = getAttributeValue(HtmlAttribute.__BACKGROUND_LAYOUT, HtmlValues.ATT_POSITION_BOTH, false);
-					int bgRight = getIntAttributeValue(HtmlAttribute.__BACKGROUND_RIGHT, 0);
-					int bgBottom = getIntAttributeValue(HtmlAttribute.__BACKGROUND_BOTTOM, 0);
+					string repeatAtt = getAttributeValue(HtmlAttribute.__BACKGROUND_REPEAT, HtmlValues.ATT_BACKGROUND_REPEAT, false);
+					int bgRight = getIntAttributeValue(HtmlAttribute.__BACKGROUND_POSITION_X, 0);
+					int bgBottom = getIntAttributeValue(HtmlAttribute.__BACKGROUND_POSITION_Y, 0);
 
 					if (backgroundImage == null && !backgroundImageNotFound)
 					{
@@ -2002,16 +2002,16 @@ namespace org.dorterex.html.doc
 					bool repeatY = false;
 					bool stretchWidth = false;
 					bool stretchHeight = false;
-					if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_POSITION_BOTH.ToUpper()))
+					if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_BACKGROUND_REPEAT.ToUpper()))
 					{
 						repeatX = true;
 						repeatY = true;
 					}
-					else if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_BACKGROUND_VERTICAL.ToUpper()))
+					else if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_BACKGROUND_REPEAT_X.ToUpper()))
 					{
 						repeatX = true;
 					}
-					else if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_BACKGROUND_HORISONTAL.ToUpper()))
+					else if (repeatAtt.ToUpper().Equals(HtmlValues.ATT_BACKGROUND_REPEAT_Y.ToUpper()))
 					{
 						repeatY = true;
 					}
@@ -2038,7 +2038,7 @@ namespace org.dorterex.html.doc
 						if (bgRight == 0)
 						{
 
-							bgPos = getAttributeValue(HtmlAttribute.__BACKGROUND_RIGHT, null, false);
+							bgPos = getAttributeValue(HtmlAttribute.__BACKGROUND_POSITION_X, null, false);
 							if (bgPos != null)
 							{
 								if (HtmlValues.ATT_POSITION_START_X.ToUpper().Equals(bgPos.ToUpper()))
@@ -2058,7 +2058,7 @@ namespace org.dorterex.html.doc
 
 						if (bgBottom == 0)
 						{
-							bgPos = getAttributeValue(HtmlAttribute.__BACKGROUND_BOTTOM, null, false);
+							bgPos = getAttributeValue(HtmlAttribute.__BACKGROUND_POSITION_Y, null, false);
 							if (bgPos != null)
 							{
 								if (HtmlValues.ATT_POSITION_START_Y.ToUpper().Equals(bgPos.ToUpper()))
@@ -2228,24 +2228,24 @@ namespace org.dorterex.html.doc
 		{
 			if (Document.PdfGeneration)
 			{
-				if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 					g.pageBreak(y + OffsetY - TopBorder);
 				}
-				else if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				else if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_AFTER, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 					g.pageBreak(y + OffsetY + Height + BottomBorder + 1);
 				}
 			}
 			else
 			{
-				if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 
 		            SupportClass.GraphicsManager.manager.SetColor(g, Color.FromArgb(255, 252, 219, 214));
 					g.DrawLine(SupportClass.GraphicsManager.manager.GetPen(g), 0, y + OffsetY - TopBorder, clip.Width, y + OffsetY - TopBorder);
 				}
-				else if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				else if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_AFTER, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 		            SupportClass.GraphicsManager.manager.SetColor(g, Color.FromArgb(255, 252, 219, 214));
 					g.DrawLine(SupportClass.GraphicsManager.manager.GetPen(g), 0, y + OffsetY + Height + BottomBorder + 1, clip.Width, y + OffsetY + Height + BottomBorder + 1);

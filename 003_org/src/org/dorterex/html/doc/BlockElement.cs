@@ -214,11 +214,11 @@ namespace org.dorterex.html.doc
 			{
 				// the page breaks processPageBreaks() will make before/after this block
 				int pagebreakPos = - 1;
-				if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 					pagebreakPos = OffsetY - TopBorder;
 				}
-				else if (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
+				else if (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(getAttributeValue(HtmlAttribute.__PAGE_BREAK_AFTER, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))
 				{
 					pagebreakPos = OffsetY + Height + BottomBorder + 1;
 				}
@@ -316,7 +316,7 @@ namespace org.dorterex.html.doc
 						}
 					}
 				}
-				else if (e is PageBreakElement || (e is LineBreakElement && (HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(e.getAttributeValue(HtmlAttribute.__PAGE_BREAK, HtmlValues.ATT_MODE_AUTO, false).ToUpper()) || HtmlValues.ATT_PAGEBREAK_BEFORE.ToUpper().Equals(e.getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))))
+				else if (e is PageBreakElement || (e is LineBreakElement && (HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(e.getAttributeValue(HtmlAttribute.__PAGE_BREAK_BEFORE, HtmlValues.ATT_MODE_AUTO, false).ToUpper()) || HtmlValues.ATT_PAGEBREAK_ALWAYS.ToUpper().Equals(e.getAttributeValue(HtmlAttribute.__PAGE_BREAK_AFTER, HtmlValues.ATT_MODE_AUTO, false).ToUpper()))))
 				{
 					// forced new page: the break takes a row of its own below the floats
 					if (e is LineBreakElement)

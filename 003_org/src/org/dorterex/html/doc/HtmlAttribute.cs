@@ -40,7 +40,7 @@ namespace org.dorterex.html.doc
 		public const string PADDING_LEFT = "padding-left";
 		
 		/// <summary> prefix of every border property</summary>
-		public const string __BORDER_WIDTH = "border";
+		public const string __BORDER = "border";
 		public const string __BORDER_TOP_WIDTH = "border-top-width";
 		public const string __BORDER_RIGHT_WIDTH = "border-right-width";
 		public const string __BORDER_BOTTOM_WIDTH = "border-bottom-width";
@@ -49,20 +49,20 @@ namespace org.dorterex.html.doc
 		public const string __DISPLAY = "display";
 		public const string __WHITE_SPACE = "white-space";
 		public const string __LAYOUT_FLOW = "layout-flow";
-		public const string __ALIGN = "vertical-align";
+		public const string __VERTICAL_ALIGN = "vertical-align";
 		public const string __IMG_ALIGN = "align";
 		
 		/// <summary> offsets of a relatively positioned element</summary>
 		public const string __LEFT_OFFSET = "left";
 		public const string __TOP_OFFSET = "top";
 		
-		public const string __BACKGROUND_LAYOUT = "background-repeat";
-		public const string __BACKGROUND_RIGHT = "background-position-x";
-		public const string __BACKGROUND_BOTTOM = "background-position-y";
+		public const string __BACKGROUND_REPEAT = "background-repeat";
+		public const string __BACKGROUND_POSITION_X = "background-position-x";
+		public const string __BACKGROUND_POSITION_Y = "background-position-y";
 		
 		/// <summary> a page break before the element</summary>
-		public const string __PAGE_BREAK = "page-break-before";
+		public const string __PAGE_BREAK_BEFORE = "page-break-before";
 		/// <summary> a page break after the element</summary>
-		public const string __PAGE_BREAK_BEFORE = "page-break-after";
+		public const string __PAGE_BREAK_AFTER = "page-break-after";
 	}
 }

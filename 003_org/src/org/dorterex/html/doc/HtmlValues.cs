@@ -18,12 +18,12 @@ namespace org.dorterex.html.doc
 		public const string ATT_VALUE_NONE = "none";
 		public const string ATT_MODE_TRANSPARENT = "transparent";
 		public const string ATT_MODE_AUTO = "auto";
-		public const string ATT_PAGEBREAK_BEFORE = "always";
+		public const string ATT_PAGEBREAK_ALWAYS = "always";
 		
 		// background-repeat: both ways, along x, along y; stretched to the width, the height, both
-		public const string ATT_POSITION_BOTH = "repeat";
-		public const string ATT_BACKGROUND_VERTICAL = "repeat-x";
-		public const string ATT_BACKGROUND_HORISONTAL = "repeat-y";
+		public const string ATT_BACKGROUND_REPEAT = "repeat";
+		public const string ATT_BACKGROUND_REPEAT_X = "repeat-x";
+		public const string ATT_BACKGROUND_REPEAT_Y = "repeat-y";
 		public const string ATT_BACKGROUND_WIDTH = "scale-x";
 		public const string ATT_BACKGROUND_HEIGHT = "scale-y";
 		public const string ATT_BACKGROUND_BOTH = "scale";
@@ -37,7 +37,7 @@ namespace org.dorterex.html.doc
 		public const string ATT_POSITION_CENTER_Y = "middle";
 		
 		// border styles
-		public const string ATT_BORDER_SOLID = "dotted"; // the style drawn in dots (dashType 1)
+		public const string ATT_BORDER_DOTTED = "dotted"; // the style drawn in dots (dashType 1)
 		public const string ATT_BORDER_INSET = "inset";
 		public const string ATT_BORDER_OUTSET = "outset";
 		
