@@ -16,7 +16,7 @@ namespace org.dorterex.svg.parser.paintutil {
 			float[] positions = new float[gr.positions.Count];
 			for (int i = 0; i < positions.Length; i++) {
 				Object pos = gr.positions[i];
-				if (pos != null) positions[i] = (float) (float) pos;
+				if (pos != null) positions[i] = (float) pos;
 			}
 
 			if (gr.isLinear) {
