@@ -120,13 +120,15 @@ namespace Elbevio.Tests
         }
 
         [Fact]
-        public void FormFieldsWithoutANameStayApartAndEncryptWithAnEmptySelect()
+        public void FormFieldsWithoutANameStayApartEncryptWithAnEmptySelectAndOnlyResetClearsTheForm()
         {
             const string form = "<form action=\"x\"><input type=\"text\"><input type=\"text\"><select><option>a<option>b</select></form>";
             var names = Regex.Matches(RenderLatin1(form, e => e.generatePdfForms(true, null)), @"/T\((\w+)\)");
             Assert.Equal(3, names.Select(m => m.Groups[1].Value).Distinct().Count()); // each field its own name
             var encrypted = RenderLatin1(form, e => { e.generatePdfForms(true, null); e.setPermissions("secret", PD4Constants.AllowPrint, true); });
             Assert.Matches(@"/Encrypt \d+ 0 R", encrypted);
+            var buttons = RenderLatin1("<form action=\"http://localhost/send\"><input type=\"submit\"><input type=\"reset\"></form>", e => e.generatePdfForms(true, null));
+            Assert.Single(Regex.Matches(buttons, "/ResetForm")); // only the reset button clears the form
         }
 
         [Fact]

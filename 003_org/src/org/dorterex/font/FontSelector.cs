@@ -150,7 +150,7 @@ namespace org.dorterex.font
 					T = T & 0x3;
 				}
 			}
-			return 1;
+			return T;
 		}
 		
 		/// <summary> minimum adjustment for known strict character sets

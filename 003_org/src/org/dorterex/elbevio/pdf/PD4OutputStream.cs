@@ -1393,14 +1393,11 @@ namespace org.dorterex.elbevio.pdf
 					pD4Annotation.printContentObject(pD4ObjectMeta4, pD4ObjectMeta3.objectNumber);
 					PD4PdfBase.PD4ObjectMeta pD4ObjectMeta5 = this.makeNewObject();
 					pD4Annotation.printFsObject(pD4ObjectMeta5, pD4ObjectMeta4.objectNumber);
-					if (pD4Annotation.icon != null)
-					{
-						PD4PdfBase.PD4ObjectMeta pD4ObjectMeta6 = this.makeNewObject();
-						pD4Annotation.printApObject(pD4ObjectMeta6, pD4Annotation.position.Width, pD4Annotation.position.Height);
-						PD4PdfBase.PD4ObjectMeta pD4ObjectMeta7 = this.makeNewObject();
-						pD4Annotation.printApObject(pD4ObjectMeta7, pD4Annotation.position.Width, pD4Annotation.position.Height);
-						pD4Annotation.printObject(pD4ObjectMeta5.objectNumber, pD4ObjectMeta6.objectNumber, pD4ObjectMeta7.objectNumber);
-					}
+					PD4PdfBase.PD4ObjectMeta pD4ObjectMeta6 = this.makeNewObject(); // the page refers to every annotation: it is written with or without an icon
+					pD4Annotation.printApObject(pD4ObjectMeta6, pD4Annotation.position.Width, pD4Annotation.position.Height);
+					PD4PdfBase.PD4ObjectMeta pD4ObjectMeta7 = this.makeNewObject();
+					pD4Annotation.printApObject(pD4ObjectMeta7, pD4Annotation.position.Width, pD4Annotation.position.Height);
+					pD4Annotation.printObject(pD4ObjectMeta5.objectNumber, pD4ObjectMeta6.objectNumber, pD4ObjectMeta7.objectNumber);
 				}
 			}
 			if (this.formElements != null)

@@ -1439,8 +1439,9 @@ namespace org.dorterex.elbevio.pdf
 					}
 					
 					string b = Enclosing_Instance.toPdfString(buttonCaption, obj.objectNumber);
-					
-					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + "/A<</S/ResetForm/Flags " + kind + ">>" + "/Ff " + writeFlags + "\n";
+					// the action the routine names: submit sends the form to options[0] (InputElement hands the form's action there), kind 0 has none
+					string action = kind == 0 ? String.Empty : kind == 32 ? "/A<</S/Named/N/Print>>" : "submit".ToUpper().Equals(jsRoutine.ToUpper()) ? "/A<</S/SubmitForm/F" + b + "/Flags " + kind + ">>" : "/A<</S/ResetForm/Flags " + kind + ">>";
+					a += "/FT/Btn/H/P/MK<</BC[0 0 0 ]/BG[0.75 0.75 0.75 ]/CA" + b + ">>/DA" + Enclosing_Instance.toPdfString("/Helv 0 Tf 0 0 1 rg", obj.objectNumber) + action + "/Ff " + writeFlags + "\n";
 				}
 				else if (type == RESET_TYPE)
 				{

@@ -46,7 +46,7 @@ namespace org.dorterex.svg.parser.paintutil {
 				pgb.CenterPoint = new PointF(xx + x, yy + y);
 				pgb.CenterColor = cls[0];
 				if (gr.matrix != null) pgb.Transform = gr.matrix;
-				pgb.FocusScales = new PointF(xx + fx, yy + fy);
+				pgb.CenterPoint = new PointF(xx + fx, yy + fy); // the focus: where the first stop colour sits
 				pgb.SurroundColors = new Color[]{cls[1]};
 				pgb.InterpolationColors = toBlend(cls, positions, true);
 				canvas.PaintGR = pgb;
